@@ -1,0 +1,130 @@
+using System;
+
+using BravaTo.Logger;
+
+using Ralvibex.OutboundEmailValidation.Logger.Interfaces;
+
+using Microsoft.Practices.EnterpriseLibrary.Logging;
+using Microsoft.Practices.EnterpriseLibrary.Logging.Formatters;
+using Microsoft.Practices.EnterpriseLibrary.Logging.TraceListeners;
+
+using System.Configuration;
+using System.IO;
+using System.Linq;
+
+namespace Ralvibex.OutboundEmailValidation.Logger.Implementations
+{
+    public class TextLogger : ITextLogger
+    {
+        private static object locker = new object();
+
+        public string UserMappedNTPath { get; set; }
+
+        public bool IsSharedFilelocation { get; set; }
+
+
+        /// <summary>
+        /// Writes the log.
+        /// </summary>
+        /// <param name="message">The message.</param>
+        /// <param name="AgentMail">The AgentMail.</param>
+
+        public void WriteLog(string message, string AgentMail)
+        {
+            int i = ConfigurationManager.AppSettings.AllKeys.Contains("IsWeb") ? 1 : 0;
+            bool isSharedFilelocation = IsSharedFilelocation;
+            string Path = string.Empty;
+            if (i == 1)
+            { Path = System.IO.Path.Combine(ConfigurationManager.AppSettings["WebPluginLogPath"], "EVT_"); }
+            else
+            {
+                if (isSharedFilelocation)
+                {
+                    string profilepath = UserMappedNTPath;
+                    if (!string.IsNullOrEmpty(profilepath))
+                    {
+                        Path = System.IO.Path.Combine(profilepath, "OutboundEmailValidation\\Logs\\EVT_");
+
+                    }
+                }
+                else
+                {
+                    Path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "OutboundEmailValidation\\Logs\\EVT_");
+                }
+            }
+            lock (locker)
+            {
+                var textFormat = ConfigurationManager.AppSettings["logFormat"].ToString(); // Text Format
+                var logFilePath = Path;
+                var logFileExtension = ConfigurationManager.AppSettings["logExtension"].ToString();
+                var dateTimeFormat = ConfigurationManager.AppSettings["logFileDateTimeFormat"];
+                var logFormat = new TextFormatter(textFormat);
+                var logEntry = new LogEntry { Message = message };
+                var dayrollingTraceListener = new RollingFlatFileTraceListener(logFilePath + AgentMail.Split('@')[0] + "_" + DateTime.UtcNow.ToString(dateTimeFormat) + logFileExtension, string.Empty, string.Empty, null, 24000, dateTimeFormat, RollFileExistsBehavior.Increment, RollInterval.Midnight);
+
+                var formattedMessage = logFormat.Format(logEntry);
+
+                using (dayrollingTraceListener)
+                {
+                    dayrollingTraceListener.Write(formattedMessage);
+                    dayrollingTraceListener.Close();
+                }
+            }
+        }
+
+        public void WriteEvtServicesLog(string message, string AgentMail)
+        {
+            var rootpath = Path.GetPathRoot(Environment.SystemDirectory);
+            var textFormat = ConfigurationManager.AppSettings["logFormat"].ToString(); // Text Format
+            var logFilePath = System.IO.Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), @"ProgramData\OEVT_AgentService\EVT_");
+            var logFileExtension = ConfigurationManager.AppSettings["logExtension"].ToString();
+            var dateTimeFormat = ConfigurationManager.AppSettings["logFileDateTimeFormat"];
+
+            var logFormat = new TextFormatter(textFormat);
+            var logEntry = new LogEntry { Message = message };
+            var dayrollingTraceListener = new RollingFlatFileTraceListener(logFilePath + AgentMail.Split('@')[0] + "_" + DateTime.UtcNow.ToString(dateTimeFormat) + logFileExtension, string.Empty, string.Empty, null, 24000, dateTimeFormat, RollFileExistsBehavior.Increment, RollInterval.Midnight);
+
+            var formattedMessage = logFormat.Format(logEntry);
+
+            dayrollingTraceListener.Write(formattedMessage);
+            dayrollingTraceListener.Close();
+        }
+
+
+        public void WriteLogForWeb(string message, string AgentMail)
+        {
+            var textFormat = ConfigurationManager.AppSettings["logFormat"].ToString(); // Text Format
+            var logFilePath = System.IO.Path.Combine(
+                ConfigurationManager.AppSettings["logFile"].ToString(),
+                "Logs\\EmailProcessedFiles\\EVT_");
+            var logFileExtension = ConfigurationManager.AppSettings["logExtension"].ToString();
+            var dateTimeFormat = ConfigurationManager.AppSettings["logFileDateTimeFormat"];
+
+            var logFormat = new TextFormatter(textFormat);
+            var logEntry = new LogEntry { Message = message };
+            var dayrollingTraceListener = new RollingFlatFileTraceListener(logFilePath + AgentMail.Split('@')[0] + "_" + DateTime.UtcNow.ToString(dateTimeFormat) + logFileExtension, string.Empty, string.Empty, null, 24000, dateTimeFormat, RollFileExistsBehavior.Increment, RollInterval.Midnight);
+
+            var formattedMessage = logFormat.Format(logEntry);
+
+            dayrollingTraceListener.Write(formattedMessage);
+            dayrollingTraceListener.Close();
+        }
+
+        public void WriteLogForCatalogService(string message)
+        {
+            string textFormat = ConfigurationManager.AppSettings["LogFormat"].ToString();
+            string logFilePath = ConfigurationManager.AppSettings["LogFilePath"];
+            string logFileExtension = ConfigurationManager.AppSettings["LogExtension"].ToString();
+            string dateTimeFormat = ConfigurationManager.AppSettings["LogFileDateTimeFormat"];
+
+            var logFormat = new TextFormatter(textFormat);
+            var logEntry = new LogEntry { Message = message };
+            var dayrollingTraceListener = new RollingFlatFileTraceListener(logFilePath + "_" + DateTime.UtcNow.ToString(dateTimeFormat) + logFileExtension, string.Empty, string.Empty, null, 24000, dateTimeFormat, RollFileExistsBehavior.Increment, RollInterval.Midnight);
+
+            var formattedMessage = logFormat.Format(logEntry);
+
+            dayrollingTraceListener.Write(formattedMessage);
+            dayrollingTraceListener.Close();
+        }
+    }
+}

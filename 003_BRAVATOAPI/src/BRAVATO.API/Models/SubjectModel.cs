@@ -1,0 +1,9 @@
+using System.Web;
+
+namespace BRAVATO.API.Models
+{
+    public class SubjectModel
+    {
+        public string Subject { get; set; }
+    }
+}

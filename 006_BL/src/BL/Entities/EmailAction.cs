@@ -1,0 +1,9 @@
+namespace Ralvibex.OutboundEmailValidation.BL.Entities
+{
+    public enum EmailAction
+    {
+        Send,
+        Cancel,
+        FourEyeCheck
+    }
+}

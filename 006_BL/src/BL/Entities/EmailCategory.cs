@@ -1,0 +1,8 @@
+namespace Ralvibex.OutboundEmailValidation.BL.Entities
+{
+    public enum EmailCategory
+    {
+        WhiteList = 1,
+        BlackList = 2
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ralvibex.OutboundEmailValidation.BL.Entities
+{
+    public enum SearchType
+    {
+        IntelligentSearch,
+        AdvanceSearch,
+        TargetSearch,
+        UnExpectedSearch
+    }
+}

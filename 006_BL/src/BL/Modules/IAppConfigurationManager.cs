@@ -1,0 +1,9 @@
+using Ralvibex.OutboundEmailValidation.BL.Entities;
+
+namespace Ralvibex.OutboundEmailValidation.BL.Modules
+{
+    public interface IAppConfigurationManager
+    {
+        ConfigurationObject BuildConfigurationObject(string clientName);
+    }
+}

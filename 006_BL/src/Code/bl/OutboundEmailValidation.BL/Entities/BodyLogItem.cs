@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+
+namespace Ralvibex.OutboundEmailValidation.BL.Entities
+{
+    /// <summary>
+    /// Holder class for Body And associated Validations
+    /// </summary>
+    public class BodyLogItem
+    {
+        public string Domain { get; set; }
+        public List<string> ErrorList { get; set; }
+        public List<string> WarningList { get; set; }
+        public List<string> FourEyeCheckList { get; set; }
+        public bool IsPreChecked { get; set; }
+        public string Type { get; set; }
+
+        public List<string> SuccessList { get; set; }
+        public List<string> AdvanceSErrorList { get; set; }
+        public List<string> InspectManuallyList { get; set; }
+        public List<string> AdvanceSWarningList { get; set; }
+        public List<string> AdvanceFourEyeCheckList { get; set; }
+        public int CountLookUpValues { get; set; }
+        public int OccuranceOfLookUpValues { get; set; }
+        public int UniqueReferenceValues { get; set; }
+        public string TargetSearch { get; set; }
+        public List<string> ReferenceValues { get; set; }
+
+        public BodyLogItem()
+        {
+            ErrorList = new List<string>();
+            WarningList = new List<string>();
+            FourEyeCheckList = new List<string>();
+            SuccessList = new List<string>();
+            AdvanceSWarningList = new List<string>();
+            AdvanceSErrorList = new List<string>();
+            InspectManuallyList = new List<string>();
+            AdvanceFourEyeCheckList = new List<string>();
+            ReferenceValues = new List<string>();
+        }
+
+    }
+}

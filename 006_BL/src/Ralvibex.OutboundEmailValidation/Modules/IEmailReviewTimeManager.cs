@@ -1,0 +1,9 @@
+using Ralvibex.OutboundEmailValidation.BL.Entities;
+
+namespace Ralvibex.OutboundEmailValidation.BL.Modules
+{
+    public interface IEmailReviewTimeManager
+    {
+        ReviewTimeDetail CalculateEmailItemTime(int recipientCount, int attachmentCount, int largeAttachmentCount, int graphicsFileCount, bool isSubjectPreCheck, bool isBodyPreCheck, ConfigurationObject configuration);
+    }
+}
