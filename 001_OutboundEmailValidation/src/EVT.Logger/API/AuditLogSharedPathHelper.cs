@@ -19,7 +19,7 @@ namespace BravaTo.Logger
         private ILogger _logger { get; set; }
         public AuditLogSharedPathHelper()
         {
-            _logger = new OutboundEmailValidation.Logger.Implementations.Logger();
+            _logger = new Ralvibex.OutboundEmailValidation.Logger.Implementations.Logger();
             _isAdvanceSearchLoggingEnabled = Convert.ToBoolean((ConfigurationManager.AppSettings["IsAdvanceSearchLoggingEnabled"]).ToString());
 
         }

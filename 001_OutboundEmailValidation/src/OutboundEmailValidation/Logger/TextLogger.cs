@@ -74,9 +74,9 @@ namespace Ralvibex.OutboundEmailValidation.Logger.Implementations
 
         public void WriteEvtServicesLog(string message, string AgentMail)
         {
-            var rootpath = Path.GetPathRoot(Environment.SystemDirectory);
+            var rootpath = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
             var textFormat = ConfigurationManager.AppSettings["logFormat"].ToString(); // Text Format
-            var logFilePath = System.IO.Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), @"ProgramData\OEVT_AgentService\EVT_");
+            var logFilePath = System.IO.Path.Combine(rootpath, @"ProgramData\OEVT_AgentService\EVT_");
             var logFileExtension = ConfigurationManager.AppSettings["logExtension"].ToString();
             var dateTimeFormat = ConfigurationManager.AppSettings["logFileDateTimeFormat"];
 
