@@ -1,7 +1,6 @@
 using BravaTo.Searcher;
 using BRAVATO.ConfigurationManager.Entities;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
-using Ralvibex.OutboundEmailValidation.BL.Global;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -151,6 +150,11 @@ namespace BRAVATO.ConfigurationManager
             try
             {
                 clientConfigInfo = this.xMLParser.GetToolVersion(ClientID);
+                ToolVersion = clientConfigInfo.Toolversion;
+                CopyrightText = clientConfigInfo.CopyRight;
+                AdminBuild = clientConfigInfo.IsAdminBuild;
+                langCulture = clientConfigInfo.LanguageCulture;
+                seenDPText = clientConfigInfo.SeenDPText;
                 if (clientConfigInfo.XmlElements != null && clientConfigInfo.XmlElements.Count > 0)
                 {
                     foreach (XElement clientNode in clientConfigInfo.XmlElements)
@@ -552,9 +556,9 @@ namespace BRAVATO.ConfigurationManager
 
         #region Review Timer
 
-        private Entities.ReviewTimeDetail getDefaultTimerDetails(string section, XElement node)
+        private ReviewTimeDetail getDefaultTimerDetails(string section, XElement node)
         {
-            Entities.ReviewTimeDetail details = new Entities.ReviewTimeDetail();
+            ReviewTimeDetail details = new ReviewTimeDetail();
 
             if (node.Elements(section).Attributes(IsReviewTimerRequired).FirstOrDefault().Value.ToString() == "Y")
             {

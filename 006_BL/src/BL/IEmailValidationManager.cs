@@ -5,6 +5,7 @@ using Ralvibex.OutboundEmailValidation.BL.Models;
 using Ralvibex.OutboundEmailValidation.BL.Modules;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
 
 namespace Ralvibex.OutboundEmailValidation.BL
 {

@@ -3,7 +3,6 @@ using BravaTo.LanguagePack;
 using BravaTo.Searcher;
 using BravaTo.Searcher.AdvanceSearchValidators;
 using BravaTo.Searcher.Model;
-using Ralvibex.OutboundEmailValidation.BL.Constants;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
 using Ralvibex.OutboundEmailValidation.BL.Interface;
 using Ralvibex.OutboundEmailValidation.Logger.Implementations;

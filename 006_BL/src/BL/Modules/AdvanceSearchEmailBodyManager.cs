@@ -3,7 +3,6 @@ using BravaTo.LanguagePack;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ralvibex.OutboundEmailValidation.BL.Constants;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
 using Ralvibex.OutboundEmailValidation.BL.Interface;
 using BravaTo.EventLogger;

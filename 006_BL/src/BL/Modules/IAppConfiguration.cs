@@ -2,6 +2,7 @@ using BravaTo.Searcher;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
 
 namespace Ralvibex.OutboundEmailValidation.BL.Modules
 {

@@ -1,4 +1,5 @@
 using Ralvibex.OutboundEmailValidation.BL.Entities;
+using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
 
 namespace Ralvibex.OutboundEmailValidation.BL.Modules
 {

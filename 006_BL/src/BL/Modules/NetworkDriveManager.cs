@@ -13,7 +13,6 @@ using Ralvibex.OutboundEmailValidation.Logger.Implementations;
 using Ralvibex.OutboundEmailValidation.Logger.Interfaces;
 using AppSearcher = BravaTo.Searcher.CatalogMaintenanceOptions;
 using SupervisorSearcher = BravaTo.Searcher.SupervisorMaintenanceOptions;
-using Ralvibex.OutboundEmailValidation.Logger.Implementations.AdvanceSearch;
 
 namespace Ralvibex.OutboundEmailValidation.BL.Modules
 {

@@ -6,6 +6,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using System.Configuration;
+using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
+using XMLParser = BRAVATO.ConfigurationManager.XMLParser;
+using WebBrowserXMLParser = BRAVATO.ConfigurationManager.XMLParser;
 
 namespace Ralvibex.OutboundEmailValidation.BL.Modules
 {

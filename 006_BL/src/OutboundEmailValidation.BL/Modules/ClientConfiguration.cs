@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
+using XMLParser = BRAVATO.ConfigurationManager.XMLParser;
 
 namespace Ralvibex.OutboundEmailValidation.BL.Modules
 {

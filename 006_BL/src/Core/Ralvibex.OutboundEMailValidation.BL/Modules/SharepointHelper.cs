@@ -91,7 +91,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 isValid = false;
                 if (__isAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("IsValidateCatalogFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error);
+                    _logger.WriteLog("IsValidateCatalogFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error, "");
                 }
             }
             return isValid;
@@ -133,7 +133,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             {
                 if (__isAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("UpdateClientFileLastUpdated():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error);
+                    _logger.WriteLog("UpdateClientFileLastUpdated():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error, "");
                 }
             }
         }
@@ -195,14 +195,14 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 }
                 if (__isAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("IsCatalogMasterFileExists()-refXMLPath = " + refXMLPath, (int)Logger.Models.LogLevel.Error);
+                    _logger.WriteLog("IsCatalogMasterFileExists()-refXMLPath = " + refXMLPath, (int)Logger.Models.LogLevel.Error, "");
                 }
             }
             catch (Exception ex)
             {
                 if (__isAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("GetCatalogMasterFilePath():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error);
+                    _logger.WriteLog("GetCatalogMasterFilePath():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error, "");
                 }
             }
             return refXMLPath;
@@ -218,7 +218,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             bool isMasterFileExists = false;
             if (__isAdvanceSearchLoggingEnabled)
             {
-                _logger.WriteLog("IsCatalogMasterFileExists()filename = " + filename, (int)Logger.Models.LogLevel.Error);
+                _logger.WriteLog("IsCatalogMasterFileExists()filename = " + filename, (int)Logger.Models.LogLevel.Error, "");
             }
             try
             {
@@ -238,8 +238,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     File.Copy(refXMLPath, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"OutboundEmailValidation\Files\" + fileInfo.Name));
                     if (__isAdvanceSearchLoggingEnabled)
                     {
-                        _logger.WriteLog("IsCatalogMasterFileExists()-refXMLPath = " + refXMLPath, (int)Logger.Models.LogLevel.Error);
-                        _logger.WriteLog("IsCatalogMasterFileExists()-refXMLPath = " + fileInfo.Name, (int)Logger.Models.LogLevel.Error);
+                        _logger.WriteLog("IsCatalogMasterFileExists()-refXMLPath = " + refXMLPath, (int)Logger.Models.LogLevel.Error, "");
+                        _logger.WriteLog("IsCatalogMasterFileExists()-refXMLPath = " + fileInfo.Name, (int)Logger.Models.LogLevel.Error, "");
                     }
                     isMasterFileExists = true;
                 }
@@ -253,7 +253,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 isMasterFileExists = false;
                 if (__isAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("GetCatalogMasterFilePath():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error);
+                    _logger.WriteLog("GetCatalogMasterFilePath():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error, "");
                 }
             }
             return isMasterFileExists;
@@ -287,7 +287,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             {
                 if (__isAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("GetClientCatalogLastUpdated():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error);
+                    _logger.WriteLog("GetClientCatalogLastUpdated():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error, "");
                 }
             }
             return lastUpdate;
@@ -317,7 +317,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 isValid = false;
                 if (__isAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("IsValidateSupervisorFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error);
+                    _logger.WriteLog("IsValidateSupervisorFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), (int)Logger.Models.LogLevel.Error, "");
                 }
             }
             return isValid;

@@ -6,6 +6,7 @@ using Ralvibex.OutboundEmailValidation.BL.Modules;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
 
 namespace Ralvibex.OutboundEmailValidation.BL
 {

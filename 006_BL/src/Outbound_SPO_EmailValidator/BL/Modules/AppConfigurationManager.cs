@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
 using System;
+using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
 
 namespace Ralvibex.OutboundEmailValidation.BL.Modules
 {

@@ -8,7 +8,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
     /// </summary>
     public interface ICatalogDownloadManager
     {
-        bool DownloadCatalogFile(List<EVT.Searcher.CatalogMaintenanceOptions> allClientsCatalogMaintenanceOptions, string IsAdminBuild = "N");
+        bool DownloadCatalogFile(List<BravaTo.Searcher.CatalogMaintenanceOptions> allClientsCatalogMaintenanceOptions, string IsAdminBuild = "N");
 
         TaskStatus CatalogDownloadStatus();
     }

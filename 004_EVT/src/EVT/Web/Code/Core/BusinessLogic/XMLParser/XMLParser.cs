@@ -29,6 +29,11 @@ namespace BRAVATO.ConfigurationManager
             this.ClientID = ClientID;
         }
 
+        public List<string> GetXMLElementsByTag(string tagName)
+        {
+            return GetXMLElementsByTag(tagName, XDocument.Load(GetXMLFilePath(this.ClientID)).Root);
+        }
+
         public List<string> GetXMLElementsByTag(string tagName, XElement element)
         {
             List<string> items = new List<string>();

@@ -1,0 +1,15 @@
+using System;
+
+namespace BravaTo.Searcher
+{
+    /// <summary>
+    /// Searches Excel documents (.xlsx)
+    /// </summary>
+    public class ExcelDocSearcher : DocumentSearcher
+    {
+        protected override string ExtractText(string filePath)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

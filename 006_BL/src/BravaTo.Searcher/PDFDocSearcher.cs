@@ -1,0 +1,15 @@
+using System;
+
+namespace BravaTo.Searcher
+{
+    /// <summary>
+    /// Searches PDF documents (.pdf)
+    /// </summary>
+    public class PDFDocSearcher : DocumentSearcher
+    {
+        protected override string ExtractText(string filePath)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

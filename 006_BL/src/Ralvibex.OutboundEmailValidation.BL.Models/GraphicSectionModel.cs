@@ -1,0 +1,6 @@
+namespace Ralvibex.OutboundEmailValidation.BL.Models
+{
+    public class GraphicSectionModel : SectionModel
+    {
+    }
+}
