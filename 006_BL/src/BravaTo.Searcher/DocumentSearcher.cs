@@ -21,7 +21,7 @@ namespace BravaTo.Searcher
         /// <summary>
         /// The text of the document at filePath
         /// </summary>
-        protected abstract string ExtractText(string filePath);
+        protected internal abstract string ExtractText(string filePath);
 
         /// <summary>
         /// Searches the attachment at filePath with the prepared rules

@@ -14,7 +14,7 @@ namespace BravaTo.Searcher
             return SearchText(subject, null, regexValues, SubjectSection, languageCulture, resourceManager);
         }
 
-        protected override string ExtractText(string filePath)
+        protected internal override string ExtractText(string filePath)
         {
             return File.ReadAllText(filePath);
         }

@@ -7,7 +7,7 @@ namespace BravaTo.Searcher
     /// </summary>
     public class PDFDocSearcher : DocumentSearcher
     {
-        protected override string ExtractText(string filePath)
+        protected internal override string ExtractText(string filePath)
         {
             throw new NotImplementedException();
         }

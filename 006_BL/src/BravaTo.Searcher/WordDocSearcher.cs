@@ -43,7 +43,7 @@ namespace BravaTo.Searcher
         /// <summary>
         /// The document's paragraphs (tables' included), one a line
         /// </summary>
-        protected override string ExtractText(string filePath)
+        protected internal override string ExtractText(string filePath)
         {
             using (WordprocessingDocument document = WordprocessingDocument.Open(filePath, false))
             {
