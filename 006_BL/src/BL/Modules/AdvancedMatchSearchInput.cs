@@ -74,6 +74,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 }
                 advancedMatchCatalogData.CatalogLookUpValue = CatalogLookUpValue;
                 advancedMatchCatalogData.KeyIdentifier = KeyIdentifier;
+                advancedMatchCatalogData.UnexpectedValuesFromCatalog = UnexpectedCatalogValues.Of(_catalogFileReader, catalogFileData, advancedMatchCatalogData);
             }
             catch (Exception ex)
             {
