@@ -1,6 +1,7 @@
 // Stand-in for OfficeDevPnP.Core's AuthenticationManager (package SharePointPnPCoreOnline), which is not
-// served here: only the sign-in call SharePointManager (006) uses. For now it only compiles; the issue
-// that brings the SharePoint catalog download makes it work.
+// served here: only the sign-in call SharePointManager (006) uses. There is no web login: the context is
+// the site's stand-in folder, named by the appSetting "SharePointSite:<site URL>"; the icon of the login
+// window is not used.
 using System;
 using System.Drawing;
 using Microsoft.SharePoint.Client;
@@ -11,7 +12,7 @@ namespace OfficeDevPnP.Core
     {
         public ClientContext GetWebLoginClientContext(string siteUrl, Icon icon = null, bool scriptErrorsSuppressed = true, Uri loginRequestUri = null)
         {
-            throw new NotImplementedException();
+            return new ClientContext(siteUrl);
         }
     }
 }

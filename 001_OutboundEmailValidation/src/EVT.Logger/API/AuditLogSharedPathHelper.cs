@@ -381,6 +381,42 @@ namespace BravaTo.Logger
 
             return originalpath;
         }
+
+        [DllImport("mpr.dll", CharSet = CharSet.Unicode)]
+        private static extern int WNetAddConnection2(NetResource netResource, string password, string username, int flags);
+
+        [DllImport("mpr.dll", CharSet = CharSet.Unicode)]
+        private static extern int WNetCancelConnection2(string name, int flags, bool force);
+
+        /// <summary>
+        /// Connects to the share; returns null on success, else the error
+        /// </summary>
+        public static string ConnectToShare(string uri, string username, string password)
+        {
+            int error = WNetAddConnection2(new NetResource { Type = 1, RemoteName = uri }, password, username, 0);
+            return error == 0 ? null : "Error " + error + " connecting to " + uri;
+        }
+
+        public static void DisconnectFromShare(string uri, bool force)
+        {
+            WNetCancelConnection2(uri, 0, force);
+        }
+
+        /// <summary>
+        /// NETRESOURCE of WNetAddConnection2; Type 1 is a disk share
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private class NetResource
+        {
+            public int Scope;
+            public int Type;
+            public int DisplayType;
+            public int Usage;
+            public string LocalName;
+            public string RemoteName;
+            public string Comment;
+            public string Provider;
+        }
     }
 
 }

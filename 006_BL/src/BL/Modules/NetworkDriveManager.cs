@@ -7,7 +7,7 @@ using BravaTo.EventLogger;
 using BravaTo.Encryptor;
 using BravaTo.Searcher.AdvanceSearchValidators;
 using System.Runtime.InteropServices;
-using Ralvibex.OutboundEmailValidation.BL.Helpers;
+using NetworkDriveShare = BravaTo.Logger.NetworkDriveShare;
 using Ralvibex.OutboundEmailValidation.BL.Interface;
 using Ralvibex.OutboundEmailValidation.Logger.Implementations;
 using Ralvibex.OutboundEmailValidation.Logger.Interfaces;
