@@ -1,4 +1,6 @@
-using System;
+using System.IO;
+using System.Linq;
+using OfficeOpenXml;
 
 namespace BravaTo.Searcher
 {
@@ -7,9 +9,17 @@ namespace BravaTo.Searcher
     /// </summary>
     public class ExcelDocSearcher : DocumentSearcher
     {
+        /// <summary>
+        /// The shown text of every filled cell of every sheet (hidden ones too), one a line
+        /// </summary>
         protected internal override string ExtractText(string filePath)
         {
-            throw new NotImplementedException();
+            using (ExcelPackage package = new ExcelPackage(new FileInfo(filePath)))
+            {
+                return string.Join("\n", package.Workbook.Worksheets
+                    .SelectMany(sheet => sheet.Cells)
+                    .Select(cell => cell.Text));
+            }
         }
     }
 }

@@ -1,4 +1,6 @@
-using System;
+using System.Linq;
+using UglyToad.PdfPig;
+using UglyToad.PdfPig.DocumentLayoutAnalysis.TextExtractor;
 
 namespace BravaTo.Searcher
 {
@@ -7,9 +9,15 @@ namespace BravaTo.Searcher
     /// </summary>
     public class PDFDocSearcher : DocumentSearcher
     {
+        /// <summary>
+        /// The text of the pages, in reading order
+        /// </summary>
         protected internal override string ExtractText(string filePath)
         {
-            throw new NotImplementedException();
+            using (PdfDocument document = PdfDocument.Open(filePath))
+            {
+                return string.Join("\n", document.GetPages().Select(page => ContentOrderTextExtractor.GetText(page)));
+            }
         }
     }
 }
