@@ -42,6 +42,7 @@ namespace OutboundEmailValidation.Tests
 
         public AdvanceSearchTests()
         {
+            Ralvibex.OutboundEmailValidation.BL.Entities.Constants.setTranslationForConstants(resources, "en-US");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestSettings.NewFolder());
         }
 
