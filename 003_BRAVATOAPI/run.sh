@@ -50,8 +50,10 @@ if [ "$(cat "$RUN/schema.md5" 2>/dev/null)" != "$SCHEMA" ]; then
   echo "$SCHEMA" >"$RUN/schema.md5"
 fi
 
-# The application: MONO_IOMAP for the code's backslash paths; the event log goes to files.
+# The application, run from this folder (Web.config's relative paths); MONO_IOMAP for the code's backslash paths;
+# the event log goes to files.
 rm -f "$RUN/fcgi.sock"
+cd "$HERE"
 MONO_IOMAP=all MONO_EVENTLOG_TYPE="local:$RUN/eventlog" nohup fastcgi-mono-server4 --applications="/:$HERE" \
   --socket=unix --filename="$RUN/fcgi.sock" </dev/null >"$RUN/fastcgi.log" 2>&1 &
 echo $! >"$RUN/fastcgi.pid"

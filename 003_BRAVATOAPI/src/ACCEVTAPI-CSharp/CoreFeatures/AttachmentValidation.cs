@@ -81,11 +81,10 @@ namespace BRAVATO.API.CoreFeatures
                tenantId,
                appConfiguration.AttachmentBypassViewDetails,
                 appConfiguration.IsAdminBuild,
-               culture: "en-US",
+               languageCulture: "en-US",
                resourceManager: evtResourceManager,
-               hiddenInfo: hiddenText,
-               IsSCCBuild: false,
-               cancelmatch: false, XDef: null, DocMlCheck: false);
+               hiddeninfo: hiddenText,
+               catalogFileData: null);
 
             return attachmentSection;
         }

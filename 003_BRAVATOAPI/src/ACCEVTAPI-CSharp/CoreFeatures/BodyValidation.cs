@@ -62,9 +62,9 @@ namespace BRAVATO.API.CoreFeatures
                     allRecipient,
                     tenantId,
                     appConfiguration.BodyBypassViewDetails,
-                   culture: "en-US",
+                   languageCulture: "en-US",
                    resourceManager: evtResourceManager,
-                   XDef: xdoc, DocMlCheck: false);
+                   catalogFileData: xdoc);
             }
             catch (Exception e)
             {

@@ -33,7 +33,7 @@ namespace BRAVATO.API.CoreFeatures
                     Validation.From = emailItems.Recipient.From;
                     Validation.ValidFromDomains = appConfiguration.FromDomains;
 
-                    FromSectionModel emailResult = _emailValidationManager.CheckEmailAsync(BRAVATO.ConfigurationManager.Entities.Constants.translatedFrom, Validation.From, Validation.ValidFromDomains);
+                    FromSectionModel emailResult = _emailValidationManager.CheckEmailAsync(Ralvibex.OutboundEmailValidation.BL.Entities.Constants.translatedFrom, Validation.From, Validation.ValidFromDomains);
                     FromSectionValidationResultModel ValidationResult = new FromSectionValidationResultModel();
                     ValidationResult.FromEmail = emailResult.Displaytext;
                     ValidationResult.Warnings = emailResult.Warnings;
@@ -191,7 +191,7 @@ namespace BRAVATO.API.CoreFeatures
                 {
                     if (emailItem.Recipient.To?.Count > 0)
                     {
-                        List<RecipientSectionModel> toEmailResult = CheckRecipientsEmailAsync(appConfiguration, emailItem, emailItem.Recipient.To, BRAVATO.ConfigurationManager.Entities.Constants.translatedTo);
+                        List<RecipientSectionModel> toEmailResult = CheckRecipientsEmailAsync(appConfiguration, emailItem, emailItem.Recipient.To, Ralvibex.OutboundEmailValidation.BL.Entities.Constants.translatedTo);
                         List<RecipientSectionValidationResultModel> ToValidationResult = new List<RecipientSectionValidationResultModel>();
                         foreach (RecipientSectionModel toitem in toEmailResult)
                         {
@@ -207,7 +207,7 @@ namespace BRAVATO.API.CoreFeatures
                 {
                     if (emailItem.Recipient.CC?.Count > 0)
                     {
-                        List<RecipientSectionModel> ccEmailResult = CheckRecipientsEmailAsync(appConfiguration, emailItem, emailItem.Recipient.CC, BRAVATO.ConfigurationManager.Entities.Constants.translatedCc);
+                        List<RecipientSectionModel> ccEmailResult = CheckRecipientsEmailAsync(appConfiguration, emailItem, emailItem.Recipient.CC, Ralvibex.OutboundEmailValidation.BL.Entities.Constants.translatedCc);
                         List<RecipientSectionValidationResultModel> CCValidationResult = new List<RecipientSectionValidationResultModel>();
                         foreach (RecipientSectionModel ccitem in ccEmailResult)
                         {
@@ -223,7 +223,7 @@ namespace BRAVATO.API.CoreFeatures
                 {
                     if (emailItem.Recipient.BCC?.Count > 0)
                     {
-                        List<RecipientSectionModel> bccEmailResult = CheckRecipientsEmailAsync(appConfiguration, emailItem, emailItem.Recipient.BCC, BRAVATO.ConfigurationManager.Entities.Constants.translatedBcc);
+                        List<RecipientSectionModel> bccEmailResult = CheckRecipientsEmailAsync(appConfiguration, emailItem, emailItem.Recipient.BCC, Ralvibex.OutboundEmailValidation.BL.Entities.Constants.translatedBcc);
                         List<RecipientSectionValidationResultModel> BCCValidationResult = new List<RecipientSectionValidationResultModel>();
                         foreach (RecipientSectionModel bccitem in bccEmailResult)
                         {

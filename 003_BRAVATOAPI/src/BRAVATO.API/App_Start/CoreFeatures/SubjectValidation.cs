@@ -31,7 +31,7 @@ namespace BRAVATO.API.CoreFeatures
 
                 SubjectSectionModel subjectResults = new SubjectSectionModel();
 
-                AppConfiguration _appconfiguration = new AppConfiguration(false, true, new XMLParser(emailItems.ClientId));
+                Ralvibex.OutboundEmailValidation.BL.Modules.AppConfiguration _appconfiguration = new Ralvibex.OutboundEmailValidation.BL.Modules.AppConfiguration(false, true, new XMLParser(emailItems.ClientId));
                 searchValidationProperties = _appconfiguration.BuildSearchFeatures(appConfiguration.clienNode, "Subject", emailItems.Recipient.From, emailItems.Recipient.To, emailItems.Recipient.CC, emailItems.Recipient.BCC);
                 EVTResourceManager resourceManager = new EVTResourceManager();
                 subjectResults = _emailValidationManager.ValidateEmailSubject(Validation.Subject, searchValidationProperties, appConfiguration.TextSearchEnabled, appConfiguration.PrecheckDetailsSubject, Validation.CompanyName, "en-US", resourceManager, null, null,false,null);

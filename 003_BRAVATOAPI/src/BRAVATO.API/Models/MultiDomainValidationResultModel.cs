@@ -1,0 +1,11 @@
+using System.Web;
+
+namespace BRAVATO.API.Models
+{
+    public class MultiDomainValidationResultModel : ResultBaseModel
+    {
+        public MultiDomainValidationResultModel()
+        {
+        }
+    }
+}
