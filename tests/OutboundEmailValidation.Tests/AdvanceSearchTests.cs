@@ -13,9 +13,7 @@ using Ralvibex.OutboundEmailValidation.BL;
 using Ralvibex.OutboundEmailValidation.BL.Models;
 using Ralvibex.OutboundEmailValidation.BL.Modules;
 using Xunit;
-using AppConfiguration = Ralvibex.OutboundEmailValidation.BL.Modules.AppConfiguration;
 using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
-using XMLParser = BRAVATO.ConfigurationManager.XMLParser;
 
 namespace OutboundEmailValidation.Tests
 {
@@ -178,7 +176,7 @@ namespace OutboundEmailValidation.Tests
         /// </summary>
         private static SearchValidator MatchingConfig(string section, bool enabled, int minTargetMatchRequired = 1)
         {
-            TestConfig.Write(client =>
+            ConfigurationObject config = TestConfig.Load(client =>
             {
                 XElement matching = client.Element("AdvancedMatching");
                 matching.SetAttributeValue("Enabled", enabled ? "Y" : "N");
@@ -194,8 +192,7 @@ namespace OutboundEmailValidation.Tests
                 client.Element("TextSearch").Element("Body").Add(client.Element("TextSearch").Element("Subject").Element("Word"));
                 client.Element("TextSearch").Element("Attachment").Add(client.Element("TextSearch").Element("Subject").Element("Word"));
             });
-            ConfigurationObject config = new BRAVATO.ConfigurationManager.AppConfiguration().BuildConfigurationObject(1).Single();
-            return new AppConfiguration(false, true, new XMLParser(1)).BuildSearchFeatures(config.clienNode, section, "me@example.com", List("anna@alpha.com"), new List<string>(), new List<string>());
+            return TestConfig.SearchRules(config, section, "me@example.com", List("anna@alpha.com"));
         }
 
         private static string Docx(string text)

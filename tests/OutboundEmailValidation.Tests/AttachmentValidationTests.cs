@@ -7,7 +7,6 @@ using System.Linq;
 using System.Xml.Linq;
 using BravaTo.LanguagePack;
 using BravaTo.Searcher;
-using BRAVATO.ConfigurationManager;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
@@ -22,7 +21,6 @@ using Xunit;
 using A = DocumentFormat.OpenXml.Drawing;
 using P = DocumentFormat.OpenXml.Presentation;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
-using BLAppConfiguration = Ralvibex.OutboundEmailValidation.BL.Modules.AppConfiguration;
 using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
 
 namespace OutboundEmailValidation.Tests
@@ -190,7 +188,7 @@ namespace OutboundEmailValidation.Tests
             string chart = Path.Combine(folder, "chart.svg");
             File.WriteAllBytes(logo, new byte[2048]);
             File.WriteAllText(chart, "<svg/>");
-            List<string> graphicTypes = LoadConfig(null).GraphicMimeTypes;
+            List<string> graphicTypes = TestConfig.Load().GraphicMimeTypes;
 
             using (EmailValidationManager manager = new EmailValidationManager())
             {
@@ -235,10 +233,9 @@ namespace OutboundEmailValidation.Tests
 
         private AttachmentSectionModel Validate(string path, Action<XElement> changeClient)
         {
-            ConfigurationObject config = LoadConfig(changeClient);
+            ConfigurationObject config = TestConfig.Load(changeClient);
             List<string> recipients = new List<string> { "bob@partner.example" };
-            SearchValidator search = new BLAppConfiguration(false, true, new XMLParser(1))
-                .BuildSearchFeatures(config.clienNode, "Attachment", "alice@example.com", recipients, new List<string>(), new List<string>());
+            SearchValidator search = TestConfig.SearchRules(config, "Attachment", "alice@example.com", recipients);
             search.RegexValues = new EmailWordSearchManager().GetRegExObjects(search, search.RecipientData);
             using (EmailValidationManager manager = new EmailValidationManager())
             {
@@ -249,12 +246,6 @@ namespace OutboundEmailValidation.Tests
                     config.CheckForAttachmentsOwner, config.ValidateAttachmentsOwnerAsError, config.CheckForAttachmentsOwnerFourEyeCheckEnabled, config.AttachmentFileSizeCheck,
                     config.AttachmentThresholdFileSize, config.PrecheckDetailsAttachment, "Example Corp", config.AttachmentBypassViewDetails, config.IsAdminBuild, Culture, resources, config.ExcelHiddeninfo);
             }
-        }
-
-        private static ConfigurationObject LoadConfig(Action<XElement> changeClient)
-        {
-            TestConfig.Write(changeClient);
-            return new BRAVATO.ConfigurationManager.AppConfiguration().BuildConfigurationObject(1).Single();
         }
 
         private static List<string> Findings(SectionModel result, string list)

@@ -22,9 +22,7 @@ namespace OutboundEmailValidation.Tests
         [Fact]
         public void LoadsAClientsConfigurationThroughTheMappingFile()
         {
-            TestConfig.Write(BlacklistEvil);
-
-            ConfigurationObject config = new BRAVATO.ConfigurationManager.AppConfiguration().BuildConfigurationObject(1).Single();
+            ConfigurationObject config = TestConfig.Load(BlacklistEvil);
 
             Assert.Equal(new[] { "gmail.com", "evil.example" }, config.BlacklistsDomains);
             Assert.Equal(new[] { "example.com" }, config.WhiteListDomains);
@@ -103,8 +101,7 @@ namespace OutboundEmailValidation.Tests
         [InlineData("Attachment", null)]
         public void BuildsTheSearchRulesOfEachSection(string section, string rule)
         {
-            TestConfig.Write();
-            ConfigurationObject config = new BRAVATO.ConfigurationManager.AppConfiguration().BuildConfigurationObject(1).Single();
+            ConfigurationObject config = TestConfig.Load();
             var to = new List<string> { "to@client.example" };
 
             SearchValidator search = new BlAppConfiguration(false, true, new XMLParser(1)).BuildSearchFeatures(config.clienNode, section, "me@example.com", to, new List<string>(), new List<string>());

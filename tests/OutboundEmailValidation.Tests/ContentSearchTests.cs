@@ -5,13 +5,11 @@ using System.Linq;
 using System.Xml.Linq;
 using BravaTo.LanguagePack;
 using BravaTo.Searcher;
-using BRAVATO.ConfigurationManager;
 using BRAVATO.ConfigurationManager.Entities;
 using Ralvibex.OutboundEmailValidation.BL;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
 using Ralvibex.OutboundEmailValidation.BL.Models;
 using Xunit;
-using BlAppConfiguration = Ralvibex.OutboundEmailValidation.BL.Modules.AppConfiguration;
 using Constants = Ralvibex.OutboundEmailValidation.BL.Entities.Constants;
 
 namespace OutboundEmailValidation.Tests
@@ -42,7 +40,7 @@ namespace OutboundEmailValidation.Tests
         /// <summary>The client's configuration with the given section rules and subject precheck, loaded as the API loads it.</summary>
         private static (ConfigurationObject, SearchValidator) Load(string section, string precheckMode = null, params XElement[] rules)
         {
-            TestConfig.Write(client =>
+            ConfigurationObject config = TestConfig.Load(client =>
             {
                 client.Element("TextSearch").Element(section).Add(rules);
                 if (precheckMode != null)
@@ -53,9 +51,7 @@ namespace OutboundEmailValidation.Tests
                     subject.Add(new XElement("PrecheckCategory", new XAttribute("Mode", precheckMode), "CompanyNameCheck"));
                 }
             });
-            ConfigurationObject config = new AppConfiguration().BuildConfigurationObject(1).Single();
-            SearchValidator search = new BlAppConfiguration(false, true, new XMLParser(1)).BuildSearchFeatures(config.clienNode, section, "me@example.com", To, new List<string>(), new List<string>());
-            return (config, search);
+            return (config, TestConfig.SearchRules(config, section, "me@example.com", To));
         }
 
         private static SubjectSectionModel Subject(string subject, XElement rule, string precheckMode = null, string companyName = null)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using BravaTo.LanguagePack;
-using BRAVATO.ConfigurationManager;
 using BRAVATO.ConfigurationManager.Entities;
 using Ralvibex.OutboundEmailValidation.BL;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
@@ -28,13 +27,12 @@ namespace OutboundEmailValidation.Tests
         [Fact]
         public void ChecksSenderAndRecipientsAgainstTheClientsLists()
         {
-            TestConfig.Write(client =>
+            ConfigurationObject config = TestConfig.Load(client =>
             {
                 XElement blacklist = client.Element("Recipients").Element("Blacklist");
                 blacklist.Add(new XElement("Domain", "blocked.example"));
                 blacklist.SetAttributeValue("BlockError", "true");
             });
-            ConfigurationObject config = new AppConfiguration().BuildConfigurationObject(1).Single();
             var manager = new EmailValidationManager();
 
             FromSectionModel goodFrom = manager.CheckEmailAsync(Constants.translatedFrom, "me@example.com", config.FromDomains);

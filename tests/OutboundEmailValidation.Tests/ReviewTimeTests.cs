@@ -1,6 +1,4 @@
-using System.Linq;
 using System.Xml.Linq;
-using BRAVATO.ConfigurationManager;
 using BRAVATO.ConfigurationManager.Entities;
 using Ralvibex.OutboundEmailValidation.BL;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
@@ -13,14 +11,13 @@ namespace OutboundEmailValidation.Tests
     {
         private static ConfigurationObject Load(string required, string threshold, int upperThreshold)
         {
-            TestConfig.Write(client => client.Element("ReviewTimer").ReplaceWith(new XElement("ReviewTimer",
+            return TestConfig.Load(client => client.Element("ReviewTimer").ReplaceWith(new XElement("ReviewTimer",
                 new XAttribute("IsReviewTimerRequired", required), new XAttribute("IsEnableReviewThreshold", threshold),
                 new XElement("FromAddressRequiredTime", 2), new XElement("RecipientRequiredTime", 3), new XElement("EmailBodyRequiredTime", 10),
                 new XElement("SubjectRequiredTime", 4), new XElement("AttachmentRequiredTime", 5), new XElement("GraphicsRequiredTime", 6),
                 new XElement("LargeAttachmentRequiredTime", 20), new XElement("NavigationFinalapproval", 1), new XElement("AttachmentTimerSizeThreshhold", 1024),
                 new XElement("ButtonDisplayTime", 7), new XElement("PenaltyTime", 8), new XElement("ErrorReviewThreshold", 9), new XElement("WarningReviewThreshold", 11),
                 new XElement("ExpectedReviewUpperThreshold", upperThreshold), new XElement("LinkURL", "https://learning.example/review"))));
-            return new AppConfiguration().BuildConfigurationObject(1).Single();
         }
 
         [Fact]

@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
+using BravaTo.Searcher;
+using BRAVATO.ConfigurationManager;
+using BRAVATO.ConfigurationManager.Entities;
 
 namespace OutboundEmailValidation.Tests
 {
@@ -22,6 +27,20 @@ namespace OutboundEmailValidation.Tests
                 new XElement("Client", new XElement("ID", clientId), new XElement("ConfigPath", configPath))).Save(mappingPath);
             TestSettings.Set("ClientConfigMappingFilePath", mappingPath);
             return configPath;
+        }
+
+        /// <summary>Writes the configuration as client 1 and loads it as the API does (004's AppConfiguration).</summary>
+        public static ConfigurationObject Load(Action<XElement> changeClient = null)
+        {
+            Write(changeClient);
+            return new AppConfiguration().BuildConfigurationObject(1).Single();
+        }
+
+        /// <summary>The text-search rules of a section (Subject, Body or Attachment) of client 1, for a mail from "from" to "to".</summary>
+        public static SearchValidator SearchRules(ConfigurationObject config, string section, string from, List<string> to)
+        {
+            return new Ralvibex.OutboundEmailValidation.BL.Modules.AppConfiguration(false, true, new XMLParser(1))
+                .BuildSearchFeatures(config.clienNode, section, from, to, new List<string>(), new List<string>());
         }
     }
 }
