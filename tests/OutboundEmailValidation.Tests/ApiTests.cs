@@ -38,11 +38,22 @@ namespace OutboundEmailValidation.Tests
         public string Setting(string key) =>
             WebConfig.Root.Element("appSettings").Elements("add").First(e => (string)e.Attribute("key") == key).Attribute("value").Value;
 
-        public NpgsqlConnection OpenAuditDatabase()
+        /// <summary>The columns the query selects from the audit database for the email (@g), which must have a row.</summary>
+        public object[] AuditRow(string query, Guid emailGuid)
         {
-            var connection = new NpgsqlConnection((string)WebConfig.Root.Element("connectionStrings").Element("add").Attribute("connectionString"));
-            connection.Open();
-            return connection;
+            using (var connection = new NpgsqlConnection((string)WebConfig.Root.Element("connectionStrings").Element("add").Attribute("connectionString")))
+            using (var command = new NpgsqlCommand(query, connection))
+            {
+                connection.Open();
+                command.Parameters.AddWithValue("g", emailGuid);
+                using (NpgsqlDataReader row = command.ExecuteReader())
+                {
+                    Assert.True(row.Read());
+                    var values = new object[row.FieldCount];
+                    row.GetValues(values);
+                    return values;
+                }
+            }
         }
 
         public HttpResponseMessage RequestToken(string secret) =>
@@ -160,17 +171,8 @@ namespace OutboundEmailValidation.Tests
 
             Guid emailGuid = (Guid)result["EmailGuid"];
             Assert.NotEqual(Guid.Empty, emailGuid);
-            using (NpgsqlConnection connection = api.OpenAuditDatabase())
-            using (var command = new NpgsqlCommand("SELECT a.TotalErrors, r.isSubjectValid FROM AuditLog a JOIN AuditLogResult r USING (EmailGUID) WHERE EmailGUID = @g", connection))
-            {
-                command.Parameters.AddWithValue("g", emailGuid);
-                using (NpgsqlDataReader row = command.ExecuteReader())
-                {
-                    Assert.True(row.Read());
-                    Assert.Equal(1, row.GetInt32(0));
-                    Assert.False(row.GetBoolean(1));
-                }
-            }
+            Assert.Equal(new object[] { 1, false },
+                api.AuditRow("SELECT a.TotalErrors, r.isSubjectValid FROM AuditLog a JOIN AuditLogResult r USING (EmailGUID) WHERE EmailGUID = @g", emailGuid));
         }
 
         [Fact]
@@ -221,18 +223,8 @@ namespace OutboundEmailValidation.Tests
 
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             Assert.NotEmpty((string)ApiFixture.Json(response)["SuccessMessage"]);
-            using (NpgsqlConnection connection = api.OpenAuditDatabase())
-            using (var command = new NpgsqlCommand("SELECT EmailSendStatus, DialogStartTime, DialogEndTime, UserActionsStart FROM AuditLog WHERE EmailGUID = @g", connection))
-            {
-                command.Parameters.AddWithValue("g", emailGuid);
-                using (NpgsqlDataReader row = command.ExecuteReader())
-                {
-                    Assert.True(row.Read());
-                    Assert.True(row.GetBoolean(0));
-                    Assert.Equal(new[] { new DateTime(2024, 5, 6, 9, 0, 0), new DateTime(2024, 5, 6, 9, 2, 0), new DateTime(2024, 5, 6, 9, 1, 0) },
-                        new[] { row.GetDateTime(1), row.GetDateTime(2), row.GetDateTime(3) });
-                }
-            }
+            Assert.Equal(new object[] { true, new DateTime(2024, 5, 6, 9, 0, 0), new DateTime(2024, 5, 6, 9, 2, 0), new DateTime(2024, 5, 6, 9, 1, 0) },
+                api.AuditRow("SELECT EmailSendStatus, DialogStartTime, DialogEndTime, UserActionsStart FROM AuditLog WHERE EmailGUID = @g", emailGuid));
         }
 
         [Fact]
