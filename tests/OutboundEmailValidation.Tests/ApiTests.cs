@@ -185,7 +185,7 @@ namespace OutboundEmailValidation.Tests
             Assert.Equal(JTokenType.Null, result["SubjectValidationResult"].Type);
         }
 
-        /// <summary>Waits for the attachment checks (EmailAttachmentValidator) of the attachments issue.</summary>
+        /// <summary>The posted files reach the attachment and graphic checks (EmailAttachmentValidator).</summary>
         [Fact]
         public void AttachmentsAreHandedToAttachmentValidation()
         {
