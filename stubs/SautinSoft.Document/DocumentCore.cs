@@ -33,18 +33,14 @@ namespace SautinSoft.Document
         /// <summary>The document's paragraphs of plain text.</summary>
         public List<string> Paragraphs { get; } = new List<string>();
 
-        /// <summary>Loads an HTML file (.html, .htm) or a plain text file (.txt).</summary>
+        /// <summary>Loads an HTML file (.html, .htm).</summary>
         public static DocumentCore Load(string path)
         {
-            string text = File.ReadAllText(path);
-            var document = new DocumentCore();
             string extension = Path.GetExtension(path).ToLowerInvariant();
-            if (extension == ".txt")
-                document.Paragraphs.AddRange(text.Replace("\r\n", "\n").Split('\n'));
-            else if (extension == ".html" || extension == ".htm")
-                document.ReadHtml(text);
-            else
-                throw new NotSupportedException("Only .html, .htm and .txt files can be loaded: " + path);
+            if (extension != ".html" && extension != ".htm")
+                throw new NotSupportedException("Only .html and .htm files can be loaded: " + path);
+            var document = new DocumentCore();
+            document.ReadHtml(File.ReadAllText(path));
             return document;
         }
 
@@ -88,17 +84,11 @@ namespace SautinSoft.Document
             paragraph.Clear();
         }
 
-        /// <summary>Saves as .docx (a paragraph for each of the document's paragraphs) or as .txt.</summary>
+        /// <summary>Saves as .docx: a paragraph for each of the document's paragraphs.</summary>
         public void Save(string path)
         {
-            string extension = Path.GetExtension(path).ToLowerInvariant();
-            if (extension == ".txt")
-            {
-                File.WriteAllLines(path, Paragraphs);
-                return;
-            }
-            if (extension != ".docx")
-                throw new NotSupportedException("Only .docx and .txt files can be saved: " + path);
+            if (Path.GetExtension(path).ToLowerInvariant() != ".docx")
+                throw new NotSupportedException("Only .docx files can be saved: " + path);
             using (WordprocessingDocument document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
             {
                 MainDocumentPart main = document.AddMainDocumentPart();
