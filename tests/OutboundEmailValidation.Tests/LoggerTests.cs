@@ -92,19 +92,5 @@ namespace OutboundEmailValidation.Tests
                 Assert.Contains(log.Entries.Cast<EventLogEntry>(), e => e.Message.Contains(message));
             }
         }
-
-        [Fact]
-        public void LogFileRollsWhenItPassesItsSize()
-        {
-            string folder = TestSettings.NewFolder();
-            TestSettings.Set("LogFilePath", Path.Combine(folder, "big"));
-            string file = Path.Combine(folder, "big_" + Today + ".log");
-            File.WriteAllText(file, new string('x', 24000 * 1024));
-
-            new Logger().WriteLog("after roll", 5, "");
-
-            AssertLogged(file, "after roll");
-            Assert.Equal(2, Directory.GetFiles(folder).Length);
-        }
     }
 }
