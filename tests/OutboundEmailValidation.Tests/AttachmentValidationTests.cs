@@ -11,6 +11,7 @@ using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using OfficeOpenXml;
+using BRAVATO.API.CoreFeatures;
 using Ralvibex.OutboundEmailValidation.BL;
 using Ralvibex.OutboundEmailValidation.BL.Entities;
 using Ralvibex.OutboundEmailValidation.BL.Models;
@@ -21,11 +22,12 @@ using Xunit;
 using A = DocumentFormat.OpenXml.Drawing;
 using P = DocumentFormat.OpenXml.Presentation;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
+using AttachmentModel = BRAVATO.API.Models.AttachmentModel;
 using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
 
 namespace OutboundEmailValidation.Tests
 {
-    /// <summary>Jobs: validate attachments and graphics, extract a .zip attachment, convert a .docx to HTML.</summary>
+    /// <summary>Jobs: validate attachments and graphics, extract a .zip or .7z attachment, convert a .docx to HTML.</summary>
     public class AttachmentValidationTests
     {
         private const string Culture = "en-US";
@@ -202,17 +204,27 @@ namespace OutboundEmailValidation.Tests
             }
         }
 
-        [Fact]
-        public void ZipAttachmentIsExtractedAndItsFilesChecked()
+        [Theory]
+        [InlineData("bundle0.zip")]
+        [InlineData("bundle0.7z")]
+        public void ArchiveAttachmentIsExtractedAndItsFilesChecked(string name)
         {
-            string zip = Path.Combine(folder, "bundle0.zip");
-            WriteZip(zip, "setup.exe", "MZ");
+            string archive = Path.Combine(folder, name);
+            if (name.EndsWith(".zip"))
+            {
+                WriteZip(archive, "setup.exe", "MZ");
+            }
+            else
+            {
+                File.Copy(Path.Combine("Data", name), archive);
+            }
+            ConfigurationObject config = TestConfig.Load(client => SetFeature(client, "AttachmentScan", "Y", "ExtractZipFiles", "Y"));
 
-            new EmailAttachmentValidator().ExtractFiles(".zip", new FileInfo(zip), false);
-
-            // The API lists the extracted files in the folder named after the archive
-            FileInfo extracted = Assert.Single(new DirectoryInfo(zip.Replace(".zip", @"\")).GetFiles("*", SearchOption.AllDirectories));
-            AttachmentSectionModel result = Validate(extracted.FullName, client => SetFeature(client, "CheckUnRestrictedMimeTypes", "Y"));
+            // The API unpacks the archive and lists the files of the folder named after it
+            AttachmentModel zipped = new AttachmentModel { FileName = name, SavedPath = archive };
+            AttachmentModel extracted = Assert.Single(new AttachmentValidation(null).ExtractZipFIles(config, zipped, new List<AttachmentModel>()));
+            Assert.Equal("setup.exe", extracted.FileName);
+            AttachmentSectionModel result = Validate(extracted.SavedPath, client => SetFeature(client, "CheckUnRestrictedMimeTypes", "Y"));
             Assert.Equal(new[] { "This file type is not allowed." }, result.Errors);
         }
 

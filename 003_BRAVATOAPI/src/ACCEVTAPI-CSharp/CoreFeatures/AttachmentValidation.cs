@@ -270,7 +270,7 @@ namespace BRAVATO.API.CoreFeatures
                 var dinfo = new FileInfo(attachment.SavedPath);
                 attachmentVal.ExtractFiles(dinfo.Extension.ToLower(), dinfo, appConfiguration.IsAdminBuild);
 
-                DirectoryInfo d = new DirectoryInfo(attachment.SavedPath.Replace(".zip", @"\"));
+                DirectoryInfo d = new DirectoryInfo(attachment.SavedPath.Replace(dinfo.Extension, @"\"));
                 FileInfo[] Files = d.GetFiles("*", SearchOption.AllDirectories);
                 for (var fil = 0; fil < Files.Count(); fil++)
                 {
