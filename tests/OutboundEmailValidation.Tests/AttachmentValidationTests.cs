@@ -216,7 +216,7 @@ namespace OutboundEmailValidation.Tests
             }
             else
             {
-                File.Copy(Path.Combine("Data", name), archive);
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name), archive);
             }
             ConfigurationObject config = TestConfig.Load(client => SetFeature(client, "AttachmentScan", "Y", "ExtractZipFiles", "Y"));
 
