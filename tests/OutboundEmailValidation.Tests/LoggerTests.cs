@@ -92,5 +92,23 @@ namespace OutboundEmailValidation.Tests
                 Assert.Contains(log.Entries.Cast<EventLogEntry>(), e => e.Message.Contains(message));
             }
         }
+
+        [Fact]
+        public void LogsWithoutTheAdvanceSearchLoggingSetting()
+        {
+            string folder = TestSettings.NewFolder();
+            TestSettings.Set("LogFilePath", Path.Combine(folder, "catalog"));
+            TestSettings.Set("IsAdvanceSearchLoggingEnabled", null);
+            try
+            {
+                new Logger().WriteLog("catalog line", 5, "");
+            }
+            finally
+            {
+                TestSettings.Set("IsAdvanceSearchLoggingEnabled", "false");
+            }
+
+            AssertLogged(Path.Combine(folder, "catalog_" + Today + ".log"), "catalog line");
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace BravaTo.Logger
         public AuditLogSharedPathHelper()
         {
             _logger = new Ralvibex.OutboundEmailValidation.Logger.Implementations.Logger();
-            _isAdvanceSearchLoggingEnabled = Convert.ToBoolean((ConfigurationManager.AppSettings["IsAdvanceSearchLoggingEnabled"]).ToString());
+            _isAdvanceSearchLoggingEnabled = Convert.ToBoolean((ConfigurationManager.AppSettings["IsAdvanceSearchLoggingEnabled"])?.ToString());
 
         }
 
@@ -152,7 +152,7 @@ namespace BravaTo.Logger
                 {
                     using (RegistryKey key = RegistryKey.OpenBaseKey(Hive, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32))
                     {
-                        RegistryKey myKey = key.OpenSubKey(@"Volatile Environment");
+                        using (RegistryKey myKey = key.OpenSubKey(@"Volatile Environment"))
                         if (myKey != null)
                         {
                             Path = myKey.GetValue(sharedDrivEnvironmentVariable).ToString();
@@ -164,7 +164,7 @@ namespace BravaTo.Logger
                 {
                     using (RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32))
                     {
-                        RegistryKey myKey = key.OpenSubKey(@"Volatile Environment");
+                        using (RegistryKey myKey = key.OpenSubKey(@"Volatile Environment"))
                         if (myKey != null)
                         {
                             Path = myKey.GetValue(sharedDrivEnvironmentVariable).ToString();
@@ -194,7 +194,7 @@ namespace BravaTo.Logger
 
             try
             {
-                if (TypeOfPath == 2) //Shared drive
+                if (TypeOfPath == 2 || TypeOfPath == 4) //Shared drive, or shared environment variable path
                 {
                     foreach (var drive in DriveInfo.GetDrives())
                     {

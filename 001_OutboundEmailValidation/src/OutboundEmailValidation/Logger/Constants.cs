@@ -6,7 +6,7 @@ namespace Ralvibex.OutboundEmailValidation.Logger
         {
             Text = 1,
             Service = 3,
-            Event = 4
+            Event = 2
         }
     }
 }
