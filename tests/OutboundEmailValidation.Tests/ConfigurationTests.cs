@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Data;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using BravaTo.Searcher;
@@ -111,6 +114,100 @@ namespace OutboundEmailValidation.Tests
             Assert.Equal(("N", "exampleclient"), (search.AdvanceSearchValidator.AdvancedMatchingEnabled, search.AdvanceSearchValidator.SelectedClientNode));
             List<KeyValuePair<string, RegexValidator>> rules = new EmailWordSearchManager().GetRegExObjects(search, search.RecipientData);
             Assert.Equal(rule == null ? new string[0] : new[] { rule }, rules.Select(r => r.Key));
+        }
+
+        [Fact]
+        public void GivesNoConfigurationWhenAClientNodeCannotBeRead()
+        {
+            TestConfig.Write(client =>
+            {
+                var broken = new XElement(client);
+                broken.Element("Features").Element("CheckMeetings").Remove();
+                client.AddAfterSelf(broken);
+            });
+
+            Assert.Empty(new BRAVATO.ConfigurationManager.AppConfiguration().BuildConfigurationObject(1));
+        }
+
+        [Fact]
+        public void LogsWhyTheClientEntryCannotBeRead()
+        {
+            TestConfig.Write(client => client.AddBeforeSelf(new XElement("Client", new XAttribute("Name", "Other"), new XAttribute("Default", "N"))));
+            string folder = TestSettings.NewFolder() + Path.DirectorySeparatorChar;
+            TestSettings.Set("LogPath", folder);
+            try
+            {
+                Assert.Null(new XMLParser(1).GetXMLElementsByClientName("exampleclient", "", out _, out _, out _));
+            }
+            finally
+            {
+                TestSettings.Set("LogPath", "/tmp/evt-tests/errlog/");
+            }
+
+            Assert.Contains("GetXMLElementsByClientName", File.ReadAllText(folder + "EVTAPILog" + DateTime.Today.ToString("dd-MM-yy") + ".txt"));
+        }
+
+        public class Payment
+        {
+            public bool? Sent { get; set; }
+            public decimal? Amount { get; set; }
+            public Guid? Id { get; set; }
+        }
+
+        [Fact]
+        public void TurnsNullablePropertiesIntoColumnsOfTheirOwnType()
+        {
+            var payment = new Payment { Sent = true, Amount = 12.5m, Id = Guid.NewGuid() };
+
+            DataRow row = Common.TtypeToDataTable(payment).Rows[0];
+
+            Assert.Equal(new object[] { true, 12.5m, payment.Id }, row.ItemArray);
+        }
+
+        private static DataTable Table(string column, string value)
+        {
+            var table = new DataTable();
+            table.Columns.Add("Status");
+            table.Columns.Add(column);
+            table.Rows.Add("sent", value);
+            return table;
+        }
+
+        [Fact]
+        public void MergesTwoTablesThatShareAColumn()
+        {
+            DataTable merged = Common.MergeDataTables(Table("Subject", "s"), Table("Body", "b"));
+
+            Assert.Equal(new object[] { "sent", "s", "b" }, merged.Rows.Cast<DataRow>().Single().ItemArray);
+        }
+
+        [Fact]
+        public void MergesADataSetWhoseTablesShareAColumn()
+        {
+            var set = new DataSet();
+            set.Tables.Add(Table("Subject", "s"));
+            set.Tables.Add(Table("Body", "b"));
+
+            DataTable merged = Common.MergeDataSettoTable(set);
+
+            Assert.Equal(new object[] { "sent", "s", "b" }, merged.Rows.Cast<DataRow>().Single().ItemArray);
+        }
+
+        public enum Shade { Light, Dark }
+
+        public class Painted
+        {
+            public Shade Shade { get; set; }
+        }
+
+        [Fact]
+        public void CopiesAPropertyOfAnEnumType()
+        {
+            var copy = new Painted();
+
+            Common.CopyProperties(new Painted { Shade = Shade.Dark }, copy);
+
+            Assert.Equal(Shade.Dark, copy.Shade);
         }
     }
 }

@@ -322,6 +322,7 @@ namespace BRAVATO.ConfigurationManager
             catch (Exception ex)
             {
                 Logger.WriteToErrLog(ex, "BuildConfigurationObject");
+                configurationObjects.Clear();
             }
             return configurationObjects;
         }
@@ -415,7 +416,7 @@ namespace BRAVATO.ConfigurationManager
 
         private string GetPseudoNameFromDomain(string domain, int length)
         {
-            char[] chars = domain.Substring(0, length).ToUpper().ToCharArray();
+            char[] chars = domain.Substring(0, Math.Min(length, domain.Length)).ToUpper().ToCharArray();
             Array.Reverse(chars);
 
             return new string(chars);
@@ -519,6 +520,7 @@ namespace BRAVATO.ConfigurationManager
             catch (Exception ex)
             {
                 Logger.WriteToErrLog(ex, "GetTextSearchWordsManager");
+                return null;
             }
             return _eVTSearchManager;
         }

@@ -156,8 +156,9 @@ namespace BRAVATO.ConfigurationManager
                 }
                 return null;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.WriteToErrLog(ex, "GetXMLElementsByClientName");
                 toolversion = string.Empty;
                
                 isAdminBuild = string.Empty;

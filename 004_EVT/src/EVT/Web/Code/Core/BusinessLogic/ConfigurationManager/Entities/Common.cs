@@ -108,13 +108,25 @@ namespace BRAVATO.ConfigurationManager.Entities
             {
                 ctype = typeof(DateTime);
             }
-            else if (propname.Contains("bool"))
+            else if (propname.Contains("Boolean"))
             {
                 ctype = typeof(bool);
             }
-            else if (propname.Contains("short"))
+            else if (propname.Contains("Int16"))
             {
                 ctype = typeof(short);
+            }
+            else if (propname.Contains("Int64"))
+            {
+                ctype = typeof(long);
+            }
+            else if (propname.Contains("Decimal"))
+            {
+                ctype = typeof(decimal);
+            }
+            else if (propname.Contains("Guid"))
+            {
+                ctype = typeof(Guid);
             }
             return ctype;
         }
@@ -127,15 +139,13 @@ namespace BRAVATO.ConfigurationManager.Entities
 
             //Adding rows to the new table
             object[] objArr = new object[dt3.Columns.Count];
-            int columnCtr = 0;
             if (dt1.Rows.Count > 0)
             {
                 foreach (DataRow dr in dt1.Rows)
                 {
                     foreach (DataColumn dc in dt1.Columns)
                     {
-                        objArr[columnCtr] = dr[dc].ToString();
-                        columnCtr += 1;
+                        objArr[dt3.Columns.IndexOf(dc.ColumnName)] = dr[dc].ToString();
                     }
                 }
             }
@@ -145,8 +155,7 @@ namespace BRAVATO.ConfigurationManager.Entities
                 {
                     foreach (DataColumn dc in dt2.Columns)
                     {
-                        objArr[columnCtr] = dr[dc].ToString();
-                        columnCtr += 1;
+                        objArr[dt3.Columns.IndexOf(dc.ColumnName)] = dr[dc].ToString();
                     }
                 }
             }
@@ -168,7 +177,6 @@ namespace BRAVATO.ConfigurationManager.Entities
             dt1 = dt1.Clone();
             //Adding rows to the new table
             object[] objArr = new object[dt1.Columns.Count];
-            int columnCtr = 0;
             if (DS?.Tables != null && DS.Tables.Count > 0)
             {
                 foreach (DataTable tbl in DS.Tables)
@@ -179,8 +187,7 @@ namespace BRAVATO.ConfigurationManager.Entities
                         {
                             foreach (DataColumn dc in tbl.Columns)
                             {
-                                objArr[columnCtr] = dr[dc].ToString();
-                                columnCtr += 1;
+                                objArr[dt1.Columns.IndexOf(dc.ColumnName)] = dr[dc].ToString();
                             }
                         }
                     }
@@ -230,7 +237,7 @@ namespace BRAVATO.ConfigurationManager.Entities
                 }
 
                 // recursion
-                if (!t.ToString().StartsWith("System") && !(t.IsArray))
+                if (!t.ToString().StartsWith("System") && !(t.IsArray) && !t.IsValueType)
                 {
                     Console.WriteLine("\tRecursion on: " + pi.Name);
                     object defaultValue = t.GetConstructor(Type.EmptyTypes).Invoke(null);
