@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -8,6 +9,8 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Xml.Linq;
+using BRAVATO.API.Providers;
+using Microsoft.Owin.Security.OAuth;
 using Newtonsoft.Json.Linq;
 using Npgsql;
 using Xunit;
@@ -154,6 +157,23 @@ namespace OutboundEmailValidation.Tests
             Assert.Equal("invalid_credentials", (string)ApiFixture.Json(wrong)["error"]);
 
             Assert.Equal(HttpStatusCode.Unauthorized, api.Post("api/LogSummary", new StringContent("{}", Encoding.UTF8, "application/json"), false).StatusCode);
+        }
+
+        [Fact]
+        public void TokenIsGivenForAClientIdConfiguredInUpperCase()
+        {
+            string clientId = api.Setting("clientID").ToUpper();
+            TestSettings.Set("clientID", clientId);
+            TestSettings.Set("apiKey", "example-key");
+            var options = new OAuthAuthorizationServerOptions();
+            var validation = new OAuthValidateClientAuthenticationContext(options, new NameValueCollection { ["client_id"] = clientId, ["client_secret"] = "example-key" });
+            var grant = new OAuthGrantClientCredentialsContext(options, clientId);
+
+            new AppOAuthProvider().ValidateClientAuthentication(validation).Wait();
+            new AppOAuthProvider().GrantClientCredentials(grant).Wait();
+
+            Assert.True(validation.IsValidated);
+            Assert.True(grant.IsValidated, grant.ErrorDescription);
         }
 
         [Fact]

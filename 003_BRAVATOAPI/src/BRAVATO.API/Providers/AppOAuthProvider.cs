@@ -42,9 +42,10 @@ namespace BRAVATO.API.Providers
         {
             Guid guid;
             Guid.TryParse(context.ClientId, out guid);
+            Guid configuredGuid;
 
             bool isValidClient =
-                (System.Configuration.ConfigurationManager.AppSettings["ClientId"] == guid.ToString());
+                Guid.TryParse(System.Configuration.ConfigurationManager.AppSettings["ClientId"], out configuredGuid) && configuredGuid == guid;
             if (!isValidClient)
             {
                 context.SetError("invalid_grant", "Invaild client.");
