@@ -4,6 +4,8 @@ using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Xml.Linq;
 using BravaTo.LanguagePack;
 using BravaTo.Searcher;
@@ -23,6 +25,7 @@ using A = DocumentFormat.OpenXml.Drawing;
 using P = DocumentFormat.OpenXml.Presentation;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using AttachmentModel = BRAVATO.API.Models.AttachmentModel;
+using EmailItemsModel = BRAVATO.API.Models.EmailItemsModel;
 using ConfigurationObject = BRAVATO.ConfigurationManager.Entities.ConfigurationObject;
 
 namespace OutboundEmailValidation.Tests
@@ -241,6 +244,47 @@ namespace OutboundEmailValidation.Tests
             XElement image = body.Descendants().Single(element => element.Name.LocalName == "img");
             Assert.StartsWith("data:image/png;base64,", (string)image.Attribute("src"));
             Assert.Equal("logo", (string)image.Attribute("alt"));
+        }
+
+        [Fact]
+        public void UploadThatCannotBeSavedFailsTheAttachmentCheck()
+        {
+            ConfigurationObject config = TestConfig.Load();
+            EmailItemsModel email = Upload("notes.txt", new string('r', 251) + ".txt");
+
+            using (EmailValidationManager manager = new EmailValidationManager())
+            {
+                Assert.ThrowsAny<IOException>(() => new AttachmentValidation(manager).AttachmentValidationResult(config, email).GetAwaiter().GetResult());
+            }
+            Assert.Empty(Directory.GetDirectories(folder));
+        }
+
+        [Fact]
+        public void UploadsAreRemovedWhenAttachmentScanIsOff()
+        {
+            ConfigurationObject config = TestConfig.Load(client => SetFeature(client, "AttachmentScan", "N"));
+            EmailItemsModel email = Upload("notes.txt");
+
+            Assert.Null(new AttachmentValidation(null).AttachmentValidationResult(config, email).Result);
+            Assert.Empty(Directory.GetDirectories(folder));
+        }
+
+        /// <summary>An email from alice to bob whose files were posted to the API (APIFilePath is the test's folder).</summary>
+        private EmailItemsModel Upload(params string[] names)
+        {
+            TestSettings.Set("APIFilePath", folder);
+            EmailItemsModel email = new EmailItemsModel { ClientId = 1, LoggedInUser = "agent", provider = new MultipartFormDataStreamProvider(folder) };
+            email.Recipient.From = "alice@example.com";
+            email.Recipient.To.Add("bob@partner.example");
+            foreach (string name in names)
+            {
+                HttpContentHeaders headers = new StringContent("").Headers;
+                headers.ContentDisposition = new ContentDispositionHeaderValue("form-data") { Name = "\"file\"", FileName = "\"" + name + "\"" };
+                string upload = Path.Combine(folder, "BodyPart_" + Guid.NewGuid());
+                File.WriteAllText(upload, "meeting notes");
+                email.provider.FileData.Add(new MultipartFileData(headers, upload));
+            }
+            return email;
         }
 
         private AttachmentSectionModel Validate(string path, Action<XElement> changeClient)

@@ -13,6 +13,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Mail;
+using System.Threading;
 using System.Threading.Tasks;
 using SearchResults = BRAVATO.API.Models.SearchResults;
 
@@ -119,6 +120,7 @@ namespace BRAVATO.API.CoreFeatures
                     di.Delete(true);
                     Directory.CreateDirectory(basePath);
                 }
+                tempFilePath = basePath;
                 int youyardog = 0;
                 foreach (var fd in provider.FileData)
                 {
@@ -160,7 +162,7 @@ namespace BRAVATO.API.CoreFeatures
             catch (Exception ex)
             {
                 Logger.WriteToErrLog(ex, "AddAttachment");
-                return attachmentsList;
+                throw;
             }
         }
 
@@ -182,10 +184,12 @@ namespace BRAVATO.API.CoreFeatures
             }
             catch (Exception ex)
             {
-
+                PerformClear();
+                throw;
             }
             if (appConfiguration.CheckAttachmentsScan == false || emailItems.provider.FileData.Count == 0)
             {
+                PerformClear();
                 return null;
             }
 
@@ -219,10 +223,11 @@ namespace BRAVATO.API.CoreFeatures
                     var attachCount = 0;
                     Parallel.ForEach(emailItems.Attachments, attachment =>
                     {
+                        int number = Interlocked.Increment(ref attachCount);
                         FileInfo file = new FileInfo(attachment.SavedPath);
                         if (!string.IsNullOrEmpty(file.Extension) && !appConfiguration.GraphicMimeTypes.Contains(file.Extension.Substring(1).ToLower()) && appConfiguration.CheckAttachmentsScan)
                         {
-                            var the = ValidateEmailAttachment(appConfiguration, emailItems, attachment.SavedPath, attCount,attachCount + 1);
+                            var the = ValidateEmailAttachment(appConfiguration, emailItems, attachment.SavedPath, attCount,number);
                             lock (resultLock)
                             {
                                 GetAttachmentobj(the, attachment, ref attachmentres);
@@ -230,13 +235,12 @@ namespace BRAVATO.API.CoreFeatures
                         }
                         if (!string.IsNullOrEmpty(file.Extension) && appConfiguration.GraphicMimeTypes.Contains(file.Extension.Substring(1).ToLower()) && appConfiguration.CheckGraphicsAttachments)
                         {
-                            var the2 = LoadGraphicsSection(attachment.SavedPath, appConfiguration.GraphicMimeTypes, attachCount + 1);
+                            var the2 = LoadGraphicsSection(attachment.SavedPath, appConfiguration.GraphicMimeTypes, number);
                             lock (resultLock)
                             {
                                 GetGraphicobj(the2, attachment, ref attachmentres);
                             }
                         }
-                        attachCount += 1;
                     });
                 }
             }
