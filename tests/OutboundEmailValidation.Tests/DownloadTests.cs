@@ -165,5 +165,37 @@ namespace OutboundEmailValidation.Tests
             Assert.Equal(Today, LastUpdate(master, "Supervisor"));
             Assert.Equal("S1 boss@example.com", string.Join(";", manager.GetSupervisorlistFromFile("N", "Acme", encrypted).Select(s => s.SupervisorCode + " " + s.SupervisorName)));
         }
+
+        [Theory]
+        [InlineData("Catalog", "SharePoint")]
+        [InlineData("Catalog", "NetworkDrive")]
+        [InlineData("Supervisor", "SharePoint")]
+        [InlineData("Supervisor", "NetworkDrive")]
+        public async Task FailedEncryptionLeavesNoPlainFileAndNoUpdate(string fileType, string connectionType)
+        {
+            string master = WriteMaster(fileType, 3);
+            bool catalog = fileType == "Catalog";
+            string name = catalog ? "EVTCATALOG_Acme" : "EVTSupervisorDetails_Acme", plain = name + (catalog ? ".xml" : ".csv");
+            WriteShareFile(Path.Combine("Lists", plain), catalog ? Catalog("Email", "new@example.com") : "id,supervisormail\nS1,boss@example.com\n", 1);
+            // the encrypted file cannot be written: a folder has its name
+            Directory.CreateDirectory(Path.Combine(files, name + ".evt"));
+            string path = connectionType == "SharePoint" ? "/Lists" : Path.Combine(share, "Lists");
+            CatalogMaintenanceOptions options = CatalogOptions(connectionType, path);
+            options.CatalogFileEncryption = true;
+            var supervisorOptions = new SupervisorMaintenanceOptions { ClientAccountName = "Acme", URL = Site, Path = path, SupervisorFileUpdateFrequency = 2, SupervisorFileEncryption = true };
+
+            bool downloaded = false;
+            if (connectionType == "SharePoint" && catalog)
+                new SharePointManager().DownloadCatalogFileFromSharePoint(options, files, "N");
+            else if (connectionType == "SharePoint")
+                new SharePointManager().DownloadSupervisorList(files, supervisorOptions, "N");
+            else
+                downloaded = catalog ? await new NetworkDriveManager().DownloadCatalogFileFromNetworkDrive(options, files, "N")
+                    : await new NetworkDriveManager().DownloadSupervisorFileFromNetworkDrive(supervisorOptions, files, "N");
+
+            Assert.False(downloaded);
+            Assert.False(File.Exists(Path.Combine(files, plain)));
+            Assert.Equal(DateTime.Now.AddDays(-3).ToString("yyyy-MM-dd"), LastUpdate(master, fileType));
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             UInt32 cbSize,
             [MarshalAs(UnmanagedType.LPStr)] string pwzMimeProposed,
             UInt32 dwMimeFlags,
-            out UInt32 ppwzMimeOut,
+            out IntPtr ppwzMimeOut,
             UInt32 dwReserverd
         );
 
@@ -36,7 +36,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 throw new FileNotFoundException(filename + " not found");
 
             byte[] buffer = new byte[256];
-            using (FileStream fs = new FileStream(filename, FileMode.Open))
+            using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
             {
                 if (fs.Length >= 256)
                     fs.Read(buffer, 0, 256);
@@ -45,9 +45,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             try
             {
-                System.UInt32 mimetype;
-                FindMimeFromData(0, null, buffer, 256, null, 0, out mimetype, 0);
-                System.IntPtr mimeTypePtr = new IntPtr(mimetype);
+                System.IntPtr mimeTypePtr;
+                FindMimeFromData(0, null, buffer, 256, null, 0, out mimeTypePtr, 0);
                 string mime = Marshal.PtrToStringUni(mimeTypePtr);
                 Marshal.FreeCoTaskMem(mimeTypePtr);
                 return mime;
@@ -190,6 +189,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             {
                                                 _logger.WriteLog("DownloadCatalogFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
                                             }
+                                            File.Delete(_filePath);
+                                            throw;
                                         }
                                     }
 
@@ -215,6 +216,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             catch (Exception ex)
             {
+                _isSuccess = false;
                 if (_isAdvanceSearchLoggingEnabled)
                 {
 
@@ -224,7 +226,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
             if (_isAdvanceSearchLoggingEnabled)
             {
-                _logger.WriteLog("DownloadCatalogFileFromNetworkDrive()-EndClient = " + clientCatalogMaintenanceOptions.ClientAccountName, 5, "");
+                _logger.WriteLog("DownloadCatalogFileFromNetworkDrive()-EndClient = " + clientCatalogMaintenanceOptions?.ClientAccountName, 5, "");
             }
             return _isSuccess;
         }
@@ -337,6 +339,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         {
 
                                             _logger.WriteLog("DownloadSupervisorList():Exception1 " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                                            File.Delete(_filePath);
+                                            throw;
                                         }
                                     }
                                     else
@@ -370,6 +374,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             catch (Exception ex)
             {
+                _isSuccess = false;
                 if (_isAdvanceSearchLoggingEnabled)
                 {
                     _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
@@ -409,6 +414,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         public bool CheckNetworkDriveConnected(string drivePath)
         {
+            IsNetworkDriveConnected = false;
             foreach (DriveInfo _drive in DriveInfo.GetDrives())
             {
                 if (_drive.DriveType == DriveType.Network && _drive.IsReady)

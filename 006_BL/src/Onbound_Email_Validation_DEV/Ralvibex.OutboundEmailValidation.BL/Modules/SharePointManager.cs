@@ -171,6 +171,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                                 this._logger.WriteLog("DownloadCatalogFile():Exception " + catalogEncryptException.Message + (catalogEncryptException.InnerException != null ? catalogEncryptException.InnerException.Message : ""), 5, "");
 
                                             }
+                                            System.IO.File.Delete(catalogXMLPath);
+                                            throw;
                                         }
                                     }
 
@@ -206,7 +208,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             if (_isAdvanceSearchLoggingEnabled)
             {
-                this._logger.WriteLog("DownloadCatalogFileFromSharePoint()-EndClient = " + clientCatalogMaintenanceOptions.ClientAccountName, 5, "");
+                this._logger.WriteLog("DownloadCatalogFileFromSharePoint()-EndClient = " + clientCatalogMaintenanceOptions?.ClientAccountName, 5, "");
             }
         }
 
@@ -336,6 +338,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         catch (Exception supervisorEncryptException)
                                         {
                                             this._logger.WriteLog("DownloadSupervisorList():Exception1 " + supervisorEncryptException.Message + (supervisorEncryptException.InnerException != null ? supervisorEncryptException.InnerException.Message : ""), 5, "");
+                                            System.IO.File.Delete(supervisorCSVPath);
+                                            throw;
                                         }
                                     }
                                     else
