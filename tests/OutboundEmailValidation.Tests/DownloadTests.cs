@@ -197,5 +197,13 @@ namespace OutboundEmailValidation.Tests
             Assert.False(File.Exists(Path.Combine(files, plain)));
             Assert.Equal(DateTime.Now.AddDays(-3).ToString("yyyy-MM-dd"), LastUpdate(master, fileType));
         }
+
+        [Fact]
+        public void SupervisorListIsReadPastBlankAndShortLines()
+        {
+            File.WriteAllText(Path.Combine(files, "EVTSupervisorDetails_Acme.csv"), "id,supervisormail\nS1,boss@example.com\n\nS2\nS3,chief@example.com\n");
+
+            Assert.Equal("S1 boss@example.com;S3 chief@example.com", string.Join(";", new SupervisorDownloadManager().GetSupervisorlistFromFile("N", "Acme", false).Select(s => s.SupervisorCode + " " + s.SupervisorName)));
+        }
     }
 }

@@ -91,7 +91,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
                                         if (_networkdrive.CheckNetworkDriveConnected(client.Path))
                                         {
 
-                                            CatalogThreadStatus = Task.Factory.StartNew(async () => await _networkdrive.DownloadSupervisorFileFromNetworkDrive(client, fileInfoCatalogInstallableLocation.Directory.FullName, IsAdminBuild));
+                                            CatalogThreadStatus = Task.Factory.StartNew(async () => await _networkdrive.DownloadSupervisorFileFromNetworkDrive(client, fileInfoCatalogInstallableLocation.Directory.FullName, IsAdminBuild)).Unwrap();
                                         }
                                         else
                                         {
@@ -234,7 +234,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
                         {
                             string[] rows = streamReader.ReadLine().Split(',');
                             DataRow dr = dtable.NewRow();
-                            for (int i = 0; i < headers.Length; i++)
+                            for (int i = 0; i < headers.Length && i < rows.Length; i++)
                             {
                                 dr[i] = rows[i];
                             }

@@ -77,7 +77,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
                                             CatalogThreadStatus = Task.Factory.StartNew<Task>(async () =>
                                             {
                                                 await _networkdrive.DownloadCatalogFileFromNetworkDrive(client, fileInfoCatalogInstallableLocation.Directory.FullName, _catalogFileReader.IsAdminAccess);
-                                            });
+                                            }).Unwrap();
                                         }
                                         else
                                         {
