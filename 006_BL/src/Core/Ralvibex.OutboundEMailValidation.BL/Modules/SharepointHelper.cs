@@ -105,12 +105,12 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     var ws = package.Workbook.Worksheets[fileType + "LastUpdateDetails"];
                     var row = from cell in ws.Cells["a:a"]
-                              where cell.Value.ToString().Equals(clientName)
+                              where Convert.ToString(cell.Value).Equals(clientName)
                               select ws.Cells[cell.Start.Row, 1].Text;
                     if (row.FirstOrDefault() != null)
                     {
                         var refRow = from cell in ws.Cells["a:a"]
-                                     where cell.Value.ToString().Equals(clientName)
+                                     where Convert.ToString(cell.Value).Equals(clientName)
                                      select ws.Cells[cell.Start.Row, 2];
                         if (refRow.Any())
                         {
@@ -121,7 +121,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else
                     {
-                        int nextEmptyRow = ws.Cells.Where(cell => !string.IsNullOrEmpty(cell.Value?.ToString() ?? string.Empty)).LastOrDefault().End.Row;
+                        int nextEmptyRow = ws.Cells.Where(cell => !string.IsNullOrEmpty(cell.Value?.ToString() ?? string.Empty)).LastOrDefault()?.End.Row ?? 0;
                         ws.Cells[nextEmptyRow + 1, 1].Value = clientName;
                         ws.Cells[nextEmptyRow + 1, 2].Value = lastUpdate;
 
@@ -144,7 +144,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             List<int> intRows = new List<int>();
             // set count up to last filled row on the sheet
             // loop through each row on the sheet to check for data
-            for (int i = ws.Cells.Where(cell => !string.IsNullOrEmpty(cell.Value?.ToString() ?? string.Empty)).LastOrDefault().End.Row; i >= 1; i--)
+            for (int i = ws.Cells.Where(cell => !string.IsNullOrEmpty(cell.Value?.ToString() ?? string.Empty)).LastOrDefault()?.End.Row ?? 0; i >= 1; i--)
             {
                 // set a ExcelRange object to a specific row, from the first cell to the last.
                 // and using Any() check to see if there is any data int he specific row. If there is
@@ -272,7 +272,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     {
                         var ws = package.Workbook.Worksheets[fileType + "LastUpdateDetails"];
                         var row = from cell in ws.Cells["a:a"]
-                                  where cell.Value.ToString().Equals(clientName)
+                                  where Convert.ToString(cell.Value).Equals(clientName)
                                   select ws.Cells[cell.Start.Row, 2];
                         if (row.Any())
                         {
