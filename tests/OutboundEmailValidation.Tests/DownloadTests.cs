@@ -205,5 +205,25 @@ namespace OutboundEmailValidation.Tests
 
             Assert.Equal("S1 boss@example.com;S3 chief@example.com", string.Join(";", new SupervisorDownloadManager().GetSupervisorlistFromFile("N", "Acme", false).Select(s => s.SupervisorCode + " " + s.SupervisorName)));
         }
+
+        [Fact]
+        public void EncryptionKeyIsTheConfiguredPassphrase()
+        {
+            string plain = Path.Combine(files, "list.csv"), encrypted = Path.Combine(files, "list.evt"), read = null;
+            File.WriteAllText(plain, "id,supervisormail");
+            TestSettings.Set("CatalogEncryptionPassphrase", "a passphrase of this installation");
+            try
+            {
+                new EncryptDecrypt().EncryptFile(plain, encrypted, "N");
+                Assert.Equal("id,supervisormail", File.ReadAllText(new EncryptDecrypt().DecryptFile(encrypted, "N")));
+            }
+            finally
+            {
+                TestSettings.Set("CatalogEncryptionPassphrase", null);
+            }
+
+            try { read = File.ReadAllText(new EncryptDecrypt().DecryptFile(encrypted, "N")); } catch (System.Security.Cryptography.CryptographicException) { }
+            Assert.NotEqual("id,supervisormail", read);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -6,7 +7,8 @@ namespace BravaTo.Encryptor
 {
     /// <summary>
     /// Encrypts the downloaded catalog and supervisor files (.evt) and gives back readable copies.
-    /// AES-256 (CBC, PKCS7); the key is derived (PBKDF2) from the product passphrase and the admin-build flag,
+    /// AES-256 (CBC, PKCS7); the key is derived (PBKDF2) from the passphrase and the admin-build flag,
+    /// the passphrase being the appSetting CatalogEncryptionPassphrase, else the product passphrase,
     /// so a file decrypts only with the flag it was encrypted with. The file holds the random IV, then the cipher text.
     /// </summary>
     public class EncryptDecrypt
@@ -37,15 +39,23 @@ namespace BravaTo.Encryptor
         public string DecryptFile(string encryptedFilePath, string isAdminAccess = "N")
         {
             string decryptedFilePath = Path.GetTempFileName();
-            using (Aes aes = CreateAes(isAdminAccess))
-            using (FileStream input = File.OpenRead(encryptedFilePath))
+            try
             {
-                aes.IV = new BinaryReader(input, Encoding.UTF8, true).ReadBytes(aes.BlockSize / 8);
-                using (CryptoStream crypto = new CryptoStream(input, aes.CreateDecryptor(), CryptoStreamMode.Read))
-                using (FileStream output = File.Create(decryptedFilePath))
+                using (Aes aes = CreateAes(isAdminAccess))
+                using (FileStream input = File.OpenRead(encryptedFilePath))
                 {
-                    crypto.CopyTo(output);
+                    aes.IV = new BinaryReader(input, Encoding.UTF8, true).ReadBytes(aes.BlockSize / 8);
+                    using (CryptoStream crypto = new CryptoStream(input, aes.CreateDecryptor(), CryptoStreamMode.Read))
+                    using (FileStream output = File.Create(decryptedFilePath))
+                    {
+                        crypto.CopyTo(output);
+                    }
                 }
+            }
+            catch
+            {
+                File.Delete(decryptedFilePath);
+                throw;
             }
             return decryptedFilePath;
         }
@@ -53,7 +63,7 @@ namespace BravaTo.Encryptor
         private static Aes CreateAes(string isAdminBuild)
         {
             Aes aes = Aes.Create();
-            using (Rfc2898DeriveBytes key = new Rfc2898DeriveBytes(Passphrase + isAdminBuild, Salt, 1000))
+            using (Rfc2898DeriveBytes key = new Rfc2898DeriveBytes((ConfigurationManager.AppSettings["CatalogEncryptionPassphrase"] ?? Passphrase) + isAdminBuild, Salt, 1000))
             {
                 aes.Key = key.GetBytes(32);
             }
