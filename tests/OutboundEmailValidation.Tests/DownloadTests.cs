@@ -165,5 +165,65 @@ namespace OutboundEmailValidation.Tests
             Assert.Equal(Today, LastUpdate(master, "Supervisor"));
             Assert.Equal("S1 boss@example.com", string.Join(";", manager.GetSupervisorlistFromFile("N", "Acme", encrypted).Select(s => s.SupervisorCode + " " + s.SupervisorName)));
         }
+
+        [Theory]
+        [InlineData("Catalog", "SharePoint")]
+        [InlineData("Catalog", "NetworkDrive")]
+        [InlineData("Supervisor", "SharePoint")]
+        [InlineData("Supervisor", "NetworkDrive")]
+        public async Task FailedEncryptionLeavesNoPlainFileAndNoUpdate(string fileType, string connectionType)
+        {
+            string master = WriteMaster(fileType, 3);
+            bool catalog = fileType == "Catalog";
+            string name = catalog ? "EVTCATALOG_Acme" : "EVTSupervisorDetails_Acme", plain = name + (catalog ? ".xml" : ".csv");
+            WriteShareFile(Path.Combine("Lists", plain), catalog ? Catalog("Email", "new@example.com") : "id,supervisormail\nS1,boss@example.com\n", 1);
+            // the encrypted file cannot be written: a folder has its name
+            Directory.CreateDirectory(Path.Combine(files, name + ".evt"));
+            string path = connectionType == "SharePoint" ? "/Lists" : Path.Combine(share, "Lists");
+            CatalogMaintenanceOptions options = CatalogOptions(connectionType, path);
+            options.CatalogFileEncryption = true;
+            var supervisorOptions = new SupervisorMaintenanceOptions { ClientAccountName = "Acme", URL = Site, Path = path, SupervisorFileUpdateFrequency = 2, SupervisorFileEncryption = true };
+
+            bool downloaded = false;
+            if (connectionType == "SharePoint" && catalog)
+                new SharePointManager().DownloadCatalogFileFromSharePoint(options, files, "N");
+            else if (connectionType == "SharePoint")
+                new SharePointManager().DownloadSupervisorList(files, supervisorOptions, "N");
+            else
+                downloaded = catalog ? await new NetworkDriveManager().DownloadCatalogFileFromNetworkDrive(options, files, "N")
+                    : await new NetworkDriveManager().DownloadSupervisorFileFromNetworkDrive(supervisorOptions, files, "N");
+
+            Assert.False(downloaded);
+            Assert.False(File.Exists(Path.Combine(files, plain)));
+            Assert.Equal(DateTime.Now.AddDays(-3).ToString("yyyy-MM-dd"), LastUpdate(master, fileType));
+        }
+
+        [Fact]
+        public void SupervisorListIsReadPastBlankAndShortLines()
+        {
+            File.WriteAllText(Path.Combine(files, "EVTSupervisorDetails_Acme.csv"), "id,supervisormail\nS1,boss@example.com\n\nS2\nS3,chief@example.com\n");
+
+            Assert.Equal("S1 boss@example.com;S3 chief@example.com", string.Join(";", new SupervisorDownloadManager().GetSupervisorlistFromFile("N", "Acme", false).Select(s => s.SupervisorCode + " " + s.SupervisorName)));
+        }
+
+        [Fact]
+        public void EncryptionKeyIsTheConfiguredPassphrase()
+        {
+            string plain = Path.Combine(files, "list.csv"), encrypted = Path.Combine(files, "list.evt"), read = null;
+            File.WriteAllText(plain, "id,supervisormail");
+            TestSettings.Set("CatalogEncryptionPassphrase", "a passphrase of this installation");
+            try
+            {
+                new EncryptDecrypt().EncryptFile(plain, encrypted, "N");
+                Assert.Equal("id,supervisormail", File.ReadAllText(new EncryptDecrypt().DecryptFile(encrypted, "N")));
+            }
+            finally
+            {
+                TestSettings.Set("CatalogEncryptionPassphrase", null);
+            }
+
+            try { read = File.ReadAllText(new EncryptDecrypt().DecryptFile(encrypted, "N")); } catch (System.Security.Cryptography.CryptographicException) { }
+            Assert.NotEqual("id,supervisormail", read);
+        }
     }
 }
