@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -206,11 +207,11 @@ namespace OutboundEmailValidation.Tests
         }
 
         /// <summary>The search results of one section of a mail to anna@alpha.com, as the add-in asks for them</summary>
-        private List<SearchResults> SearchSection(string section, string text, SearchValidator validator, string attachmentType = ".txt")
+        private List<SearchResults> SearchSection(string section, string text, SearchValidator validator, string attachmentType = ".txt", bool withMatchData = true)
         {
             XDocument catalog = PlaceCatalog(CatalogFormat.XML).LoadCatalogFile();
             List<string> recipients = List("anna@alpha.com");
-            AdvancedMatchCatalogData data = MatchData(CatalogFormat.XML, catalog, "anna@alpha.com");
+            AdvancedMatchCatalogData data = withMatchData ? MatchData(CatalogFormat.XML, catalog, "anna@alpha.com") : null;
             var manager = new EmailValidationManager();
             switch (section)
             {
@@ -265,6 +266,34 @@ namespace OutboundEmailValidation.Tests
         [Theory]
         [InlineData("Subject")]
         [InlineData("Body")]
+        [InlineData("Attachment")]
+        public void AnAdvanceSearchThatFailsIsToBeInspectedManually(string section)
+        {
+            List<SearchResults> results = SearchSection(section, "Confidential: offer P-100", MatchingConfig(section, true), withMatchData: false);
+
+            Assert.Equal(new[] { "TargetSearch False: " + Text("AS_Recipient_Validation_Msg"), "UnExpectedSearch False: ", " False: Confidential" }, results.Select(Describe));
+        }
+
+        [Theory]
+        [InlineData("Subject")]
+        [InlineData("Body")]
+        [InlineData("Attachment")]
+        public void ASectionWithoutSearchRulesHasNoAdvanceSearchResults(string section)
+        {
+            var manager = new EmailAdvanceSearchManager();
+            string file = Docx("Offer P-100");
+            List<SearchResults> results = section == "Subject" ? manager.AdvanceSearchSubjectValidations(null, "Offer P-100", resources, "en-US", List("anna@alpha.com"), null, false, null)
+                : section == "Body" ? manager.AdvanceSearchBodyValidations(file, "HTML", "Offer P-100", null, true, new List<PrecheckDetails>(), List("anna@alpha.com"), null, new BypassViewDetails(),
+                    "en-US", resources, null, false, out _, out _, out _, null)
+                : manager.AdvanceSearchAttachmentValidations(null, new FileInfo(file), false, List("docx"), out _, new List<PrecheckDetails>(), null, List("anna@alpha.com"), false,
+                    out _, out _, out _, "en-US", resources, null, false, null);
+
+            Assert.Empty(results);
+        }
+
+        [Theory]
+        [InlineData("Subject")]
+        [InlineData("Body")]
         public void FallsBackToTheBasicSearchWhenAdvanceMatchingIsOff(string section)
         {
             List<SearchResults> results = SearchSection(section, "Confidential: offer P-100, not P-300", MatchingConfig(section, false));
@@ -284,6 +313,63 @@ namespace OutboundEmailValidation.Tests
             Assert.Equal(new[] { "anna@alpha.com", "anna@alpha.com", "alpha.com" }, data.EmailsInCatalog.Append(data.FirstRecipient).Append(data.FirstRecipientDomain));
             Assert.Equal(new Dictionary<string, string> { ["ProjectCode"] = "P-100", ["CustomerNo"] = "C-1;C-2" }, data.CatalogLookUpValue);
             Assert.Equal(new[] { "C-3", "C-4", "C-5", "C-9", "P-101", "P-200", "P-300", "P-900" }, data.UnexpectedValuesFromCatalog.OrderBy(value => value));
+        }
+
+        [Fact]
+        public void AFailedCatalogLookUpIsLogged()
+        {
+            XDocument catalog = PlaceCatalog(CatalogFormat.XML).LoadCatalogFile();
+            using (var log = new EventLog("Application"))
+            {
+                int entries = log.Entries.Count;
+                MatchData(CatalogFormat.XML, catalog, "");
+                Assert.Equal(entries + 1, log.Entries.Count);
+            }
+        }
+
+        [Fact]
+        public void AClientMissingFromTheConstantsIsNotReadAsValid()
+        {
+            XDocument catalog = PlaceCatalog(CatalogFormat.XML).LoadCatalogFile();
+            ICatalogFileReader reader = new CatalogFileReader();
+
+            List<RecipientSectionModel> results = new EmailValidationManager().ValidateAdvanceSearchRecipients(null, List("anna@alpha.com;x@delta.com"), List("anna@alpha.com"),
+                List("x@delta.com"), new List<string>(), true, false, new List<string>(), false, "Both", true, false, "en-US", resources, catalog, new List<string>(), "other",
+                Options(CatalogFormat.XML), null, 1);
+
+            Assert.True(reader.AdvanceSearchErrorCheck(List("anna@alpha.com"), "other", "Both", catalog, new List<string>(), null, 1));
+            Assert.Equal(new[] { "anna@alpha.com", "x@delta.com" }, results.Select(result => result.recipientEmail));
+            Assert.All(results, result => Assert.Equal(Text("AS_Recipient_Validation_Msg"), result.Warnings.Single()));
+        }
+
+        [Fact]
+        public void TheClientCatalogChecksAClientWithoutConstants()
+        {
+            XDocument catalog = PlaceCatalog(1).LoadCatalogFile(Client, true);
+            bool ErrorCheck(string recipients) => new CatalogFileReaderClient().AdvanceSearchErrorCheck(List(recipients), "other", "Both", catalog, new List<string>(),
+                MatchData(1, catalog, recipients), 1);
+
+            Assert.True(ErrorCheck("nobody@delta.com"));
+            Assert.False(ErrorCheck("anna@alpha.com"));
+        }
+
+        [Fact]
+        public void ReadsTheClientCatalogPastABlankRow()
+        {
+            XDocument catalog = new XDocument(Workbook(Rows.Take(3).Append(new string[0]).Concat(Rows.Skip(3))));
+            var reader = new CatalogFileReaderClient();
+
+            Assert.Equal(new[] { "carl@gamma.com" }, reader.RecipientsFoundInCatalog(catalog, List("carl@gamma.com"), "Both"));
+            Assert.Single(reader.GetCatalogLookUpValuesForRecipient("carl@gamma.com", "gamma.com", "Both", catalog));
+        }
+
+        [Fact]
+        public void FindsTheCatalogEntryOfOneOfItsSeveralEmails()
+        {
+            XDocument catalog = new XDocument(new XElement("AdvanceSearchCatalog", new XElement("CatalogData",
+                new XElement("Email", "dan@delta.com;eve@delta.com"), new XElement("Domain", "delta.com"), new XElement("ProjectCode", "P-400"))));
+
+            Assert.Single(new CatalogFileReader().GetCatalogLookUpValuesForRecipient("eve@delta.com", "delta.com", "Both", catalog));
         }
     }
 }

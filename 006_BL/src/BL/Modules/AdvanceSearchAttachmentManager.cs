@@ -137,9 +137,13 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             catch (Exception ex)
             {
-
+                errorLogger.LogException(ex);
+                if (attachmentSearchValidator != null && attachmentSearchValidator.AdvanceSearchValidator != null)
+                {
+                    attachmentSearchresults = _bindAdvanceSearchResults.BindAdvanceSearchResult(new SearchResults(), new SearchResults(), attachmentSearchValidator, file, languageCulture, resourceManager, CatalogLookUpValue, recipientToValidate, true, MinTargetMatchResult);
+                }
             }
-            if (attachmentSearchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)
+            if (attachmentSearchValidator != null && attachmentSearchValidator.AdvanceSearchValidator != null && attachmentSearchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)
             {
                 string choosenFilepath = "";
                 if (!string.IsNullOrEmpty(searchInput.FilePath))

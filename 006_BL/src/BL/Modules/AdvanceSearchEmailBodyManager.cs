@@ -19,6 +19,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
         private IBindAdvanceSearchResults _bindAdvanceSearchResults { get; set; }
         private IEmailWordAdvanceSearchManager _advanceSearchManager { get; set; }
         private EmailWordSearchManager _emailWordsearchManager = new EmailWordSearchManager();
+        private ErrorLogger errorLogger = new ErrorLogger();
         public AdvanceSearchEmailBodyManager()
         {
             _advanceSearchManager = new EmailWordAdvanceSearchManager();
@@ -126,9 +127,13 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             catch (Exception ex)
             {
-
+                errorLogger.LogException(ex);
+                if (subjectSearchValidator != null && subjectSearchValidator.AdvanceSearchValidator != null)
+                {
+                    searchResults = _bindAdvanceSearchResults.BindAdvanceSearchResult(new SearchResults(), new SearchResults(), subjectSearchValidator, null, languageCulture, resourceManager, CatalogLookUpValue, recipientToValidate, true, MinTargetMatchResult);
+                }
             }
-            if (subjectSearchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)
+            if (subjectSearchValidator != null && subjectSearchValidator.AdvanceSearchValidator != null && subjectSearchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)
             {
                 List<SearchResults> searchresults = _emailWordsearchManager.SubjectSearchManager(subjectSearchValidator, subjectData, languageCulture, resourceManager, subjectSearchValidator);
                 if (searchresults != null && searchresults.Count > 0)
@@ -247,9 +252,13 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             catch (Exception ex)
             {
-
+                errorLogger.LogException(ex);
+                if (searchValidator != null && searchValidator.AdvanceSearchValidator != null)
+                {
+                    searchResults = _bindAdvanceSearchResults.BindAdvanceSearchResult(new SearchResults(), new SearchResults(), searchValidator, file, languageCulture, resourceManager, CatalogLookUpValue, recipientToValidate, true, MinTargetMatchResult);
+                }
             }
-            if (searchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)
+            if (searchValidator != null && searchValidator.AdvanceSearchValidator != null && searchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)
             {
                 List<SearchResults> searchresults = _emailWordsearchManager.BodySearchManager(searchValidator, plainText, dataToValidate, precheckDetails, CompanyName, Recipients, bypassViewDetails.CompanyNameFound, out ContainsCompanyName,
                                                        out ContainsSameDomainEmailAddresses, out ContainsRecipientEmailAddresses, languageCulture, resourceManager, searchValidator);

@@ -1,3 +1,4 @@
+using BravaTo.EventLogger;
 using BravaTo.Searcher;
 using BravaTo.Searcher.AdvanceSearchValidators;
 using System;
@@ -11,6 +12,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
     {
         private ICatalogFileReader _catalogFileReader { get; set; }
         private IBindAdvanceSearchResults _bindAdvanceSearchResults { get; set; }
+        private ErrorLogger errorLogger = new ErrorLogger();
         public AdvancedMatchSearchInput()
         {
             _bindAdvanceSearchResults = new BindAdvanceSearchResults();
@@ -78,7 +80,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             catch (Exception ex)
             {
-
+                errorLogger.LogException(ex);
             }
             return advancedMatchCatalogData;
         }

@@ -956,6 +956,21 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             {
                 List<RecipientSectionModel> errors = new List<RecipientSectionModel>();
                 errorLogger.LogException(ex);
+                foreach (var mail in recipientListTo.Concat(recipientListCC).Concat(recipientListBCC).Where(recipient => recipient.Contains("@")).Select(recipient => recipient.ToLower()).Distinct())
+                {
+                    RecipientSectionModel validationResult = new RecipientSectionModel();
+                    validationResult.AdvanceSearchResult = new RecipientSectionModel();
+                    validationResult.Displaytext = "To:" + mail;
+                    validationResult.recipientEmail = mail;
+                    validationResult.AdvanceSearchResult.IsAdvanceSearchValidationFailed = true;
+                    validationResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_Validation_Msg", languageCulture));
+                    validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_Validation_Msg", languageCulture)));
+                    validationResult.IsWarningVisible = true;
+                    validationResult.WarningCount += 1;
+                    validationResult.TotalErrorCount += 1;
+                    validationResult.isCheckboxEnabled = true;
+                    errors.Add(validationResult);
+                }
                 return errors;
             }
         }

@@ -64,7 +64,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
         public string GetCatalogXMLFilePath(string filePath)
         {
             string path = ConfigurationManager.AppSettings.AllKeys.Contains("XMLPath") ?
-               HttpContext.Current.Server.MapPath("~/") + ConfigurationManager.AppSettings["XMLPath"] : String.Empty;
+               Path.Combine(HttpContext.Current.Server.MapPath("~/") + ConfigurationManager.AppSettings["XMLPath"], filePath) : String.Empty;
             string documentPath = filePath;
             string IsAdminAccess = string.Empty;
             if (Environment.Is64BitOperatingSystem)
@@ -317,8 +317,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (keyIdentifier == Email)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strEmail) && !strEmail.Equals("*") && strEmail.Contains("@"))
                         {
                             if (strEmail.Contains(";"))
@@ -337,8 +337,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else if (keyIdentifier == Domain)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strDomain) && !strDomain.Equals("*") && (string.IsNullOrWhiteSpace(strEmail) || strEmail.Equals("*")))
                         {
                             catalogValues.Add(strDomain.ToLower().Trim());
@@ -346,8 +346,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else if (keyIdentifier == Both)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strEmail) && !strEmail.Equals("*") && strEmail.Contains("@"))
                         {
                             if (strEmail.Contains(";"))
@@ -459,7 +459,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             try
             {
 
-                IEnumerable<XElement> blacklistelement = GetBlacklistDomainConfigValues(selectedClientNode);
+                IEnumerable<XElement> blacklistelement = GetBlacklistDomainConfigValues(selectedClientNode) ?? Enumerable.Empty<XElement>();
                 foreach (XElement item in blacklistelement)
                 {
                     //BlackListed Domain Values from xml
@@ -631,7 +631,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             catch (Exception ex)
             {
                 errorLogger.LogException(ex);
-                return affirm;
+                return true;
             }
         }
 
@@ -919,14 +919,14 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (keyIdentifier == Email)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strEmail) && !strEmail.Equals("*") && strEmail.Contains("@"))
                         {
                             if (strEmail.Contains(";"))
                             {
                                 string[] emailSplit = strEmail.Split(';').Where(e => !string.IsNullOrWhiteSpace(e)).ToArray();
-                                string[] domainSplit = strDomain.Split(';').Where(d => !string.IsNullOrWhiteSpace(d)).ToArray();
+                                string[] domainSplit = strDomain?.Split(';').Where(d => !string.IsNullOrWhiteSpace(d)).ToArray();
                                 string idomain = emailSplit[0].Split('@')[1].ToLower().ToString();
                                 List<string> emailIds = emailSplit.Where(s => !string.IsNullOrWhiteSpace(s)).Distinct().ToList();
                                 List<string> emailIdWithOtherDomain = emailIds.Where(x => x.Split('@')[1].ToLower().ToString().Trim() != idomain.Trim()).ToList();
@@ -954,8 +954,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else if (keyIdentifier == Domain)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strDomain) && !strDomain.Equals("*") && strDomain.ToLower().Trim() == domain.ToLower().Trim() && (string.IsNullOrWhiteSpace(strEmail) || strEmail.Equals("*")))
                         {
                             catalogValues.Add(item);
@@ -964,14 +964,14 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else if (keyIdentifier == Both)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strEmail) && !strEmail.Equals("*") && strEmail.Contains("@"))
                         {
                             if (strEmail.Contains(";"))
                             {
                                 string[] emailSplit = strEmail.Split(';').Where(e => !string.IsNullOrWhiteSpace(e)).ToArray();
-                                string[] domainSplit = strDomain.Split(';').Where(d => !string.IsNullOrWhiteSpace(d)).ToArray();
+                                string[] domainSplit = strDomain?.Split(';').Where(d => !string.IsNullOrWhiteSpace(d)).ToArray();
                                 string idomain = emailSplit[0].Split('@')[1].ToLower().ToString();
                                 List<string> emailIds = emailSplit.Where(s => !string.IsNullOrWhiteSpace(s)).Distinct().ToList();
                                 List<string> emailIdWithOtherDomain = emailIds.Where(x => x.Split('@')[1].ToLower().ToString().Trim() != idomain.Trim()).ToList();

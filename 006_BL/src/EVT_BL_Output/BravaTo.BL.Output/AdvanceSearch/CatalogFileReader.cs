@@ -49,7 +49,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
         /// <returns></returns>
         public string GetCatalogXMLFilePath(string filePath)
         {
-            var serverPath = (ConfigurationManager.AppSettings.AllKeys.Contains("XMLPath")) ? HttpContext.Current.Server.MapPath("~/") + ConfigurationManager.AppSettings["XMLPath"] : string.Empty;
+            var serverPath = (ConfigurationManager.AppSettings.AllKeys.Contains("XMLPath")) ? Path.Combine(HttpContext.Current.Server.MapPath("~/") + ConfigurationManager.AppSettings["XMLPath"], filePath) : string.Empty;
             var relatedFilePathSource = filePath;
             var isAdminBuild = string.Empty;
 
@@ -562,7 +562,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
             catch (Exception exception)
             {
                 errorLogger.LogException(exception);
-                return isError;
+                return true;
             }
         }
 
@@ -1007,7 +1007,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
 
                         foreach (XElement element in lstRecipientFoundInCatalog)
                         {
-                            if (element.Element(Email) != null && !string.IsNullOrWhiteSpace(element.Element(Email).Value) && element.Element(Email).Value.ToLower().Trim() == toAddress.ToLower().Trim())
+                            if (element.Element(Email) != null && !string.IsNullOrWhiteSpace(element.Element(Email).Value) && element.Element(Email).Value.Split(';').Any(value => value.ToLower().Trim() == toAddress.ToLower().Trim()))
                             {
                                 emailCatalogElements.Add(element);
                             }
