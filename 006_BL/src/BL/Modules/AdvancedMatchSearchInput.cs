@@ -51,7 +51,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                         foreach (string recipientMatch in advancedMatchCatalogData.EmailsInCatalog.Where(p => !allByPassedEmails.Any(p2 => p2.Equals(p))).Distinct().ToList())
                         {
                             var emailAddress = new List<string>() { recipientMatch }.Where(recipient => recipient.Contains("@")).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
-                            if (emailAddress.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList().Count > 0)
+                            if (emailAddress.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList().Count > 0)
                             {
                                 recipientToValidate = recipientMatch;
                                 break;

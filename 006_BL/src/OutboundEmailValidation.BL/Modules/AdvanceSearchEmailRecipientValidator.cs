@@ -155,7 +155,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
                 List<string> allRecipientDomainAll = allRecipients.Where(recipient => recipient.Contains("@")).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
 
-                List<string> allRecipientDomainNotWhitelisted = nonBypassedDomains.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList();
+                List<string> allRecipientDomainNotWhitelisted = nonBypassedDomains.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList();
 
                 List<string> blackListedDomainsInEmails = allRecipientDomainWhitelisted.Where(p => allRecipientDomainNotWhitelisted.Any(p2 => p2.Contains(p))).Distinct().ToList();
 
@@ -174,7 +174,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     foreach (string recipientEmail in nonBypassedEmails)
                     {
                         var result = new List<string> { recipientEmail }.Where(recipient => recipient.Contains("@")).ToList();
-                        if (result.Select(recipient => recipient.Split('@')[1]).Distinct().ToList().Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList().Count > 0)
+                        if (result.Select(recipient => recipient.Split('@')[1]).Distinct().ToList().Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList().Count > 0)
                         {
                             filteredRecipients.Add(recipientEmail);
                         }

@@ -491,7 +491,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 // Get All unknown Recipient Email List as well as Domain to validate if there is Unknown recipients have Known domain or not. 
                 List<string> allunknownRecipient = allRecipientsToCheck.Where(recipient => recipient.Contains('@')).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
                 List<string> allRecipientDomain = recipientList.Where(recipient => recipient.Contains('@')).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
-                List<string> allRecipientDomainNotWhitelisted = allunknownRecipient.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList();
+                List<string> allRecipientDomainNotWhitelisted = allunknownRecipient.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList();
                 if (allRecipientDomainNotWhitelisted.Count > 1 && allRecipientDomain.Count > 1)
                 {
                     isAllRecipientsAreUnknown = true;
@@ -516,7 +516,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                             foreach (string known in allRecipientsToCheck)
                             {
                                 var AllByPassedContacts = new List<string> { known }.Where(recipient => recipient.Contains('@')).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
-                                var knownContacts = AllByPassedContacts.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList();
+                                var knownContacts = AllByPassedContacts.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList();
                                 if (knownContacts.Count > 0)
                                 {
                                     allKnownContacts.Add(known);
@@ -860,7 +860,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     {
                         #region Matching Domain
 
-                        if (catalogValues.Contains(RecipientDomain))
+                        if (recipientList.Where(recipient => recipient.Contains('@')).Any(recipient => catalogValues.Contains(recipient.Split('@')[1].ToLower())))
                         {
                             result = true;
                         }
@@ -873,7 +873,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
                         foreach (var recipient in recipientList)
                         {
-                            if (catalogValues.Contains(recipient) || catalogValues.Contains(RecipientDomain))
+                            if (catalogValues.Contains(recipient) || catalogValues.Contains(recipient.Split('@').Last().ToLower()))
                             {
                                 result = true;
                                 break;

@@ -514,7 +514,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                 List<string> allByPassedEmails = GetASByPassedEmails(selectedClientNode);
                 var recipientFoundInCatalogDomains = allRecipients.Where(p => !allByPassedEmails.Any(p2 => p2.Equals(p))).Distinct().ToList().Where(recipient => recipient.Contains("@")).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
                 var recipientDomainFoundInCatalogDomains = allRecipients.Where(recipient => recipient.Contains("@")).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
-                var allRecipientDomainNotWhitelisted = recipientFoundInCatalogDomains.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList(); 
+                var allRecipientDomainNotWhitelisted = recipientFoundInCatalogDomains.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList(); 
                 var recipientDomainFoundIncatalogNotWhiteListed = recipientsFoundInCatalogInDomains.Where(p => allRecipientDomainNotWhitelisted.Any(p2 => p2.Contains(p))).Distinct().ToList(); 
                
                 if (allRecipientDomainNotWhitelisted.Count > 1 && recipientDomainFoundInCatalogDomains.Count > 1)
@@ -850,7 +850,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                     }
                     else if (keyIdentifier == Domain)
                     {
-                        if (lstCatalogValues.Contains(firstDomain))
+                        if (recipientList.Where(recipient => recipient.Contains("@")).Any(recipient => lstCatalogValues.Contains(recipient.Split('@')[1].ToLower())))
                         {
                             isError = true;
                         }
@@ -860,7 +860,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                     {
                         foreach (string recipient in recipientList)
                         {
-                            if (lstCatalogValues.Contains(recipient) || lstCatalogValues.Contains(firstDomain))
+                            if (lstCatalogValues.Contains(recipient) || lstCatalogValues.Contains(recipient.Split('@').Last().ToLower()))
                             {
                                 isError = true;
                             }

@@ -233,7 +233,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         public bool IsNumeric(string value)
         {
-            return value.All(char.IsNumber);
+            return !string.IsNullOrEmpty(value) && value.All(char.IsNumber);
         }
     }
 }
