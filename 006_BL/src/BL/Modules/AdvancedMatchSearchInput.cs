@@ -1,3 +1,4 @@
+using BravaTo.EventLogger;
 using BravaTo.Searcher;
 using BravaTo.Searcher.AdvanceSearchValidators;
 using System;
@@ -11,6 +12,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
     {
         private ICatalogFileReader _catalogFileReader { get; set; }
         private IBindAdvanceSearchResults _bindAdvanceSearchResults { get; set; }
+        private ErrorLogger errorLogger = new ErrorLogger();
         public AdvancedMatchSearchInput()
         {
             _bindAdvanceSearchResults = new BindAdvanceSearchResults();
@@ -49,7 +51,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                         foreach (string recipientMatch in advancedMatchCatalogData.EmailsInCatalog.Where(p => !allByPassedEmails.Any(p2 => p2.Equals(p))).Distinct().ToList())
                         {
                             var emailAddress = new List<string>() { recipientMatch }.Where(recipient => recipient.Contains("@")).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
-                            if (emailAddress.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList().Count > 0)
+                            if (emailAddress.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList().Count > 0)
                             {
                                 recipientToValidate = recipientMatch;
                                 break;
@@ -78,7 +80,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             catch (Exception ex)
             {
-
+                errorLogger.LogException(ex);
             }
             return advancedMatchCatalogData;
         }

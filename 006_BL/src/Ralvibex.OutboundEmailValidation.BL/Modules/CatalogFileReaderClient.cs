@@ -64,7 +64,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
         public string GetCatalogXMLFilePath(string filePath)
         {
             string path = ConfigurationManager.AppSettings.AllKeys.Contains("XMLPath") ?
-               HttpContext.Current.Server.MapPath("~/") + ConfigurationManager.AppSettings["XMLPath"] : String.Empty;
+               Path.Combine(HttpContext.Current.Server.MapPath("~/") + ConfigurationManager.AppSettings["XMLPath"], filePath) : String.Empty;
             string documentPath = filePath;
             string IsAdminAccess = string.Empty;
             if (Environment.Is64BitOperatingSystem)
@@ -317,8 +317,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (keyIdentifier == Email)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strEmail) && !strEmail.Equals("*") && strEmail.Contains("@"))
                         {
                             if (strEmail.Contains(";"))
@@ -337,8 +337,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else if (keyIdentifier == Domain)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strDomain) && !strDomain.Equals("*") && (string.IsNullOrWhiteSpace(strEmail) || strEmail.Equals("*")))
                         {
                             catalogValues.Add(strDomain.ToLower().Trim());
@@ -346,8 +346,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else if (keyIdentifier == Both)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strEmail) && !strEmail.Equals("*") && strEmail.Contains("@"))
                         {
                             if (strEmail.Contains(";"))
@@ -459,7 +459,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             try
             {
 
-                IEnumerable<XElement> blacklistelement = GetBlacklistDomainConfigValues(selectedClientNode);
+                IEnumerable<XElement> blacklistelement = GetBlacklistDomainConfigValues(selectedClientNode) ?? Enumerable.Empty<XElement>();
                 foreach (XElement item in blacklistelement)
                 {
                     //BlackListed Domain Values from xml
@@ -491,7 +491,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 // Get All unknown Recipient Email List as well as Domain to validate if there is Unknown recipients have Known domain or not. 
                 List<string> allunknownRecipient = allRecipientsToCheck.Where(recipient => recipient.Contains('@')).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
                 List<string> allRecipientDomain = recipientList.Where(recipient => recipient.Contains('@')).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
-                List<string> allRecipientDomainNotWhitelisted = allunknownRecipient.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList();
+                List<string> allRecipientDomainNotWhitelisted = allunknownRecipient.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList();
                 if (allRecipientDomainNotWhitelisted.Count > 1 && allRecipientDomain.Count > 1)
                 {
                     isAllRecipientsAreUnknown = true;
@@ -516,7 +516,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                             foreach (string known in allRecipientsToCheck)
                             {
                                 var AllByPassedContacts = new List<string> { known }.Where(recipient => recipient.Contains('@')).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
-                                var knownContacts = AllByPassedContacts.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList();
+                                var knownContacts = AllByPassedContacts.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList();
                                 if (knownContacts.Count > 0)
                                 {
                                     allKnownContacts.Add(known);
@@ -631,7 +631,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             catch (Exception ex)
             {
                 errorLogger.LogException(ex);
-                return affirm;
+                return true;
             }
         }
 
@@ -860,7 +860,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     {
                         #region Matching Domain
 
-                        if (catalogValues.Contains(RecipientDomain))
+                        if (recipientList.Where(recipient => recipient.Contains('@')).Any(recipient => catalogValues.Contains(recipient.Split('@')[1].ToLower())))
                         {
                             result = true;
                         }
@@ -873,7 +873,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
                         foreach (var recipient in recipientList)
                         {
-                            if (catalogValues.Contains(recipient) || catalogValues.Contains(RecipientDomain))
+                            if (catalogValues.Contains(recipient) || catalogValues.Contains(recipient.Split('@').Last().ToLower()))
                             {
                                 result = true;
                                 break;
@@ -919,14 +919,14 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (keyIdentifier == Email)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strEmail) && !strEmail.Equals("*") && strEmail.Contains("@"))
                         {
                             if (strEmail.Contains(";"))
                             {
                                 string[] emailSplit = strEmail.Split(';').Where(e => !string.IsNullOrWhiteSpace(e)).ToArray();
-                                string[] domainSplit = strDomain.Split(';').Where(d => !string.IsNullOrWhiteSpace(d)).ToArray();
+                                string[] domainSplit = strDomain?.Split(';').Where(d => !string.IsNullOrWhiteSpace(d)).ToArray();
                                 string idomain = emailSplit[0].Split('@')[1].ToLower().ToString();
                                 List<string> emailIds = emailSplit.Where(s => !string.IsNullOrWhiteSpace(s)).Distinct().ToList();
                                 List<string> emailIdWithOtherDomain = emailIds.Where(x => x.Split('@')[1].ToLower().ToString().Trim() != idomain.Trim()).ToList();
@@ -954,8 +954,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else if (keyIdentifier == Domain)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strDomain) && !strDomain.Equals("*") && strDomain.ToLower().Trim() == domain.ToLower().Trim() && (string.IsNullOrWhiteSpace(strEmail) || strEmail.Equals("*")))
                         {
                             catalogValues.Add(item);
@@ -964,14 +964,14 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     }
                     else if (keyIdentifier == Both)
                     {
-                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault().Value.ToString();
-                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault().Value.ToString();
+                        string strEmail = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().FirstOrDefault()?.Value.ToString();
+                        string strDomain = item.Descendants().Where(x => x.Name.LocalName == "Cell").Descendants().Skip(1).FirstOrDefault()?.Value.ToString();
                         if (!string.IsNullOrEmpty(strEmail) && !strEmail.Equals("*") && strEmail.Contains("@"))
                         {
                             if (strEmail.Contains(";"))
                             {
                                 string[] emailSplit = strEmail.Split(';').Where(e => !string.IsNullOrWhiteSpace(e)).ToArray();
-                                string[] domainSplit = strDomain.Split(';').Where(d => !string.IsNullOrWhiteSpace(d)).ToArray();
+                                string[] domainSplit = strDomain?.Split(';').Where(d => !string.IsNullOrWhiteSpace(d)).ToArray();
                                 string idomain = emailSplit[0].Split('@')[1].ToLower().ToString();
                                 List<string> emailIds = emailSplit.Where(s => !string.IsNullOrWhiteSpace(s)).Distinct().ToList();
                                 List<string> emailIdWithOtherDomain = emailIds.Where(x => x.Split('@')[1].ToLower().ToString().Trim() != idomain.Trim()).ToList();

@@ -49,7 +49,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
         /// <returns></returns>
         public string GetCatalogXMLFilePath(string filePath)
         {
-            var serverPath = (ConfigurationManager.AppSettings.AllKeys.Contains("XMLPath")) ? HttpContext.Current.Server.MapPath("~/") + ConfigurationManager.AppSettings["XMLPath"] : string.Empty;
+            var serverPath = (ConfigurationManager.AppSettings.AllKeys.Contains("XMLPath")) ? Path.Combine(HttpContext.Current.Server.MapPath("~/") + ConfigurationManager.AppSettings["XMLPath"], filePath) : string.Empty;
             var relatedFilePathSource = filePath;
             var isAdminBuild = string.Empty;
 
@@ -514,7 +514,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                 List<string> allByPassedEmails = GetASByPassedEmails(selectedClientNode);
                 var recipientFoundInCatalogDomains = allRecipients.Where(p => !allByPassedEmails.Any(p2 => p2.Equals(p))).Distinct().ToList().Where(recipient => recipient.Contains("@")).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
                 var recipientDomainFoundInCatalogDomains = allRecipients.Where(recipient => recipient.Contains("@")).Select(recipient => recipient.Split('@')[1]).Distinct().ToList();
-                var allRecipientDomainNotWhitelisted = recipientFoundInCatalogDomains.Where(p => !allByPassedDomain.Any(p2 => p2.Contains(p))).Distinct().ToList(); 
+                var allRecipientDomainNotWhitelisted = recipientFoundInCatalogDomains.Where(p => !allByPassedDomain.Any(p2 => p2.Equals(p))).Distinct().ToList(); 
                 var recipientDomainFoundIncatalogNotWhiteListed = recipientsFoundInCatalogInDomains.Where(p => allRecipientDomainNotWhitelisted.Any(p2 => p2.Contains(p))).Distinct().ToList(); 
                
                 if (allRecipientDomainNotWhitelisted.Count > 1 && recipientDomainFoundInCatalogDomains.Count > 1)
@@ -562,7 +562,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
             catch (Exception exception)
             {
                 errorLogger.LogException(exception);
-                return isError;
+                return true;
             }
         }
 
@@ -850,7 +850,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                     }
                     else if (keyIdentifier == Domain)
                     {
-                        if (lstCatalogValues.Contains(firstDomain))
+                        if (recipientList.Where(recipient => recipient.Contains("@")).Any(recipient => lstCatalogValues.Contains(recipient.Split('@')[1].ToLower())))
                         {
                             isError = true;
                         }
@@ -860,7 +860,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                     {
                         foreach (string recipient in recipientList)
                         {
-                            if (lstCatalogValues.Contains(recipient) || lstCatalogValues.Contains(firstDomain))
+                            if (lstCatalogValues.Contains(recipient) || lstCatalogValues.Contains(recipient.Split('@').Last().ToLower()))
                             {
                                 isError = true;
                             }
@@ -1007,7 +1007,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
 
                         foreach (XElement element in lstRecipientFoundInCatalog)
                         {
-                            if (element.Element(Email) != null && !string.IsNullOrWhiteSpace(element.Element(Email).Value) && element.Element(Email).Value.ToLower().Trim() == toAddress.ToLower().Trim())
+                            if (element.Element(Email) != null && !string.IsNullOrWhiteSpace(element.Element(Email).Value) && element.Element(Email).Value.Split(';').Any(value => value.ToLower().Trim() == toAddress.ToLower().Trim()))
                             {
                                 emailCatalogElements.Add(element);
                             }
