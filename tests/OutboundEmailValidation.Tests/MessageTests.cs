@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using BravaTo.LanguagePack;
@@ -15,6 +16,8 @@ namespace OutboundEmailValidation.Tests
         [InlineData("en-US", ErrorCodeEnum.ProhibitedDomainErrorCode, "The recipient domain is prohibited.")]
         [InlineData("en-US", ErrorCodeEnum.MultipleDomainWarningCodeBCC, "The To, CC and BCC recipients belong to more than one domain.")]
         [InlineData("de-DE", ErrorCodeEnum.SubjectSearchError, "The subject contains restricted content.")]
+        [InlineData("en-US", ErrorCodeEnum.WarningDistributionList, "The recipients include a distribution list. Please check its members.")]
+        [InlineData("en-US", ErrorCodeEnum.FourEyeCheckDistributionList, "The recipients include a distribution list. Please check its members.")]
         public void MapsErrorCodesToTheTranslatedMessagesFallingBackToEnglish(string culture, ErrorCodeEnum code, string message)
         {
             CultureInfo before = CultureInfo.CurrentCulture, beforeUI = CultureInfo.CurrentUICulture;
@@ -30,6 +33,18 @@ namespace OutboundEmailValidation.Tests
                 CultureInfo.CurrentCulture = before;
                 CultureInfo.CurrentUICulture = beforeUI;
             }
+        }
+
+        [Fact]
+        public void ChangingTheDisplayTextNotifiesItsBinding()
+        {
+            var item = new ValidationItem();
+            var changed = new List<string>();
+            item.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+            item.Displaytext = "Please review the subject.";
+
+            Assert.Equal(new[] { nameof(ValidationItem.Displaytext) }, changed);
         }
 
         [Fact]

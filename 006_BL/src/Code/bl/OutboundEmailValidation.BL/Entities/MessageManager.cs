@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BravaTo.LanguagePack.TranslationResource;
 
 namespace Ralvibex.OutboundEmailValidation.BL.Entities
 {
@@ -68,8 +69,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Entities
                   {ErrorCodeEnum.ThresholdSizeCheckWarning,Constants.translatedThresholdSizeCheckWarning},
                   {ErrorCodeEnum.MultipleDomainWarningCodeBCC,Constants.translatedMultipleDomainWarningBCC},
                   {ErrorCodeEnum.MultipleDomainErrorCodeBCC,Constants.translatedMultipleDomainErrorBCC},
-                  {ErrorCodeEnum.WarningDistributionList,Constants.translatedMultipleDomainErrorBCC},
-                  {ErrorCodeEnum.FourEyeCheckDistributionList,Constants.translatedMultipleDomainErrorBCC}
+                  {ErrorCodeEnum.WarningDistributionList,TranslateResource.Warning_DistributionList},
+                  {ErrorCodeEnum.FourEyeCheckDistributionList,TranslateResource.Warning_DistributionList}
 
             };
         }

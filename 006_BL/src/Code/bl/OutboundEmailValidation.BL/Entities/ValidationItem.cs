@@ -298,7 +298,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Entities
                 if (displayText != value)
                 {
                     displayText = value;
-                    RaisePropertyChanged("DisplayText");
+                    RaisePropertyChanged("Displaytext");
                 }
             }
         }
@@ -313,7 +313,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Entities
                     originalText = value;
                     if (originalText != string.Empty)
                     {
-                        isDottedButtonVisible = true;
+                        IsDottedButtonVisible = true;
                     }
                     RaisePropertyChanged("OriginalText");
                 }
