@@ -51,6 +51,21 @@ namespace OutboundEmailValidation.Tests
                 (config.ClientName, config.AuditMailbox, config.LanguageCulture, config.ToolVersion, config.AllowedDomainsInRecipients, config.TextSearchEnabled));
         }
 
+        [Theory]
+        [InlineData("TextSearch")]
+        [InlineData("CheckForAttachmentsOwner")]
+        [InlineData("MapSupervisorDetailFromFile")]
+        public void ClientConfigurationKeepsAClientWithoutAnOptionalSetting(string setting)
+        {
+            string path = TestConfig.Write(client =>
+            {
+                client.Descendants(setting).Remove();
+                client.Element("FourEyeCheck").Attributes(setting).Remove();
+            });
+
+            Assert.Equal("ExampleClient", new ClientConfiguration().BuildConfigurationObject(path).Single().ClientName);
+        }
+
         [Fact]
         public void BothAppConfigurationManagersGiveTheBuiltInConfiguration()
         {

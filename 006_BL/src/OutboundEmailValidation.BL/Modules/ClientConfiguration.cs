@@ -329,9 +329,9 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 conifgObject.AttachmentThresholdFileSize = clientNode.Elements(Features).Elements(AttachmentFileSizeCheck).Attributes(FileSize).FirstOrDefault().Value;
                             }
                             conifgObject.TextSearchEnabled = clientNode.Element(TextSearch) != null ? xMLParser.GetXMLElementAttribute(SearchEnabled, clientNode.Element(TextSearch)) : false;
-                            conifgObject.BodySearchEnabled = clientNode.Element(TextSearch).Element(BodySearch) != null ? xMLParser.GetXMLElementAttribute(SearchEnabled, clientNode.Element(TextSearch).Element(BodySearch)) : false;
-                            conifgObject.AttachmentSearchEnabled = clientNode.Element(TextSearch).Element(AttachmentSearch) != null ? xMLParser.GetXMLElementAttribute(SearchEnabled, clientNode.Element(TextSearch).Element(AttachmentSearch)) : false;
-                            conifgObject.SubjectSearchEnabled = clientNode.Element(TextSearch).Element(SubjectSearch) != null ? xMLParser.GetXMLElementAttribute(SearchEnabled, clientNode.Element(TextSearch).Element(SubjectSearch)) : false;
+                            conifgObject.BodySearchEnabled = clientNode.Element(TextSearch) != null && clientNode.Element(TextSearch).Element(BodySearch) != null ? xMLParser.GetXMLElementAttribute(SearchEnabled, clientNode.Element(TextSearch).Element(BodySearch)) : false;
+                            conifgObject.AttachmentSearchEnabled = clientNode.Element(TextSearch) != null && clientNode.Element(TextSearch).Element(AttachmentSearch) != null ? xMLParser.GetXMLElementAttribute(SearchEnabled, clientNode.Element(TextSearch).Element(AttachmentSearch)) : false;
+                            conifgObject.SubjectSearchEnabled = clientNode.Element(TextSearch) != null && clientNode.Element(TextSearch).Element(SubjectSearch) != null ? xMLParser.GetXMLElementAttribute(SearchEnabled, clientNode.Element(TextSearch).Element(SubjectSearch)) : false;
                             conifgObject.supervisorDetails = clientNode.Element(FourEyeCheck) != null ? GetSupervisorDetails(clientNode.Element(FourEyeCheck)) : null;
                             conifgObject.ReviewTimerRequired = clientNode.Elements(ReviewTimer).Attributes(IsReviewTimerRequired).FirstOrDefault() != null ? clientNode.Elements(ReviewTimer).Attributes(IsReviewTimerRequired).FirstOrDefault().Value.ToString() == "Y" ? true : false : false;
                             conifgObject.ReviewTime = getDefaultTimerDetails(ReviewTimer, clientNode);
@@ -339,8 +339,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                             {
                                 conifgObject.CheckForAttachmentsOwner = clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).FirstOrDefault().Value.ToString() == "Y" ? true : false;
                             }
-                            conifgObject.ValidateAttachmentsOwnerAsError = clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).FirstOrDefault().Attributes(ValidateAttachmentsOwnerAsError).FirstOrDefault() != null ? clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).FirstOrDefault().Attributes(ValidateAttachmentsOwnerAsError).FirstOrDefault().Value.ToString() == "Y" ? true : false : false;
-                            conifgObject.CheckForAttachmentsOwnerFourEyeCheckEnabled = clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).FirstOrDefault().Attributes(CheckForAttachmentsOwnerFourEyeCheck).FirstOrDefault() != null ? clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).FirstOrDefault().Attributes(CheckForAttachmentsOwnerFourEyeCheck).FirstOrDefault().Value.ToString() == "True" ? true : false : false;
+                            conifgObject.ValidateAttachmentsOwnerAsError = clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).Attributes(ValidateAttachmentsOwnerAsError).FirstOrDefault() != null ? clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).Attributes(ValidateAttachmentsOwnerAsError).FirstOrDefault().Value.ToString() == "Y" ? true : false : false;
+                            conifgObject.CheckForAttachmentsOwnerFourEyeCheckEnabled = clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).Attributes(CheckForAttachmentsOwnerFourEyeCheck).FirstOrDefault() != null ? clientNode.Elements(Features).Elements(CheckForAttachmentsOwner).Attributes(CheckForAttachmentsOwnerFourEyeCheck).FirstOrDefault().Value.ToString() == "True" ? true : false : false;
                             if (clientNode.Elements(Features).Elements(EnableAuditLog).Attributes(TurnOffPIICapture).FirstOrDefault() != null)
                             {
                                 conifgObject.DisablePIILog = clientNode.Elements(Features).Elements(EnableAuditLog).Attributes(TurnOffPIICapture).FirstOrDefault().Value.ToString() == "Y" ? true : false;
@@ -781,7 +781,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     supervisorDetails.SupervisorDetails.Add(new SupervisorDetails() { SupervisorCode = clientEmail.Attribute("Id").Value, SupervisorName = clientEmail.Value });
                 }
-                supervisorDetails.MapSupervisorDetailFromFile = clientNode.Attributes("MapSupervisorDetailFromFile").FirstOrDefault().Value.ToString() == "Y" ? true : false;
+                supervisorDetails.MapSupervisorDetailFromFile = clientNode.Attributes("MapSupervisorDetailFromFile").FirstOrDefault() != null ? clientNode.Attributes("MapSupervisorDetailFromFile").FirstOrDefault().Value.ToString() == "Y" ? true : false : false;
             }
             return supervisorDetails;
         }
