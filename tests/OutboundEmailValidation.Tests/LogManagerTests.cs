@@ -67,6 +67,24 @@ namespace OutboundEmailValidation.Tests
         }
 
         [Fact]
+        public void EachSectionResultEndsItsLine()
+        {
+            LogItem item = Item("N");
+            item.SubjectLogItem.WarningList.Add("subject warning");
+            item.BodyLogItem.ErrorList.Add("body error");
+            item.NoOfAttachments = 1;
+            item.AttachmentList.Add(new AttachmentLogItem { Type = "pdf" });
+            item.AttachmentList[0].SuccessList.Add("scanned");
+            var summary = new StringBuilder();
+
+            LogManager.Instance.LogInitialValidation(item, "agent@example.com", false, ref summary);
+
+            Assert.Contains("$SubjectValidation Warnings:subject warning" + Environment.NewLine + "$SubjectValidation Errors:None", summary.ToString());
+            Assert.Contains("$BodyValidation Errors:body error" + Environment.NewLine + "$BodyValidation FourEyeCheck:None", summary.ToString());
+            Assert.Contains("$Attachment1 Success:scanned" + Environment.NewLine + "$Attachment1 Warnings:None", summary.ToString());
+        }
+
+        [Fact]
         public void BypassedEmailLogsWhichValidationsWereBypassed()
         {
             string agent = "agent" + Guid.NewGuid().ToString("N");

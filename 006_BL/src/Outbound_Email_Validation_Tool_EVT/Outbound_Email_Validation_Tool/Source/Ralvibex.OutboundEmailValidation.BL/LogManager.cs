@@ -130,11 +130,11 @@ namespace Ralvibex.OutboundEmailValidation.BL
                 sb.Append("##SubjectValidation" + Environment.NewLine);
                 if (logItem.SubjectLogItem != null)
                 {
-                    sb.Append("$SubjectValidation Success:" + (logItem.SubjectLogItem.SuccessList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.SuccessList.ToArray()) : "None" + Environment.NewLine));
-                    sb.Append("$SubjectValidation Warnings:" + (logItem.SubjectLogItem.WarningList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.WarningList.ToArray()) : "None" + Environment.NewLine));
-                    sb.Append("$SubjectValidation Errors:" + (logItem.SubjectLogItem.ErrorList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.ErrorList.ToArray()) : "None" + Environment.NewLine));
-                    sb.Append("$SubjectValidation FourEyeCheck:" + (logItem.SubjectLogItem.FourEyeCheckList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.FourEyeCheckList.ToArray()) : "None" + Environment.NewLine));
-                    sb.Append("$SubjectValidation Inspect Manually:" + (logItem.SubjectLogItem.InspectManuallyList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.InspectManuallyList.ToArray()) : "None" + Environment.NewLine));
+                    sb.Append("$SubjectValidation Success:" + (logItem.SubjectLogItem.SuccessList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.SuccessList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                    sb.Append("$SubjectValidation Warnings:" + (logItem.SubjectLogItem.WarningList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.WarningList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                    sb.Append("$SubjectValidation Errors:" + (logItem.SubjectLogItem.ErrorList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.ErrorList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                    sb.Append("$SubjectValidation FourEyeCheck:" + (logItem.SubjectLogItem.FourEyeCheckList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.FourEyeCheckList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                    sb.Append("$SubjectValidation Inspect Manually:" + (logItem.SubjectLogItem.InspectManuallyList.Count > 0 ? string.Join(";", logItem.SubjectLogItem.InspectManuallyList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
                     sb.Append("#Unique Reference Value Count in catalog:" + logItem.SubjectLogItem.CountLookUpValues.ToString() + Environment.NewLine);
                     sb.Append("#Unique Reference Value:" + logItem.SubjectLogItem.UniqueReferenceValues.ToString() + Environment.NewLine);
                     if (logItem.SubjectLogItem.ReferenceValues != null && logItem.SubjectLogItem.ReferenceValues.Count > 0)
@@ -151,11 +151,11 @@ namespace Ralvibex.OutboundEmailValidation.BL
                 sb.Append("##BodyValidation" + Environment.NewLine);
                 if (logItem.BodyLogItem != null)
                 {
-                    sb.Append("$BodyValidation Success:" + (logItem.BodyLogItem.SuccessList.Count > 0 ? string.Join(";", logItem.BodyLogItem.SuccessList.ToArray()) : "None" + Environment.NewLine));
-                    sb.Append("$BodyValidation Warnings:" + (logItem.BodyLogItem.WarningList.Count > 0 ? string.Join(";", logItem.BodyLogItem.WarningList.ToArray()) : "None" + Environment.NewLine));
-                    sb.Append("$BodyValidation Errors:" + (logItem.BodyLogItem.ErrorList.Count > 0 ? string.Join(";", logItem.BodyLogItem.ErrorList.ToArray()) : "None" + Environment.NewLine));
-                    sb.Append("$BodyValidation FourEyeCheck:" + (logItem.BodyLogItem.FourEyeCheckList.Count > 0 ? string.Join(";", logItem.BodyLogItem.FourEyeCheckList.ToArray()) : "None" + Environment.NewLine));
-                    sb.Append("$BodyValidation Inspect Manually:" + (logItem.BodyLogItem.InspectManuallyList.Count > 0 ? string.Join(";", logItem.BodyLogItem.InspectManuallyList.ToArray()) : "None" + Environment.NewLine));
+                    sb.Append("$BodyValidation Success:" + (logItem.BodyLogItem.SuccessList.Count > 0 ? string.Join(";", logItem.BodyLogItem.SuccessList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                    sb.Append("$BodyValidation Warnings:" + (logItem.BodyLogItem.WarningList.Count > 0 ? string.Join(";", logItem.BodyLogItem.WarningList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                    sb.Append("$BodyValidation Errors:" + (logItem.BodyLogItem.ErrorList.Count > 0 ? string.Join(";", logItem.BodyLogItem.ErrorList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                    sb.Append("$BodyValidation FourEyeCheck:" + (logItem.BodyLogItem.FourEyeCheckList.Count > 0 ? string.Join(";", logItem.BodyLogItem.FourEyeCheckList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                    sb.Append("$BodyValidation Inspect Manually:" + (logItem.BodyLogItem.InspectManuallyList.Count > 0 ? string.Join(";", logItem.BodyLogItem.InspectManuallyList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
                     sb.Append("#Unique Reference Value Count in catalog:" + logItem.BodyLogItem.CountLookUpValues.ToString() + Environment.NewLine);
                     sb.Append("#Unique Reference Value:" + logItem.BodyLogItem.UniqueReferenceValues.ToString() + Environment.NewLine);
                     if (logItem.BodyLogItem.ReferenceValues != null && logItem.BodyLogItem.ReferenceValues.Count > 0)
@@ -182,11 +182,11 @@ namespace Ralvibex.OutboundEmailValidation.BL
                                 {
                                     sb.Append("#Attachment" + indexAttachment.ToString() + Environment.NewLine);
                                     sb.Append("$Attachment" + indexAttachment.ToString() + " Type:" + attachmentLog.Type + Environment.NewLine);
-                                    sb.Append("$Attachment" + indexAttachment.ToString() + " Success:" + (attachmentLog.SuccessList.Count > 0 ? string.Join(";", attachmentLog.SuccessList.ToArray()) : "None" + Environment.NewLine));
-                                    sb.Append("$Attachment" + indexAttachment.ToString() + " Warnings:" + (attachmentLog.WarningList.Count > 0 ? string.Join(";", attachmentLog.WarningList.ToArray()) : "None" + Environment.NewLine));
-                                    sb.Append("$Attachment" + indexAttachment.ToString() + " Errors:" + (attachmentLog.ErrorList.Count > 0 ? string.Join(";", attachmentLog.ErrorList.ToArray()) : "None" + Environment.NewLine));
-                                    sb.Append("$Attachment" + indexAttachment.ToString() + " FourEyeCheck:" + (attachmentLog.FourEyeCheckList.Count > 0 ? string.Join(";", attachmentLog.FourEyeCheckList.ToArray()) : "None" + Environment.NewLine));
-                                    sb.Append("$Attachment" + indexAttachment.ToString() + " Inspect Manually:" + (attachmentLog.InspectManuallyList.Count > 0 ? string.Join(";", attachmentLog.InspectManuallyList.ToArray()) : "None" + Environment.NewLine));
+                                    sb.Append("$Attachment" + indexAttachment.ToString() + " Success:" + (attachmentLog.SuccessList.Count > 0 ? string.Join(";", attachmentLog.SuccessList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                                    sb.Append("$Attachment" + indexAttachment.ToString() + " Warnings:" + (attachmentLog.WarningList.Count > 0 ? string.Join(";", attachmentLog.WarningList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                                    sb.Append("$Attachment" + indexAttachment.ToString() + " Errors:" + (attachmentLog.ErrorList.Count > 0 ? string.Join(";", attachmentLog.ErrorList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                                    sb.Append("$Attachment" + indexAttachment.ToString() + " FourEyeCheck:" + (attachmentLog.FourEyeCheckList.Count > 0 ? string.Join(";", attachmentLog.FourEyeCheckList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
+                                    sb.Append("$Attachment" + indexAttachment.ToString() + " Inspect Manually:" + (attachmentLog.InspectManuallyList.Count > 0 ? string.Join(";", attachmentLog.InspectManuallyList.ToArray()) + Environment.NewLine : "None" + Environment.NewLine));
                                     sb.Append("#Unique Reference Value Count in catalog:" + attachmentLog.CountLookUpValues.ToString() + Environment.NewLine);
                                     sb.Append("#Unique Reference Value:" + attachmentLog.UniqueReferenceValues.ToString() + Environment.NewLine);
                                     if (attachmentLog.ReferenceValues != null && attachmentLog.ReferenceValues.Count > 0)
@@ -372,12 +372,13 @@ namespace Ralvibex.OutboundEmailValidation.BL
         /// </summary>
         private string GetDateTime()
         {
-            string dd = DateTime.UtcNow.Day.ToString();
-            string mm = DateTime.UtcNow.Month.ToString();
-            string year = DateTime.UtcNow.Year.ToString();
-            string hh = DateTime.UtcNow.Hour.ToString();
-            string mi = DateTime.UtcNow.Minute.ToString();
-            string ss = DateTime.UtcNow.Second.ToString();
+            DateTime now = DateTime.UtcNow;
+            string dd = now.Day.ToString();
+            string mm = now.Month.ToString();
+            string year = now.Year.ToString();
+            string hh = now.Hour.ToString();
+            string mi = now.Minute.ToString();
+            string ss = now.Second.ToString();
 
             if (dd.Length == 1)
             {
