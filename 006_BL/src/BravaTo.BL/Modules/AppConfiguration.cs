@@ -687,8 +687,9 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     return null;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new BravaTo.EventLogger.ErrorLogger().LogException(ex);
                 return null;
             }
         }

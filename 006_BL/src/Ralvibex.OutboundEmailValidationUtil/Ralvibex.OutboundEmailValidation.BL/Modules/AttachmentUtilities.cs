@@ -20,15 +20,24 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
         private static extern bool DeleteObject([In] IntPtr hObject);
         public static ImageSource ToImageSource(this Icon icon)
         {
-            IntPtr hBitmap = icon.ToBitmap().GetHbitmap();
+            IntPtr hBitmap;
+            using (Bitmap bitmap = icon.ToBitmap())
+            {
+                hBitmap = bitmap.GetHbitmap();
+            }
 
-            ImageSource wpfBitmap = Imaging.CreateBitmapSourceFromHBitmap(
-                hBitmap,
-                IntPtr.Zero,
-                Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
-            DeleteObject(hBitmap);
-            return wpfBitmap;
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(
+                    hBitmap,
+                    IntPtr.Zero,
+                    Int32Rect.Empty,
+                    BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         public static string ToBase64Image(this Icon icon)
