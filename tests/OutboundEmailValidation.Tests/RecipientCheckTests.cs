@@ -69,6 +69,7 @@ namespace OutboundEmailValidation.Tests
             Assert.Equal(found == "override" ? new[] { Constants.translatedErrorWith4EyeCheckProhibitedDomain } : new string[0], item.OverrideErrors);
             Assert.Equal(found == "warning" ? new[] { Constants.translatedDomainIsInvalid } : found == "list" ? new[] { Constants.translatedWarningMessage } : new string[0], item.Warnings);
             Assert.Equal(found == "none" ? 0 : 1, item.TotalErrorCount);
+            Assert.Equal(found != "error", item.isCheckboxEnabled);
         }
 
         [Theory]

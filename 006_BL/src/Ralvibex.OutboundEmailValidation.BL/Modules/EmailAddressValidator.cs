@@ -25,7 +25,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 ValidateDomain(whitelistDomains, mail, item, WhiteListedIds);
                 ValidateDomainBlackListed(blacklistDomains, blacklistCondition, mail, item, blackListError, fourEyeCheckError);
 
-                item.isCheckboxEnabled = true;             
+                item.isCheckboxEnabled = item.Errors.Count == 0;
                 item.isCheckboxChecked = false;
 
                 items.Add(item);
@@ -301,6 +301,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             catch (Exception ex)
             {
                 errorLogger.LogException(ex);
+                item.Warnings.Add(Constants.translatedDomainIsInvalid);
             }
         }
 
@@ -323,7 +324,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 item.IsOverridesVisible = true;
                                 item.OverridesCount = item.OverridesCount + 1;
                                 item.TotalErrorCount = item.TotalErrorCount + 1;
-                                item.LogEntity.ErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.FourEyeCheckBlackList, MessageManager.Instance.GetErrorWarningKeyValue(ErrorCodeEnum.FourEyeCheckBlackList)));
+                                item.LogEntity.ErrorWithFourEyeCheckList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.FourEyeCheckBlackList, MessageManager.Instance.GetErrorWarningKeyValue(ErrorCodeEnum.FourEyeCheckBlackList)));
                             }
                             else
                             {
