@@ -42,7 +42,7 @@ namespace OutboundEmailValidation.Tests
 
         [Theory]
         [InlineData("Subject", "warning", 1, "warning 1", true, false)]
-        [InlineData("Subject", "error", 2, null, true, false)]
+        [InlineData("Subject", "error", 2, null, false, false)]
         [InlineData("Body", "error", 1, "error 1", false, false)]
         [InlineData("Body", null, 0, null, true, true)]
         [InlineData("Attachment", "override", 1, "override 1", true, false)]

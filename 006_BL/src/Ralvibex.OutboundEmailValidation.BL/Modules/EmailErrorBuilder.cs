@@ -210,7 +210,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 else
                 {
                     errorModel.IsSuccessVisible = false;
-                    errorModel.isCheckboxEnabled = true;
+                    errorModel.isCheckboxEnabled = errorModel.Errors == null || errorModel.Errors.Count == 0;
                 }
 
                 return errorModel;
