@@ -100,6 +100,7 @@ namespace OutboundEmailValidation.Tests
         [InlineData(true, false, true, false, "secret", "A Secretary", null)]
         [InlineData(false, false, false, true, "tary", "A secretary", "secretary")]
         [InlineData(false, false, true, true, "ab", "an abcab", "abcab")]
+        [InlineData(false, true, false, false, "C++ guide", "Read the C++ guide", "C++ guide")]
         public void BuildsTheWordRegexFromMatchCaseWholeWordStartsAndEndsWith(bool matchCase, bool wholeWord, bool startsWith, bool endsWith, string word, string subject, string match)
         {
             SubjectSectionModel section = Subject(subject, Rule("Word", word, "MatchCase", matchCase, "MatchWholeWord", wholeWord, "StartsWith", startsWith, "EndsWith", endsWith));
@@ -136,6 +137,16 @@ namespace OutboundEmailValidation.Tests
             SubjectSectionModel section = Subject(subject, null, mode, "Acme");
 
             Assert.Equal(found, section.ContainsCompanyName);
+        }
+
+        [Fact]
+        public void TheCompanyNamePrecheckOfTheBodyRunsWithoutTextSearch()
+        {
+            var precheck = new List<PrecheckDetails> { new PrecheckDetails { Category = "CompanyNameCheck", mode = "Required" } };
+            BodySectionModel section = new EmailValidationManager().ValidateEmailBody("<p>Offer for Acme</p>", "HTML", "<p>Offer for Acme</p>", new SearchValidator(), false, precheck, To, "Acme",
+                new BypassViewDetails(), "en-US", new EVTResourceManager());
+
+            Assert.True(section.ContainsCompanyName);
         }
 
         [Fact]

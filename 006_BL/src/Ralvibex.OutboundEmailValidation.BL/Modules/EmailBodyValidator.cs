@@ -44,8 +44,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                                                                                         precheckDetails, Recipients, CompanyName, bypassViewDetails, languageCulture, resourceManager,
                                                                                                         catalogFileData, isAdvanceSearchOverallError, out ContainsCompanyName, out ContainsSameDomainEmailAddresses, out ContainsRecipientEmailAddresses, advancedMatchCatalogData);
                     }
-                    else if ((searchValidator.AdvanceSearchValidator.AdvancedMatchingEnabled == "Y" && searchValidator.AdvanceSearchValidator.BodyEnabled && searchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)
-                             || (searchValidator.AdvanceSearchValidator.AdvancedMatchingEnabled == "N" || (searchValidator.AdvanceSearchValidator.AdvancedMatchingEnabled == "Y" && searchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)))
+                    else if (searchValidator != null && (searchValidator.AdvanceSearchValidator == null || (searchValidator.AdvanceSearchValidator.AdvancedMatchingEnabled == "Y" && searchValidator.AdvanceSearchValidator.BodyEnabled && searchValidator.AdvanceSearchValidator.IsBasicSearchEnabled)
+                             || (searchValidator.AdvanceSearchValidator.AdvancedMatchingEnabled == "N" || (searchValidator.AdvanceSearchValidator.AdvancedMatchingEnabled == "Y" && searchValidator.AdvanceSearchValidator.IsBasicSearchEnabled))))
                     {
                         searchResults = searchManager.BodySearchManager(searchValidator, plainText, dataToValidate, precheckDetails, CompanyName, Recipients, bypassViewDetails.CompanyNameFound, out ContainsCompanyName, out ContainsSameDomainEmailAddresses, out ContainsRecipientEmailAddresses, languageCulture, resourceManager, searchValidator);
                     }

@@ -157,37 +157,37 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                         switch (item.ToLower())
                         {
                             case "from":
-                                emails.Add("(?i)" + recipientData.EmailFrom);
+                                emails.Add("(?i)" + Regex.Escape(recipientData.EmailFrom));
                                 domains.Add(GetEmailDomain(recipientData.EmailFrom));
                                 break;
                             case "to":
                                 foreach (var it in recipientData.RecipientTo)
                                 {
                                     domains.Add(GetEmailDomain(it));
-                                    emails.Add("(?i)" + it);
+                                    emails.Add("(?i)" + Regex.Escape(it));
                                 }
                                 break;
                             case "cc":
                                 foreach (var it in recipientData.RecipientCC)
                                 {
                                     domains.Add(GetEmailDomain(it));
-                                    emails.Add("(?i)" + it);
+                                    emails.Add("(?i)" + Regex.Escape(it));
                                 }
                                 break;
                             case "bcc":
                                 foreach (var it in recipientData.RecipientBCC)
                                 {
                                     domains.Add(GetEmailDomain(it));
-                                    emails.Add("(?i)" + it);
+                                    emails.Add("(?i)" + Regex.Escape(it));
                                 }
                                 break;
                             default:
                                 domains.Add(GetEmailDomain(item.ToLower()));
-                                emails.Add("(?i)" + item.ToLower());
+                                emails.Add("(?i)" + Regex.Escape(item.ToLower()));
                                 break;
                         }
                     }
-                    ignoreList = "(?!\\S*" + string.Join("|", emails.ToArray()) + ")";
+                    ignoreList = "(?!\\S*(?:" + string.Join("|", emails.ToArray()) + "))";
                     w.IgnoreListFinal = domains;
                     w.IgnoreListFinal = w.IgnoreListFinal.Distinct().ToList();
                 }
@@ -254,6 +254,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 regexValidator.HighlightText = w.HighlightText;
                 regexValidator.SurroundedCount = w.SurroundedCount;
                 regexValidator.SurroundedText = w.SurroundedText; string ignoreList = string.Empty;
+                string word = Regex.Escape(w.Word);
                 if (!string.IsNullOrEmpty(w.IgnoreList))
                 {
                     var ignoredList = w.IgnoreList.Split(';').ToList();
@@ -264,37 +265,37 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                         switch (item.ToLower())
                         {
                             case "from":
-                                emails.Add("(?i)" + recipientData.EmailFrom);
+                                emails.Add("(?i)" + Regex.Escape(recipientData.EmailFrom));
                                 domains.Add(GetEmailDomain(recipientData.EmailFrom));
                                 break;
                             case "to":
                                 foreach (var it in recipientData.RecipientTo)
                                 {
                                     domains.Add(GetEmailDomain(it));
-                                    emails.Add("(?i)" + it);
+                                    emails.Add("(?i)" + Regex.Escape(it));
                                 }
                                 break;
                             case "cc":
                                 foreach (var it in recipientData.RecipientCC)
                                 {
                                     domains.Add(GetEmailDomain(it));
-                                    emails.Add("(?i)" + it);
+                                    emails.Add("(?i)" + Regex.Escape(it));
                                 }
                                 break;
                             case "bcc":
                                 foreach (var it in recipientData.RecipientBCC)
                                 {
                                     domains.Add(GetEmailDomain(it));
-                                    emails.Add("(?i)" + it);
+                                    emails.Add("(?i)" + Regex.Escape(it));
                                 }
                                 break;
                             default:
                                 domains.Add(GetEmailDomain(item.ToLower()));
-                                emails.Add("(?i)" + item.ToLower());
+                                emails.Add("(?i)" + Regex.Escape(item.ToLower()));
                                 break;
                         }
                     }
-                    ignoreList = "(?!\\S*" + string.Join("|", emails.ToArray()) + ")";
+                    ignoreList = "(?!\\S*(?:" + string.Join("|", emails.ToArray()) + "))";
                     regexValidator.IgnoreListFinal = domains;
                     regexValidator.IgnoreListFinal = regexValidator.IgnoreListFinal.Distinct().ToList();
                 }
@@ -307,47 +308,47 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     {
                         if (w.MatchWholeWord && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + word + @"\b" + surroundedTextAfter, RegexOptions.Multiline));
                         }
                         else if (w.MatchWholeWord && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                         else if (!w.MatchWholeWord && w.StartsWith && w.EndsWith && w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + w.Word + @"\S*" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + word + @"\S*" + word + @"\b" + surroundedTextAfter, RegexOptions.Multiline)); }
                         else if (!w.MatchWholeWord && w.StartsWith && w.EndsWith && !w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + w.Word + @"\S*" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + word + @"\S*" + word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
                         else if (w.StartsWith && w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + w.Word + @"\S*\b" + surroundedTextAfter, RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + word + @"\S*\b" + surroundedTextAfter, RegexOptions.Multiline)); }
                         else if (w.StartsWith && !w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + w.Word + @"\S*\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + word + @"\S*\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
                         else if (w.EndsWith && w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b\S*" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b\S*" + word + @"\b" + surroundedTextAfter, RegexOptions.Multiline)); }
                         else if (w.EndsWith && !w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b\S*" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b\S*" + word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
                     }
                     else
                     {
                         if (w.MatchWholeWord && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + w.Word + @"\b" + surroundedTextAfter, RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + word + @"\b" + surroundedTextAfter, RegexOptions.Multiline));
                         }
                         else if (w.MatchWholeWord && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + w.Word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                         else if (!w.MatchWholeWord && w.StartsWith && w.EndsWith && w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + w.Word + @"\S*" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + word + @"\S*" + word + @"\b" + surroundedTextAfter, RegexOptions.Multiline)); }
                         else if (!w.MatchWholeWord && w.StartsWith && w.EndsWith && !w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + w.Word + @"\S*" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + word + @"\S*" + word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
                         else if (w.StartsWith && w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + w.Word + @"\S*\b" + surroundedTextAfter, RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + word + @"\S*\b" + surroundedTextAfter, RegexOptions.Multiline)); }
                         else if (w.StartsWith && !w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + w.Word + @"\S*\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + word + @"\S*\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
                         else if (w.EndsWith && w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + @"\S*" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + @"\S*" + word + @"\b" + surroundedTextAfter, RegexOptions.Multiline)); }
                         else if (w.EndsWith && !w.MatchCase)
-                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + @"\S*" + w.Word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
+                        { regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(surroundedText + @"\b" + ignoreList + @"\S*" + word + @"\b" + surroundedTextAfter, RegexOptions.IgnoreCase | RegexOptions.Multiline)); }
                     }
                 }
                 else
@@ -356,70 +357,70 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     {
                         if (w.MatchWholeWord && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + w.Word + @"\b", RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + word + @"\b", RegexOptions.Multiline));
                         }
                         else if (w.MatchWholeWord && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + w.Word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                         else if (!w.MatchWholeWord && w.StartsWith && w.EndsWith && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + w.Word + @"\S*" + w.Word + @"\b", RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + word + @"\S*" + word + @"\b", RegexOptions.Multiline));
                         }
                         else if (!w.MatchWholeWord && w.StartsWith && w.EndsWith && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + w.Word + @"\S*" + w.Word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + word + @"\S*" + word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                         else if (w.StartsWith && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + w.Word + @"\S*\b", RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + word + @"\S*\b", RegexOptions.Multiline));
                         }
                         else if (w.StartsWith && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + w.Word + @"\S*\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + word + @"\S*\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                         else if (w.EndsWith && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b\S*" + w.Word + @"\b", RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b\S*" + word + @"\b", RegexOptions.Multiline));
                         }
                         else if (w.EndsWith && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b\S*" + w.Word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b\S*" + word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                     }
                     else
                     {
                         if (w.MatchWholeWord && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + w.Word + @"\b", RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + word + @"\b", RegexOptions.Multiline));
                         }
                         else if (w.MatchWholeWord && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + w.Word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                         else if (!w.MatchWholeWord && w.StartsWith && w.EndsWith && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + w.Word + @"\S*" + w.Word + @"\b", RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + word + @"\S*" + word + @"\b", RegexOptions.Multiline));
                         }
                         else if (!w.MatchWholeWord && w.StartsWith && w.EndsWith && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + w.Word + @"\S*" + w.Word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + word + @"\S*" + word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                         else if (w.StartsWith && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + w.Word + @"\S*\b", RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + word + @"\S*\b", RegexOptions.Multiline));
                         }
                         else if (w.StartsWith && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + w.Word + @"\S*\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + word + @"\S*\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                         else if (w.EndsWith && w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + @"\S*" + w.Word + @"\b", RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + @"\S*" + word + @"\b", RegexOptions.Multiline));
                         }
                         else if (w.EndsWith && !w.MatchCase)
                         {
-                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + @"\S*" + w.Word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
+                            regexValidator.RegexValue = new KeyValuePair<string, Regex>(w.Word, new Regex(@"\b" + ignoreList + @"\S*" + word + @"\b", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                         }
                     }
                 }
