@@ -243,6 +243,41 @@ namespace OutboundEmailValidation.Tests
             Assert.Equal("logo", (string)image.Attribute("alt"));
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AMalformedHyperlinkIsRepairedOnceElseTheDocxGivesNoHtml(bool external)
+        {
+            string path = Path.Combine(folder, "links.docx");
+            WriteDocx(path, "See the site");
+            using (WordprocessingDocument document = WordprocessingDocument.Open(path, true))
+            {
+                document.MainDocumentPart.AddHyperlinkRelationship(new Uri("http://example.com/"), true);
+            }
+            using (ZipArchive archive = ZipFile.Open(path, ZipArchiveMode.Update))
+            {
+                // The repair mends only external targets
+                ZipArchiveEntry entry = archive.GetEntry("word/_rels/document.xml.rels");
+                XDocument rels;
+                using (Stream stream = entry.Open())
+                {
+                    rels = XDocument.Load(stream);
+                }
+                XElement link = rels.Root.Elements().Single();
+                link.SetAttributeValue("Target", "http://exa mple.com/");
+                link.SetAttributeValue("TargetMode", external ? "External" : null);
+                using (Stream stream = entry.Open())
+                {
+                    stream.SetLength(0);
+                    rels.Save(stream);
+                }
+            }
+
+            string html = new WmlToHTMLConverter().ConvertToHtml(path);
+
+            Assert.Equal(external, html != null && html.Contains("See the site"));
+        }
+
         private AttachmentSectionModel Validate(string path, Action<XElement> changeClient)
         {
             ConfigurationObject config = TestConfig.Load(changeClient);

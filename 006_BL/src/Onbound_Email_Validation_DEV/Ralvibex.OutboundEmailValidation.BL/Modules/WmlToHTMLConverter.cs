@@ -16,7 +16,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 {
     public class WmlToHTMLConverter
     {
-        public string ConvertToHtml(string input)
+        public string ConvertToHtml(string input, bool isRetry = false)
         {
             FileInfo wordFile = new FileInfo(input);
 
@@ -90,7 +90,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 catch (System.Runtime.InteropServices.ExternalException)
                                 { return null; }
 
-                                ImageFormat format = imageInfo.Bitmap.RawFormat;
+                                ImageFormat format = imageFormat;
                                 ImageCodecInfo codec = ImageCodecInfo.GetImageDecoders()
                                     .First(c => c.FormatID == format.Guid);
                                 string mimeType = codec.MimeType;
@@ -123,14 +123,14 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     try
                     {
-                        if (e.ToString().Contains("Invalid Hyperlink"))
+                        if (!isRetry && (e.ToString().Contains("Invalid Hyperlink") || e.ToString().Contains("malformed URI")))
                         {
 
                             using (FileStream remoteStream = new FileStream(input, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                             {
                                 UriFixer.FixInvalidUri(remoteStream, brokenUri => Utility.FixUri(brokenUri));
                             }
-                            return ConvertToHtml(input);
+                            return ConvertToHtml(input, true);
                         }
                     }
                     catch (Exception)
