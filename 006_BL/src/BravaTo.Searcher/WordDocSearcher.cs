@@ -35,9 +35,9 @@ namespace BravaTo.Searcher
             bool byPassAttachmentOnCompanyName, out bool containsCompanyName, out bool containsSameDomainEmailAddresses, out bool containsRecipientEmailAddresses, string languageCulture, EVTResourceManager resourceManager, SearchValidator searchValidator)
         {
             bool isDocument = IsDocumentPath(htmlText);
-            string text = isDocument ? ExtractText(htmlText) : HtmlToText(htmlText);
+            string text = isDocument ? ExtractText(htmlText.Trim()) : HtmlToText(htmlText);
             CheckContent(text, companyName, allRecipients, out containsCompanyName, out containsSameDomainEmailAddresses, out containsRecipientEmailAddresses);
-            return SearchText(text, isDocument ? htmlText : null, regexValues, BodySection, languageCulture, resourceManager);
+            return SearchText(text, isDocument ? htmlText.Trim() : null, regexValues, BodySection, languageCulture, resourceManager);
         }
 
         /// <summary>
