@@ -745,7 +745,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
         /// <returns></returns>
         private string GetPseudoNameFromDomain(string domain,int length)
         {
-            var chars                           = domain.Substring(0, length).ToUpper().ToCharArray();
+            var chars                           = domain.Substring(0, Math.Min(length, domain.Length)).ToUpper().ToCharArray();
             Array.Reverse(chars);
 
             var input = new string(chars);

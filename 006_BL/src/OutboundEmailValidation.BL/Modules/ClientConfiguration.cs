@@ -703,7 +703,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         string GetPseudoNameFromDomain(string domain, int length)
         {
-            var stringNameArray = domain.Substring(0, length).ToUpper().ToCharArray();
+            var stringNameArray = domain.Substring(0, Math.Min(length, domain.Length)).ToUpper().ToCharArray();
             Array.Reverse(stringNameArray);
             return new string(stringNameArray);
         }
