@@ -18,7 +18,7 @@ using Xunit;
 namespace OutboundEmailValidation.Tests
 {
     /// <summary>
-    /// The web API as 003_BRAVATOAPI/run.sh serves it (on $API_PORT, else 8080): started by run.sh unless it already
+    /// The web API as BRAVATO.API/run.sh serves it (on $API_PORT, else 8080): started by run.sh unless it already
     /// answers, and then stopped at the end.
     /// </summary>
     public class ApiFixture : IDisposable
@@ -26,7 +26,7 @@ namespace OutboundEmailValidation.Tests
         public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
         public readonly string BaseUrl = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("API_PORT") ?? "8080") + "/";
         public readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromMinutes(5) };
-        public readonly XDocument WebConfig = XDocument.Load(Path.Combine(Root, "003_BRAVATOAPI", "Web.config"));
+        public readonly XDocument WebConfig = XDocument.Load(Path.Combine(Root, "BRAVATO.API", "Web.config"));
         private readonly bool started;
 
         public ApiFixture()
@@ -93,11 +93,11 @@ namespace OutboundEmailValidation.Tests
 
         private static void RunScript(string argument)
         {
-            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, "003_BRAVATOAPI", "run.sh") + "\" " + argument) { UseShellExecute = false };
+            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, "BRAVATO.API", "run.sh") + "\" " + argument) { UseShellExecute = false };
             using (Process script = Process.Start(start))
             {
                 script.WaitForExit();
-                Assert.True(script.ExitCode == 0, "003_BRAVATOAPI/run.sh " + argument + " failed");
+                Assert.True(script.ExitCode == 0, "BRAVATO.API/run.sh " + argument + " failed");
             }
         }
 

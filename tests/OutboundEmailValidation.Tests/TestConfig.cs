@@ -10,7 +10,7 @@ using BRAVATO.ConfigurationManager.Entities;
 namespace OutboundEmailValidation.Tests
 {
     /// <summary>
-    /// A client configuration for one test: the shipped sample (003_BRAVATOAPI/App_Data/ExampleClient.xml),
+    /// A client configuration for one test: the shipped sample (BRAVATO.API/App_Data/ExampleClient.xml),
     /// changed by the test, saved in a new folder and mapped to a client id through ClientConfigMappingFilePath.
     /// </summary>
     public static class TestConfig
