@@ -20,7 +20,7 @@ namespace BravaTo.Logger
         public AuditLogSharedPathHelper()
         {
             _logger = new Ralvibex.OutboundEmailValidation.Logger.Implementations.Logger();
-            _isAdvanceSearchLoggingEnabled = Convert.ToBoolean((ConfigurationManager.AppSettings["IsAdvanceSearchLoggingEnabled"])?.ToString());
+            _isAdvanceSearchLoggingEnabled = Convert.ToBoolean(ConfigurationManager.AppSettings["IsAdvanceSearchLoggingEnabled"]);
 
         }
 
@@ -147,10 +147,9 @@ namespace BravaTo.Logger
 
             try
             {
-                RegistryHive Hive = RegistryHive.CurrentUser;
                 try
                 {
-                    using (RegistryKey key = RegistryKey.OpenBaseKey(Hive, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32))
+                    using (RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32))
                     {
                         using (RegistryKey myKey = key.OpenSubKey(@"Volatile Environment"))
                         if (myKey != null)
@@ -371,7 +370,6 @@ namespace BravaTo.Logger
                     int error = WNetGetConnection(originalpath.Substring(0, 2), sb, ref size);
                     if (error == 0)
                     {
-                        DirectoryInfo dir = new DirectoryInfo(originalpath);
                         string path = Path.GetFullPath(originalpath)
                             .Substring(Path.GetPathRoot(originalpath).Length);
                         return Path.Combine(sb.ToString().TrimEnd(), path);

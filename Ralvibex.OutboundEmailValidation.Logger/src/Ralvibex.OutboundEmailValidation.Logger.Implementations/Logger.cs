@@ -47,7 +47,7 @@ namespace Ralvibex.OutboundEmailValidation.Logger.Implementations
                         textLogHandler.WriteLog(message, AgentMail);
                     }
                     break;
-                case 2:
+                case (int)Constants.LogTypes.Event:
                     lock (eventLogHandler)
                     {
                         eventLogHandler.WriteLog(message);

@@ -31,31 +31,28 @@ namespace Ralvibex.OutboundEmailValidation.Logger.Implementations
 
         public void WriteLog(string message, string AgentMail)
         {
-            int i = ConfigurationManager.AppSettings.AllKeys.Contains("IsWeb") ? 1 : 0;
-            bool isSharedFilelocation = IsSharedFilelocation;
-            string Path = string.Empty;
-            if (i == 1)
-            { Path = System.IO.Path.Combine(ConfigurationManager.AppSettings["WebPluginLogPath"], "EVT_"); }
+            string logFilePath = string.Empty;
+            if (ConfigurationManager.AppSettings.AllKeys.Contains("IsWeb"))
+            { logFilePath = System.IO.Path.Combine(ConfigurationManager.AppSettings["WebPluginLogPath"], "EVT_"); }
             else
             {
-                if (isSharedFilelocation)
+                if (IsSharedFilelocation)
                 {
                     string profilepath = UserMappedNTPath;
                     if (!string.IsNullOrEmpty(profilepath))
                     {
-                        Path = System.IO.Path.Combine(profilepath, "OutboundEmailValidation\\Logs\\EVT_");
+                        logFilePath = System.IO.Path.Combine(profilepath, "OutboundEmailValidation\\Logs\\EVT_");
 
                     }
                 }
                 else
                 {
-                    Path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "OutboundEmailValidation\\Logs\\EVT_");
+                    logFilePath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "OutboundEmailValidation\\Logs\\EVT_");
                 }
             }
             lock (locker)
             {
                 var textFormat = ConfigurationManager.AppSettings["logFormat"].ToString(); // Text Format
-                var logFilePath = Path;
                 var logFileExtension = ConfigurationManager.AppSettings["logExtension"].ToString();
                 var dateTimeFormat = ConfigurationManager.AppSettings["logFileDateTimeFormat"];
                 var logFormat = new TextFormatter(textFormat);
