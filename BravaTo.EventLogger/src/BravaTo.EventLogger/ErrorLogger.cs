@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
 
-using EL= System.Diagnostics.EventLog;
-
 namespace BravaTo.EventLogger
 {
     public class ErrorLogger
@@ -11,7 +9,7 @@ namespace BravaTo.EventLogger
         public void LogException(Exception ex)
         {
             EventLogEntryType eventType = EventLogEntryType.Error;
-            using (EL eventlog = new EL("Application"))
+            using (EventLog eventlog = new EventLog("Application"))
             {
                 if (ex!= null) {
                     eventlog.Source = "Application";
@@ -26,20 +24,20 @@ namespace BravaTo.EventLogger
             }
         }
 
-        public void LogException(string ex)
+        public void LogException(string message)
         {
             EventLogEntryType eventType = EventLogEntryType.Error;
-            using (EL eventlog = new EL("Application"))
+            using (EventLog eventlog = new EventLog("Application"))
             {
                 eventlog.Source = "Application";
-                eventlog.WriteEntry("MisdirectedEmail - " + ex, eventType);
+                eventlog.WriteEntry("MisdirectedEmail - " + message, eventType);
             }
         }
 
         public async Task<bool> LogExceptionAsync(Exception ex)
         {
             EventLogEntryType eventType = EventLogEntryType.Error;
-            using (EL eventlog = new EL("Application"))
+            using (EventLog eventlog = new EventLog("Application"))
             {
 
                 if(ex!= null) { 
@@ -57,13 +55,13 @@ namespace BravaTo.EventLogger
 
         
 
-        public async Task<bool> LogExceptionAsync(String ex)
+        public async Task<bool> LogExceptionAsync(String message)
         {
             EventLogEntryType eventType = EventLogEntryType.Error;
-            using (EL eventlog = new EL("Application"))
+            using (EventLog eventlog = new EventLog("Application"))
             {
                 eventlog.Source = "Application";
-                eventlog.WriteEntry("MisdirectedEmail - " + ex, eventType);
+                eventlog.WriteEntry("MisdirectedEmail - " + message, eventType);
                 return await Task.FromResult(true);
             }
 
