@@ -134,8 +134,7 @@ namespace BRAVATO.ConfigurationManager.Entities
         public static DataTable MergeDataTables(DataTable dt1, DataTable dt2)
         {
             DataTable dt3 = dt1.Clone();
-            DataTable temptbl = dt2.Clone();
-            dt3.Merge(temptbl);
+            dt3.Merge(dt2.Clone());
 
             //Adding rows to the new table
             object[] objArr = new object[dt3.Columns.Count];
@@ -248,7 +247,6 @@ namespace BRAVATO.ConfigurationManager.Entities
                 {
                     // simple property assignment
                     pi.SetValue(destination, value, null);
-                    var val = pi.GetValue(destination, null);
 
                     count++;
                 }

@@ -164,7 +164,7 @@ namespace BRAVATO.ConfigurationManager
                         ConfigurationObject configurationObject = new ConfigurationObject();
 
                             configurationObject.clienNode = clientNode;
-                            configurationObject.IsAdminBuild = (AdminBuild == "Y" ? 1 : 0) != 0;
+                            configurationObject.IsAdminBuild = AdminBuild == "Y";
                             configurationObject.LanguageCulture = langCulture;
                             configurationObject.ToolVersion = ToolVersion;
                             configurationObject.CopyrightText = CopyrightText;
@@ -263,20 +263,18 @@ namespace BRAVATO.ConfigurationManager
 
                             if (System.Configuration.ConfigurationManager.AppSettings.AllKeys.Contains("IsWeb"))
                             {
-                                List<string> el = new List<string>();
-                                List<string> cc = new List<string>();
-                                List<string> bc1 = new List<string>();
+                                List<string> toDomains = new List<string>();
+                                List<string> ccDomains = new List<string>();
+                                List<string> bccDomains = new List<string>();
                                 ConfigurationObjectModels searchManager = new ConfigurationObjectModels();
                                 {
-                                    searchManager = this.BuildSearchFeatures(clientNode, SubjectSearch, string.Empty, el, cc, bc1, ClientID);
+                                    searchManager = this.BuildSearchFeatures(clientNode, SubjectSearch, string.Empty, toDomains, ccDomains, bccDomains, ClientID);
                                     configurationObject.searchManager.subjectSearchManager = searchManager;
 
-                                    searchManager = new ConfigurationObjectModels();
-                                    searchManager = this.BuildSearchFeatures(clientNode, BodySearch, string.Empty, el, cc, bc1, ClientID);
+                                    searchManager = this.BuildSearchFeatures(clientNode, BodySearch, string.Empty, toDomains, ccDomains, bccDomains, ClientID);
                                     configurationObject.searchManager.bodySearchManager = searchManager;
 
-                                    searchManager = new ConfigurationObjectModels();
-                                    searchManager = this.BuildSearchFeatures(clientNode, AttachmentSearch, string.Empty, el, cc, bc1, ClientID);
+                                    searchManager = this.BuildSearchFeatures(clientNode, AttachmentSearch, string.Empty, toDomains, ccDomains, bccDomains, ClientID);
                                     configurationObject.searchManager.attachmentSearchManager = searchManager;
                                 }
                             }
@@ -494,9 +492,7 @@ namespace BRAVATO.ConfigurationManager
                 #endregion RegexValadators
 
                 #region AdvancedMatchingConfig
-                ClientConfigInfo clientConfigInfo = new ClientConfigInfo();
-
-                clientConfigInfo = this.xMLParser.GetToolVersion(ClientID);
+                ClientConfigInfo clientConfigInfo = this.xMLParser.GetToolVersion(ClientID);
 
                 if (clientConfigInfo.XmlElements != null && clientConfigInfo.XmlElements.Count > 0)
                 {
@@ -691,7 +687,7 @@ namespace BRAVATO.ConfigurationManager
 
         private AdvanceSearchValidator GetAdvanceSearchValidator(string section, XElement node)
         {
-            AdvanceSearchValidator advanceSearchValidator = new AdvanceSearchValidator
+            return new AdvanceSearchValidator
             {
                 AdvancedMatchingEnabled = node.Elements(AdvancedMatching).Attributes("Enabled").FirstOrDefault().Value.ToString(),
                 AdvancedMatchKeyIdentifier = node.Elements(AdvancedMatching).Attributes("KeyIdentifier").FirstOrDefault().Value.ToString(),
@@ -718,7 +714,6 @@ namespace BRAVATO.ConfigurationManager
                 AdvanceSearchByPassEVTOnSuccess = node.Elements(AdvancedMatching).Elements("AdvanceSearchByPassEVT").Attributes("OnSuccess").FirstOrDefault().Value.ToString() == "True" ? true : false,
                 CatalogMaintenanceOptions = GetCatalogMaintenanceOptions("CatalogMaintenance", node),
             };
-            return advanceSearchValidator;
 
         }
 
