@@ -14,10 +14,8 @@ namespace BravaTo.LanguagePack
         public string GetTranslatedText(string key, string currentCulture)
         {
             CultureInfo cultureInfo = new CultureInfo(currentCulture);
-            Thread.CurrentThread.CurrentUICulture = new CultureInfo(currentCulture);
-            CultureInfo myCurCulture = new CultureInfo(currentCulture);
-            Thread.CurrentThread.CurrentCulture = myCurCulture;
-            Thread.CurrentThread.CurrentUICulture = myCurCulture;
+            Thread.CurrentThread.CurrentCulture = cultureInfo;
+            Thread.CurrentThread.CurrentUICulture = cultureInfo;
             ResourceManager resourceManager = new ResourceManager("BravaTo.LanguagePack.TranslationResource.TranslateResource", typeof(EVTResourceManager).Assembly);
             return resourceManager.GetString(key, cultureInfo).ToString();
         }
