@@ -2,6 +2,7 @@ using BravaTo.EventLogger;
 using BravaTo.LanguagePack;
 using BravaTo.Searcher;
 using BravaTo.Searcher.AdvanceSearchValidators;
+using Ralvibex.OutboundEmailValidation.BL.Entities;
 using Ralvibex.OutboundEmailValidation.BL.Interface;
 using Ralvibex.OutboundEmailValidation.BL.Models;
 using Ralvibex.OutboundEmailValidation.Logger.Interfaces;
@@ -276,7 +277,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 validationResult.AdvanceSearchResult.OverridesCount += 1;
                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                 validationResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture));
-                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture)));
+                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture)));
                                 validationResult.IsOverridesVisible = true;
                                 validationResult.OverridesCount += 1;
                                 validationResult.TotalErrorCount += 1;
@@ -293,7 +294,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 validationResult.AdvanceSearchResult.ErrorCount += 1;
                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                 validationResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture));
-                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture)));
+                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture)));
                                 validationResult.IsErrorVisible = true;
                                 validationResult.ErrorCount += 1;
                                 validationResult.TotalErrorCount += 1;
@@ -311,7 +312,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                             validationResult.AdvanceSearchResult.WarningCount += 1;
                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                             validationResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture));
-                            validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture)));
+                            validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_MultiDomainValidation_Msg", languageCulture)));
                             validationResult.IsWarningVisible = true;
                             validationResult.WarningCount += 1;
                             validationResult.TotalErrorCount += 1;
@@ -333,7 +334,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 validationResult.AdvanceSearchResult.OverridesCount += 1;
                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                 validationResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture));
-                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture)));
+                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture)));
                                 validationResult.IsOverridesVisible = true;
                                 validationResult.OverridesCount += 1;
                                 validationResult.TotalErrorCount += 1;
@@ -350,7 +351,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 validationResult.AdvanceSearchResult.ErrorCount += 1;
                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                 validationResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture));
-                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture)));
+                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture)));
                                 validationResult.IsErrorVisible = true;
                                 validationResult.ErrorCount += 1;
                                 validationResult.TotalErrorCount += 1;
@@ -368,7 +369,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                             validationResult.AdvanceSearchResult.WarningCount += 1;
                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                             validationResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture));
-                            validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture)));
+                            validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_MultiRefValues_Msg", languageCulture)));
                             validationResult.IsWarningVisible = true;
                             validationResult.WarningCount += 1;
                             validationResult.TotalErrorCount += 1;
@@ -391,7 +392,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 validationResult.AdvanceSearchResult.OverridesCount += 1;
                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                 validationResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_BlacklistedDomainValidation_Msg", languageCulture));
-                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_BlacklistedDomainValidation_Msg", languageCulture)));
+                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_BlacklistedDomainValidation_Msg", languageCulture)));
                                 validationResult.IsOverridesVisible = true;
                                 validationResult.OverridesCount += 1;
                                 validationResult.TotalErrorCount += 1;
@@ -408,7 +409,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 validationResult.AdvanceSearchResult.ErrorCount += 1;
                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                 validationResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_BlacklistedDomainValidation_Msg", languageCulture));
-                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_BlacklistedDomainValidation_Msg", languageCulture)));
+                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_BlacklistedDomainValidation_Msg", languageCulture)));
                                 validationResult.IsErrorVisible = true;
                                 validationResult.ErrorCount += 1;
                                 validationResult.TotalErrorCount += 1;
@@ -434,7 +435,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                     validationResult.AdvanceSearchResult.OverridesCount += 1;
                                     validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                     validationResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                    validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                    validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                     validationResult.IsOverridesVisible = true;
                                     validationResult.OverridesCount += 1;
                                     validationResult.TotalErrorCount += 1;
@@ -451,7 +452,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                     validationResult.AdvanceSearchResult.ErrorCount += 1;
                                     validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                     validationResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                    validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                    validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                     validationResult.IsErrorVisible = true;
                                     validationResult.ErrorCount += 1;
                                     validationResult.TotalErrorCount += 1;
@@ -470,7 +471,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 validationResult.AdvanceSearchResult.WarningCount += 1;
                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                 validationResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                 validationResult.IsWarningVisible = true;
                                 validationResult.WarningCount += 1;
                                 validationResult.TotalErrorCount += 1;
@@ -496,7 +497,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsOverridesVisible = true;
                                             validationResult.AdvanceSearchResult.OverridesCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -512,7 +513,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsErrorVisible = true;
                                             validationResult.AdvanceSearchResult.ErrorCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -529,7 +530,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         validationResult.TotalErrorCount += 1;
                                         validationResult.isCheckboxEnabled = true;
                                         validationResult.AdvanceSearchResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                        validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                        validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                         validationResult.AdvanceSearchResult.IsWarningVisible = true;
                                         validationResult.AdvanceSearchResult.WarningCount += 1;
                                         validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -560,7 +561,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsOverridesVisible = true;
                                             validationResult.AdvanceSearchResult.OverridesCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -576,7 +577,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsErrorVisible = true;
                                             validationResult.AdvanceSearchResult.ErrorCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -593,7 +594,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         validationResult.TotalErrorCount += 1;
                                         validationResult.isCheckboxEnabled = true;
                                         validationResult.AdvanceSearchResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                        validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                        validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                         validationResult.AdvanceSearchResult.IsWarningVisible = true;
                                         validationResult.AdvanceSearchResult.WarningCount += 1;
                                         validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -628,7 +629,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                                 validationResult.TotalErrorCount += 1;
                                                 validationResult.isCheckboxEnabled = true;
                                                 validationResult.AdvanceSearchResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                                 validationResult.AdvanceSearchResult.IsOverridesVisible = true;
                                                 validationResult.AdvanceSearchResult.OverridesCount += 1;
                                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -645,7 +646,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                                 validationResult.TotalErrorCount += 1;
                                                 validationResult.isCheckboxEnabled = true;
                                                 validationResult.AdvanceSearchResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                                 validationResult.AdvanceSearchResult.IsErrorVisible = true;
                                                 validationResult.AdvanceSearchResult.ErrorCount += 1;
                                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -664,7 +665,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsWarningVisible = true;
                                             validationResult.AdvanceSearchResult.WarningCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -702,7 +703,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                     validationResult.AdvanceSearchResult.OverridesCount += 1;
                                     validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                     validationResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                    validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                    validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                     validationResult.IsOverridesVisible = true;
                                     validationResult.OverridesCount += 1;
                                     validationResult.TotalErrorCount += 1;
@@ -719,7 +720,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                     validationResult.AdvanceSearchResult.ErrorCount += 1;
                                     validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                     validationResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                    validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                    validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                     validationResult.IsErrorVisible = true;
                                     validationResult.ErrorCount += 1;
                                     validationResult.TotalErrorCount += 1;
@@ -738,7 +739,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                 validationResult.AdvanceSearchResult.WarningCount += 1;
                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
                                 validationResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                 validationResult.IsWarningVisible = true;
                                 validationResult.WarningCount += 1;
                                 validationResult.TotalErrorCount += 1;
@@ -764,7 +765,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsOverridesVisible = true;
                                             validationResult.AdvanceSearchResult.OverridesCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -780,7 +781,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsErrorVisible = true;
                                             validationResult.AdvanceSearchResult.ErrorCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -797,7 +798,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         validationResult.TotalErrorCount += 1;
                                         validationResult.isCheckboxEnabled = true;
                                         validationResult.AdvanceSearchResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                        validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                        validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                         validationResult.AdvanceSearchResult.IsWarningVisible = true;
                                         validationResult.AdvanceSearchResult.WarningCount += 1;
                                         validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -828,7 +829,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsOverridesVisible = true;
                                             validationResult.AdvanceSearchResult.OverridesCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -844,7 +845,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsErrorVisible = true;
                                             validationResult.AdvanceSearchResult.ErrorCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -861,7 +862,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         validationResult.TotalErrorCount += 1;
                                         validationResult.isCheckboxEnabled = true;
                                         validationResult.AdvanceSearchResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                        validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                        validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                         validationResult.AdvanceSearchResult.IsWarningVisible = true;
                                         validationResult.AdvanceSearchResult.WarningCount += 1;
                                         validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -895,7 +896,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                                 validationResult.TotalErrorCount += 1;
                                                 validationResult.isCheckboxEnabled = true;
                                                 validationResult.AdvanceSearchResult.OverrideErrors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>(-143, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                                validationResult.LogEntity.ErrorWithFourEyeCheckAdvanceSList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientFourEyeCheck, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                                 validationResult.AdvanceSearchResult.IsOverridesVisible = true;
                                                 validationResult.AdvanceSearchResult.OverridesCount += 1;
                                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -912,7 +913,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                                 validationResult.TotalErrorCount += 1;
                                                 validationResult.isCheckboxEnabled = true;
                                                 validationResult.AdvanceSearchResult.Errors.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>(-141, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                                validationResult.LogEntity.AdvanceSErrorList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientError, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                                 validationResult.AdvanceSearchResult.IsErrorVisible = true;
                                                 validationResult.AdvanceSearchResult.ErrorCount += 1;
                                                 validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -931,7 +932,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                             validationResult.TotalErrorCount += 1;
                                             validationResult.isCheckboxEnabled = true;
                                             validationResult.AdvanceSearchResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture));
-                                            validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
+                                            validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_NotFoundInCatalog_Msg", languageCulture)));
                                             validationResult.AdvanceSearchResult.IsWarningVisible = true;
                                             validationResult.AdvanceSearchResult.WarningCount += 1;
                                             validationResult.AdvanceSearchResult.TotalErrorCount += 1;
@@ -964,7 +965,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     validationResult.recipientEmail = mail;
                     validationResult.AdvanceSearchResult.IsAdvanceSearchValidationFailed = true;
                     validationResult.Warnings.Add(resourceManager.GetTranslatedText("AS_Recipient_Validation_Msg", languageCulture));
-                    validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>(-142, resourceManager.GetTranslatedText("AS_Recipient_Validation_Msg", languageCulture)));
+                    validationResult.LogEntity.AdvanceSWarningList.Add(new KeyValuePair<int, string>((int)ErrorCodeEnum.AdvanceSearchRecipientWarning, resourceManager.GetTranslatedText("AS_Recipient_Validation_Msg", languageCulture)));
                     validationResult.IsWarningVisible = true;
                     validationResult.WarningCount += 1;
                     validationResult.TotalErrorCount += 1;

@@ -260,11 +260,11 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             {
                 if (validDomains.Contains(mail.Split('@')[1].ToLower().Trim()))
                 {
-                    item.EmailCategory = 1;
+                    item.EmailCategory = (int)EmailCategory.WhiteList;
                 }                
                 if (WhiteListedEmailIds.Contains(mail.ToLower()))
                 {
-                    item.EmailCategory = 1;
+                    item.EmailCategory = (int)EmailCategory.WhiteList;
                 }
             }
             catch (Exception ex)
@@ -295,7 +295,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     item.SuccessMessages.Add("");
                     item.IsSuccessVisible = true;
-                    item.EmailCategory = 1;
+                    item.EmailCategory = (int)EmailCategory.WhiteList;
                 }
             }
             catch (Exception ex)
@@ -314,7 +314,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (!invalidDomains.Contains(address.Host.ToLower().Trim()))
                     {
-                        item.EmailCategory = 2;
+                        item.EmailCategory = (int)EmailCategory.BlackList;
                         if (blackListError)
                         {
                             if (fourEyeCheckError)
@@ -358,7 +358,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (invalidDomains.Contains(address.Host.ToLower().Trim()))
                     {
-                        item.EmailCategory = 2;
+                        item.EmailCategory = (int)EmailCategory.BlackList;
                         if (blackListError)
                         {
                             if (fourEyeCheckError)
