@@ -582,7 +582,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         private ExcelHiddeninfo GetExcelHiddeninfoDetails(XElement clientNode)
         {
-            ExcelHiddeninfo excelHiddenObj = new ExcelHiddeninfo()
+            return new ExcelHiddeninfo()
             {
                 ExcelHidden = clientNode.Elements(Features).
                                                                   Elements(ExcelHiddeninfo).
@@ -596,7 +596,6 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                                                Attributes("ErrorWith4EyeCheck").
                                                                FirstOrDefault().Value.ToString().ToLower() == "true" ? true : false
             };
-            return excelHiddenObj;
         }
         private BypassViewDetails GetBypassViewDetails(string section, XElement node)
         {
@@ -748,9 +747,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             var chars                           = domain.Substring(0, Math.Min(length, domain.Length)).ToUpper().ToCharArray();
             Array.Reverse(chars);
 
-            var input = new string(chars);
-
-            return input;
+            return new string(chars);
         }
 
         private SearchValidator GetTextSearchWordsManager(IEnumerable<XElement> xElements, string type,bool enabled,
@@ -846,7 +843,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
         {
             FourEyeCheckSupervisorDetails fourEyeCheckSupervisorDetails = new FourEyeCheckSupervisorDetails();
 
-            var supervisorMails                                     = clientNode.Elements(SupervisorMail) as IEnumerable<XElement>;
+            var supervisorMails                                     = clientNode.Elements(SupervisorMail);
             fourEyeCheckSupervisorDetails.tokenValidityInSeconds    = Convert.ToInt32(clientNode.Attribute(TokenValidityInSeconds).Value);
             foreach (var supervisor in supervisorMails)
             {

@@ -117,8 +117,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         public SearchResults BindBasicResultSets(string languageCulture, EVTResourceManager resourceManager)
         {
-            var v_ST = new SearchResults();
-            return v_ST;
+            return new SearchResults();
         }
 
         public List<SearchResults> BindAdvanceSearchResult(SearchResults targetSearchResult,
@@ -210,7 +209,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             fileSearchInputToBuild.FileName = file != null ? file.Name : null;
             fileSearchInputToBuild.FilePath = file != null ? file.FullName : null;
             fileSearchInputToBuild.IsPassProtected = isPassProtected;
-            var v_FileSearchInputData = new FileSearchInputs
+            return new FileSearchInputs
             {
                 FileName = file != null ? file.Name : null,
                 FilePath = file != null ? file.FullName : null,
@@ -228,7 +227,6 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 UnexpectedValuesFromCatalog = unexpectedValuesFromCatalog,
                 MinTargetMatchRequired = attachmentSearchValidator.AdvanceSearchValidator.MinTargetMatchRequired
             };
-            return v_FileSearchInputData;
         }
 
         public bool IsNumeric(string value)

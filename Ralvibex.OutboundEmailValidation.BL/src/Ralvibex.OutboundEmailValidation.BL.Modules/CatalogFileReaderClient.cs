@@ -837,8 +837,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             {
                 string RecipientDomain = recipientList.Where(recipient => recipient.Contains('@'))
                                                      .Select(recipient => recipient.Split('@')[1].ToLower()).Distinct().ToList().First().ToString();
-                XDocument catalogFile = catalogFileData;
-                catalogValues = GetCatalogValues(catalogFile, keyIdentifier);
+                catalogValues = GetCatalogValues(catalogFileData, keyIdentifier);
                 if (catalogValues != null)
                 {
                     if (keyIdentifier == Email)
@@ -898,8 +897,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             List<XElement> recipient = new List<XElement>();
             try
             {
-                XDocument catalogFile = catalogFileData;
-                recipient = GetCatalogLookUpValuesForRecipient(catalogFile, keyIdentifier, email, domain);
+                recipient = GetCatalogLookUpValuesForRecipient(catalogFileData, keyIdentifier, email, domain);
             }
             catch (Exception ex)
             {

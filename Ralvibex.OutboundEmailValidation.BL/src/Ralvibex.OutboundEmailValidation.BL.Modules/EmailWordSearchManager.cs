@@ -473,8 +473,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             {
                 List<KeyValuePair<string, RegexValidator>> regexValues = GetRegExObjects(subjectSearchValidator, subjectSearchValidator.RecipientData);
                 FreeTextSearcher freeTextSearcher = new FreeTextSearcher();
-                var searchResults = freeTextSearcher.PerformSubjectWordSearch(subject, regexValues, languageCulture, resourceManager, subjectSearchValidator);
-                return searchResults;
+                return freeTextSearcher.PerformSubjectWordSearch(subject, regexValues, languageCulture, resourceManager, subjectSearchValidator);
             }
             catch (Exception ex)
             {
