@@ -11,8 +11,7 @@ using NetworkDriveShare = BravaTo.Logger.NetworkDriveShare;
 using Ralvibex.OutboundEmailValidation.BL.Interface;
 using Ralvibex.OutboundEmailValidation.Logger.Implementations;
 using Ralvibex.OutboundEmailValidation.Logger.Interfaces;
-using AppSearcher = BravaTo.Searcher.CatalogMaintenanceOptions;
-using SupervisorSearcher = BravaTo.Searcher.SupervisorMaintenanceOptions;
+using BravaTo.Searcher;
 
 namespace Ralvibex.OutboundEmailValidation.BL.Modules
 {
@@ -79,7 +78,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             _sharepointHelper = new SharepointHelper();
         }
 
-        public async Task<bool> DownloadCatalogFileFromNetworkDrive(AppSearcher clientCatalogMaintenanceOptions, string catalogInstallableLocation, string IsAdminBuild)
+        public async Task<bool> DownloadCatalogFileFromNetworkDrive(CatalogMaintenanceOptions clientCatalogMaintenanceOptions, string catalogInstallableLocation, string IsAdminBuild)
         {
             bool _isSuccess = true;
 
@@ -88,7 +87,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
                 if (clientCatalogMaintenanceOptions != null)
                 {
-                    if (clientCatalogMaintenanceOptions.CatalogFormat == AppSearcher.CatalogFormatOptions.Default)
+                    if (clientCatalogMaintenanceOptions.CatalogFormat == CatalogMaintenanceOptions.CatalogFormatOptions.Default)
                         _catalogFileReader = new BravaTo.Searcher.AdvanceSearchValidators.CatalogFileReader();
                     else
                         _catalogFileReader = new CatalogFileReaderClient();
@@ -231,7 +230,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             return _isSuccess;
         }
 
-        public async Task<bool> DownloadSupervisorFileFromNetworkDrive(SupervisorSearcher supervisorMaintenanceOptions, string supervisorrListInstallableLocation, string IsAdminBuild)
+        public async Task<bool> DownloadSupervisorFileFromNetworkDrive(SupervisorMaintenanceOptions supervisorMaintenanceOptions, string supervisorrListInstallableLocation, string IsAdminBuild)
         {
             bool _isSuccess = true;
 
