@@ -814,12 +814,12 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
             string ToolVersion;
             string CopyRightsText;
-            bool IsAdmin;
+            bool SeenDPText;
+            string AdminBuild;
             string LanguageCulture;
-            string LanguageCode;
 
 
-            var configXML = xMLParser.GetToolVersion(out ToolVersion, out CopyRightsText, out IsAdmin, out LanguageCulture, out LanguageCode);
+            var configXML = xMLParser.GetToolVersion(out ToolVersion, out CopyRightsText, out SeenDPText, out AdminBuild, out LanguageCulture);
             if (configXML != null && configXML.Count > 0)
             {
                 foreach(var clientNode in configXML)
@@ -1152,10 +1152,10 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             var domainList = new List<string>();
             try
             {
-                foreach (XText textBox
+                foreach (XText textNode
                     in _clientBypassListNodes.Descendants(node).Nodes())
                 {
-                    domainList.Add(textBox.Value.ToLower().Trim());
+                    domainList.Add(textNode.Value.ToLower().Trim());
                 }
             }
             catch (Exception)

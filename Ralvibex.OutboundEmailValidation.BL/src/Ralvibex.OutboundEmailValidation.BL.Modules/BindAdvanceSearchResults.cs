@@ -164,7 +164,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 }
                 
 
-                var v_ST = new SearchResults
+                var blankTargetResult = new SearchResults
                 {
                     Matches = v_FileSearchResponseAdvanceResultForTargetSearch,
                     isError = attachmentSearchValidator.AdvanceSearchValidator.ValidateTargetSearchAsError,
@@ -181,7 +181,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     MinTargetMatchResult=minTargetMatchResult
                 };
 
-                var ST = new SearchResults
+                var blankUnexpectedResult = new SearchResults
                 {
                     Matches = new List<string>(),
                     isError = attachmentSearchValidator.AdvanceSearchValidator.ValidateUnExpectedSearchAsError,
@@ -196,8 +196,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     MinTargetMatchResult=minTargetMatchResult
                 };
 
-                lstStandardResultsToReturn.Add(v_ST);
-                lstStandardResultsToReturn.Add(ST);
+                lstStandardResultsToReturn.Add(blankTargetResult);
+                lstStandardResultsToReturn.Add(blankUnexpectedResult);
                 return lstStandardResultsToReturn;
             }
            

@@ -640,8 +640,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             IEnumerable<XElement> lstblacklistelement = null;
             try
             {
-                var xmlFile1 = LoadClientConfigFile();
-                var clients = xmlFile1.Descendants("Clients").ToList().Descendants("Client").ToList();
+                var clientConfigFile = LoadClientConfigFile();
+                var clients = clientConfigFile.Descendants("Clients").ToList().Descendants("Client").ToList();
                 if (clients != null && clients.Count > 0)
                 {
                     for (int clientCount = 0; clientCount < clients.Count; clientCount++)
@@ -664,8 +664,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             IEnumerable<XElement> elByPassedDomain = null;
             try
             {
-                var xmlFile1 = LoadClientConfigFile();
-                var clients = xmlFile1.Descendants("Clients").ToList().Descendants("Client").ToList();
+                var clientConfigFile = LoadClientConfigFile();
+                var clients = clientConfigFile.Descendants("Clients").ToList().Descendants("Client").ToList();
                 if (clients != null && clients.Count > 0)
                 {
                     for (int clientCount = 0; clientCount < clients.Count; clientCount++)

@@ -686,9 +686,9 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         public FourEyeCheckSupervisorDetails BuildConfigurationObject4EyeCheck(string clientName)
         {
-            string toolVersion = string.Empty, copyRight = string.Empty, languageCulture = string.Empty;
+            string toolVersion = string.Empty, isAdminBuild = string.Empty, languageCulture = string.Empty;
             FourEyeCheckSupervisorDetails result = new FourEyeCheckSupervisorDetails();
-            XElement clientNode = xMLParser.GetXMLElementsByClientName(clientName, string.Empty, out toolVersion, out copyRight, out languageCulture);
+            XElement clientNode = xMLParser.GetXMLElementsByClientName(clientName, string.Empty, out toolVersion, out isAdminBuild, out languageCulture);
             result = GetSupervisorDetails(clientNode.Element(FourEyeCheck));
             result.languageCulture = languageCulture;
             return result;
@@ -696,8 +696,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         public string GetAuditMailboxName(string clientName)
         {
-            string toolVersion = string.Empty, copyRight = string.Empty, languageCulture = string.Empty;
-            XElement clientNode = xMLParser.GetXMLElementsByClientName(clientName, string.Empty, out toolVersion, out copyRight, out languageCulture);
+            string toolVersion = string.Empty, isAdminBuild = string.Empty, languageCulture = string.Empty;
+            XElement clientNode = xMLParser.GetXMLElementsByClientName(clientName, string.Empty, out toolVersion, out isAdminBuild, out languageCulture);
             return clientNode.Attribute(AuditMailbox).Value.ToString();
         }
 
