@@ -117,8 +117,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         public SearchResults BindBasicResultSets(string languageCulture, EVTResourceManager resourceManager)
         {
-            var v_ST = new SearchResults();
-            return v_ST;
+            return new SearchResults();
         }
 
         public List<SearchResults> BindAdvanceSearchResult(SearchResults targetSearchResult,
@@ -165,7 +164,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 }
                 
 
-                var v_ST = new SearchResults
+                var blankTargetResult = new SearchResults
                 {
                     Matches = v_FileSearchResponseAdvanceResultForTargetSearch,
                     isError = attachmentSearchValidator.AdvanceSearchValidator.ValidateTargetSearchAsError,
@@ -182,7 +181,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     MinTargetMatchResult=minTargetMatchResult
                 };
 
-                var ST = new SearchResults
+                var blankUnexpectedResult = new SearchResults
                 {
                     Matches = new List<string>(),
                     isError = attachmentSearchValidator.AdvanceSearchValidator.ValidateUnExpectedSearchAsError,
@@ -197,8 +196,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                     MinTargetMatchResult=minTargetMatchResult
                 };
 
-                lstStandardResultsToReturn.Add(v_ST);
-                lstStandardResultsToReturn.Add(ST);
+                lstStandardResultsToReturn.Add(blankTargetResult);
+                lstStandardResultsToReturn.Add(blankUnexpectedResult);
                 return lstStandardResultsToReturn;
             }
            
@@ -210,7 +209,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             fileSearchInputToBuild.FileName = file != null ? file.Name : null;
             fileSearchInputToBuild.FilePath = file != null ? file.FullName : null;
             fileSearchInputToBuild.IsPassProtected = isPassProtected;
-            var v_FileSearchInputData = new FileSearchInputs
+            return new FileSearchInputs
             {
                 FileName = file != null ? file.Name : null,
                 FilePath = file != null ? file.FullName : null,
@@ -228,7 +227,6 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 UnexpectedValuesFromCatalog = unexpectedValuesFromCatalog,
                 MinTargetMatchRequired = attachmentSearchValidator.AdvanceSearchValidator.MinTargetMatchRequired
             };
-            return v_FileSearchInputData;
         }
 
         public bool IsNumeric(string value)

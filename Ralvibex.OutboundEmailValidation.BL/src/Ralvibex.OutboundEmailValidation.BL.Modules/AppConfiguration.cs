@@ -582,7 +582,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
         private ExcelHiddeninfo GetExcelHiddeninfoDetails(XElement clientNode)
         {
-            ExcelHiddeninfo excelHiddenObj = new ExcelHiddeninfo()
+            return new ExcelHiddeninfo()
             {
                 ExcelHidden = clientNode.Elements(Features).
                                                                   Elements(ExcelHiddeninfo).
@@ -596,7 +596,6 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                                                Attributes("ErrorWith4EyeCheck").
                                                                FirstOrDefault().Value.ToString().ToLower() == "true" ? true : false
             };
-            return excelHiddenObj;
         }
         private BypassViewDetails GetBypassViewDetails(string section, XElement node)
         {
@@ -748,9 +747,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             var chars                           = domain.Substring(0, Math.Min(length, domain.Length)).ToUpper().ToCharArray();
             Array.Reverse(chars);
 
-            var input = new string(chars);
-
-            return input;
+            return new string(chars);
         }
 
         private SearchValidator GetTextSearchWordsManager(IEnumerable<XElement> xElements, string type,bool enabled,
@@ -817,12 +814,12 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
             string ToolVersion;
             string CopyRightsText;
-            bool IsAdmin;
+            bool SeenDPText;
+            string AdminBuild;
             string LanguageCulture;
-            string LanguageCode;
 
 
-            var configXML = xMLParser.GetToolVersion(out ToolVersion, out CopyRightsText, out IsAdmin, out LanguageCulture, out LanguageCode);
+            var configXML = xMLParser.GetToolVersion(out ToolVersion, out CopyRightsText, out SeenDPText, out AdminBuild, out LanguageCulture);
             if (configXML != null && configXML.Count > 0)
             {
                 foreach(var clientNode in configXML)
@@ -846,7 +843,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
         {
             FourEyeCheckSupervisorDetails fourEyeCheckSupervisorDetails = new FourEyeCheckSupervisorDetails();
 
-            var supervisorMails                                     = clientNode.Elements(SupervisorMail) as IEnumerable<XElement>;
+            var supervisorMails                                     = clientNode.Elements(SupervisorMail);
             fourEyeCheckSupervisorDetails.tokenValidityInSeconds    = Convert.ToInt32(clientNode.Attribute(TokenValidityInSeconds).Value);
             foreach (var supervisor in supervisorMails)
             {
@@ -1155,10 +1152,10 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             var domainList = new List<string>();
             try
             {
-                foreach (XText textBox
+                foreach (XText textNode
                     in _clientBypassListNodes.Descendants(node).Nodes())
                 {
-                    domainList.Add(textBox.Value.ToLower().Trim());
+                    domainList.Add(textNode.Value.ToLower().Trim());
                 }
             }
             catch (Exception)
