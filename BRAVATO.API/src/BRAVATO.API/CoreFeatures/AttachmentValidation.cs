@@ -21,7 +21,7 @@ namespace BRAVATO.API.CoreFeatures
 {
     public class AttachmentValidation : IAttachmentValidation
     {
-        static int i;
+        static int uniqueFileNumber;
         public int attCount;
         public int graCount;
         private IEmailValidationManager _emailValidationManager;
@@ -121,7 +121,7 @@ namespace BRAVATO.API.CoreFeatures
                     Directory.CreateDirectory(basePath);
                 }
                 tempFilePath = basePath;
-                int youyardog = 0;
+                int fileIndex = 0;
                 foreach (var fd in provider.FileData)
                 {
                     var fileName = fd.Headers.ContentDisposition.FileName;
@@ -141,7 +141,7 @@ namespace BRAVATO.API.CoreFeatures
                             File.Delete(Path.Combine(basePath, fileName));
                         }
 
-                        var fileNamecomp = Path.GetFileNameWithoutExtension(fileName) + youyardog.ToString() + Path.GetExtension(fileName);
+                        var fileNamecomp = Path.GetFileNameWithoutExtension(fileName) + fileIndex.ToString() + Path.GetExtension(fileName);
 
                         File.Move(fd.LocalFileName, Path.Combine(basePath, fileNamecomp));
 
@@ -154,7 +154,7 @@ namespace BRAVATO.API.CoreFeatures
                             FileName = fileName
                         });
                     }
-                    youyardog += 1;
+                    fileIndex += 1;
 
                 }
                 return attachmentsList;
@@ -227,18 +227,18 @@ namespace BRAVATO.API.CoreFeatures
                         FileInfo file = new FileInfo(attachment.SavedPath);
                         if (!string.IsNullOrEmpty(file.Extension) && !appConfiguration.GraphicMimeTypes.Contains(file.Extension.Substring(1).ToLower()) && appConfiguration.CheckAttachmentsScan)
                         {
-                            var the = ValidateEmailAttachment(appConfiguration, emailItems, attachment.SavedPath, attCount,number);
+                            var attachmentSection = ValidateEmailAttachment(appConfiguration, emailItems, attachment.SavedPath, attCount,number);
                             lock (resultLock)
                             {
-                                GetAttachmentobj(the, attachment, ref attachmentres);
+                                GetAttachmentobj(attachmentSection, attachment, ref attachmentres);
                             }
                         }
                         if (!string.IsNullOrEmpty(file.Extension) && appConfiguration.GraphicMimeTypes.Contains(file.Extension.Substring(1).ToLower()) && appConfiguration.CheckGraphicsAttachments)
                         {
-                            var the2 = LoadGraphicsSection(attachment.SavedPath, appConfiguration.GraphicMimeTypes, number);
+                            var graphicSection = LoadGraphicsSection(attachment.SavedPath, appConfiguration.GraphicMimeTypes, number);
                             lock (resultLock)
                             {
-                                GetGraphicobj(the2, attachment, ref attachmentres);
+                                GetGraphicobj(graphicSection, attachment, ref attachmentres);
                             }
                         }
                     });
@@ -343,8 +343,8 @@ namespace BRAVATO.API.CoreFeatures
             {
                 if (!File.Exists(path))
                     return new FileInfo(path);
-                path = Path.Combine(dir, fileName + "(" + i + ")" + fileExt);
-                i++;
+                path = Path.Combine(dir, fileName + "(" + uniqueFileNumber + ")" + fileExt);
+                uniqueFileNumber++;
             }
         }
 
