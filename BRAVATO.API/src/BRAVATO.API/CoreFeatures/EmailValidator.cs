@@ -107,7 +107,7 @@ namespace BRAVATO.API.CoreFeatures
                 objAudit.AttachmentCounts = ((MultipartFileStreamProvider)emailItems.provider).FileData.Count;
 
 
-                DataTable dterface1 = Common.TtypeToDataTable(objAudit, new List<string>() { "ID" });
+                DataTable auditLogTable = Common.TtypeToDataTable(objAudit, new List<string>() { "ID" });
 
                 Dictionary<string, string> dictionaryobj = new Dictionary<string, string>();
                 dictionaryobj.Add("FromEmailValidationResult", "serializeobject");
@@ -123,45 +123,45 @@ namespace BRAVATO.API.CoreFeatures
                     foreach (var item in recipientResults?.RecipientEmailValidationResult)
                     {
                         int i = 1;
-                        foreach (var item1 in item.Value)
+                        foreach (var recipientResult in item.Value)
                         {
-                            item1.recipientEmail = "Recipient" + i++;
+                            recipientResult.recipientEmail = "Recipient" + i++;
                         }
                     }
                 }
-                DataTable dterface2 = Common.TtypeToDataTable(recipientResults, null, dictionaryobj, new List<string>() { "FromSectionValidationResultModel", "Dictionary`2", "MultiDomainValidationResultModel" });
+                DataTable recipientTable = Common.TtypeToDataTable(recipientResults, null, dictionaryobj, new List<string>() { "FromSectionValidationResultModel", "Dictionary`2", "MultiDomainValidationResultModel" });
 
-                dsAudit.Tables.Add(dterface2);
+                dsAudit.Tables.Add(recipientTable);
 
-
-                dictionaryobj = new Dictionary<string, string>();
-                dictionaryobj.Add("searchResults", "serializeobject");
-                dictionaryobj.Add("Warnings", "serializeobject");
-                dictionaryobj.Add("Errors", "serializeobject");
-                DataTable dterface3 = Common.TtypeToDataTable(result.SubjectValidationResult, new List<string>() { "EmailSubject" }, dictionaryobj, new List<string>() { "SearchResults", "List`1" }, new Dictionary<string, string>() { { "Warnings", "Warnings_subject" }, { "Errors", "Errors_subject" }, { "searchResults", "searchResults_subject" } });
-                dsAudit.Tables.Add(dterface3);
 
                 dictionaryobj = new Dictionary<string, string>();
                 dictionaryobj.Add("searchResults", "serializeobject");
                 dictionaryobj.Add("Warnings", "serializeobject");
                 dictionaryobj.Add("Errors", "serializeobject");
-                DataTable dterface4 = Common.TtypeToDataTable(result.BodyValidationResult, new List<string>() { "EmailBody" }, dictionaryobj, new List<string>() { "SearchResults", "List`1" }, new Dictionary<string, string>() { { "Warnings", "Warnings_Body" }, { "Errors", "Errors_Body" }, { "searchResults", "searchResults_Body" } });
-                dsAudit.Tables.Add(dterface4);
+                DataTable subjectTable = Common.TtypeToDataTable(result.SubjectValidationResult, new List<string>() { "EmailSubject" }, dictionaryobj, new List<string>() { "SearchResults", "List`1" }, new Dictionary<string, string>() { { "Warnings", "Warnings_subject" }, { "Errors", "Errors_subject" }, { "searchResults", "searchResults_subject" } });
+                dsAudit.Tables.Add(subjectTable);
+
+                dictionaryobj = new Dictionary<string, string>();
+                dictionaryobj.Add("searchResults", "serializeobject");
+                dictionaryobj.Add("Warnings", "serializeobject");
+                dictionaryobj.Add("Errors", "serializeobject");
+                DataTable bodyTable = Common.TtypeToDataTable(result.BodyValidationResult, new List<string>() { "EmailBody" }, dictionaryobj, new List<string>() { "SearchResults", "List`1" }, new Dictionary<string, string>() { { "Warnings", "Warnings_Body" }, { "Errors", "Errors_Body" }, { "searchResults", "searchResults_Body" } });
+                dsAudit.Tables.Add(bodyTable);
 
                 dictionaryobj = new Dictionary<string, string>();
                 dictionaryobj.Add("AttachmentResult", "serializeobject");
                 dictionaryobj.Add("GraphicSectionResult", "serializeobject");
-                DataTable dterface5 = Common.TtypeToDataTable(result.AttachmentValidationResult, null, dictionaryobj, new List<string>() { "List`1" });
-                dsAudit.Tables.Add(dterface5);
+                DataTable attachmentTable = Common.TtypeToDataTable(result.AttachmentValidationResult, null, dictionaryobj, new List<string>() { "List`1" });
+                dsAudit.Tables.Add(attachmentTable);
 
                 var dtMerge = Common.MergeDataSettoTable(dsAudit);
 
                 dsAudit = new DataSet();
-                dsAudit.Tables.Add(dterface1);
+                dsAudit.Tables.Add(auditLogTable);
                 dsAudit.Tables.Add(dtMerge);
 
-                var result1 = alBL.InsertintoAuditLogTable(dsAudit, true);
-                if (result1 == "")
+                var emailGuid = alBL.InsertintoAuditLogTable(dsAudit, true);
+                if (emailGuid == "")
                 {
                     return new Guid();
                 }
@@ -189,9 +189,9 @@ namespace BRAVATO.API.CoreFeatures
                     {
                         foreach (var item in res.RecipientValidationResult.RecipientEmailValidationResult)
                         {
-                            foreach (var item1 in item.Value)
+                            foreach (var recipientResult in item.Value)
                             {
-                                count += item1.Errors.Count;
+                                count += recipientResult.Errors.Count;
                             }
                         }
                         if (res.RecipientValidationResult.ValidateMultipleDomainRecipients != null)
@@ -214,9 +214,9 @@ namespace BRAVATO.API.CoreFeatures
                     {
                         foreach (var item in res.RecipientValidationResult.RecipientEmailValidationResult)
                         {
-                            foreach (var item1 in item.Value)
+                            foreach (var recipientResult in item.Value)
                             {
-                                count += item1.Warnings.Count;
+                                count += recipientResult.Warnings.Count;
                             }
                         }
                         if (res.RecipientValidationResult.ValidateMultipleDomainRecipients != null)
