@@ -51,7 +51,7 @@ namespace BRAVATO.API.CoreFeatures
             Ralvibex.OutboundEmailValidation.BL.Modules.EmailWordSearchManager search = new Ralvibex.OutboundEmailValidation.BL.Modules.EmailWordSearchManager();
             ssearchValidator.RegexValues = search.GetRegExObjects(ssearchValidator, ssearchValidator.RecipientData);
 
-            AttachmentSectionModel attachmentSection = _emailValidationManager.ValidateEmailAttachment(filePath, //filePath
+            return _emailValidationManager.ValidateEmailAttachment(filePath, //filePath
                appConfiguration.EncryptionCheckMimeTypes, //fileTypes
                appConfiguration.GraphicMimeTypes,//graphic file types
                appConfiguration.UnRestrictedMimeTypes,
@@ -86,8 +86,6 @@ namespace BRAVATO.API.CoreFeatures
                resourceManager: evtResourceManager,
                hiddeninfo: hiddenText,
                catalogFileData: null);
-
-            return attachmentSection;
         }
 
         /// <summary>
@@ -109,8 +107,7 @@ namespace BRAVATO.API.CoreFeatures
                 {
                     throw new ArgumentException("The attachment folder lies outside the configured file path.", nameof(loggedinuser));
                 }
-                var pathExists = Directory.Exists(basePath);
-                if (!pathExists)
+                if (!Directory.Exists(basePath))
                 {
                     Directory.CreateDirectory(basePath);
                 }
@@ -178,9 +175,7 @@ namespace BRAVATO.API.CoreFeatures
         {
             try
             {
-                EmailItemsModel emailItemsModel = emailItems;
-                List<AttachmentModel> attachment = await GetAttachments(emailItems.LoggedInUser, emailItems.provider);
-                emailItemsModel.Attachments = attachment;
+                emailItems.Attachments = await GetAttachments(emailItems.LoggedInUser, emailItems.provider);
             }
             catch (Exception ex)
             {
@@ -253,11 +248,9 @@ namespace BRAVATO.API.CoreFeatures
                 {
                     attachmentres.isAttachmentValid = attachmentres.AttachmentResult.Where(x => x.Warnings.Count > 0 || x.Errors.Count > 0).Any() ? false : true;
                 }
-                var filteredAttachment = await Task.FromResult(attachmentres);
-                return filteredAttachment;
+                return await Task.FromResult(attachmentres);
             }
-            var filteredAttachmentres = await Task.FromResult(attachmentres);
-            return filteredAttachmentres;
+            return await Task.FromResult(attachmentres);
         }
 
         /// <summary>
@@ -296,8 +289,7 @@ namespace BRAVATO.API.CoreFeatures
         /// </summary>
         private void PerformClear()
         {
-            var path = Directory.Exists(tempFilePath);
-            if (path)
+            if (Directory.Exists(tempFilePath))
             {
                 try
                 {

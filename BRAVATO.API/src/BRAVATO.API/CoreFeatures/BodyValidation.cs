@@ -174,11 +174,10 @@ namespace BRAVATO.API.CoreFeatures
                     throw new ArgumentException("The body folder lies outside the configured file path.");
                 }
                 tempFilePath = folderPath;
-                bool exists = Directory.Exists(tempFilePath);
 
-                if (!exists)
+                if (!Directory.Exists(tempFilePath))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(tempFilePath);
+                    Directory.CreateDirectory(tempFilePath);
                 }
 
                 string removepath = tempFilePath + "\\" + LoggedInUser + DateTime.Now.ToString("yyyyMMddHHmmssffff") + ".docx";
@@ -211,8 +210,7 @@ namespace BRAVATO.API.CoreFeatures
         /// </summary>
         private void PerformClear()
         {
-            var path = Directory.Exists(tempFilePath);
-            if (path)
+            if (Directory.Exists(tempFilePath))
             {
                 try
                 {

@@ -104,7 +104,7 @@ namespace BRAVATO.API.CoreFeatures
                 }
                 objAudit.TotalErrors = (short)GetWarnigsorErrCnt(result, "Errors");
                 objAudit.TotalWarnings = (short)GetWarnigsorErrCnt(result, "Warnings");
-                objAudit.AttachmentCounts = ((MultipartFileStreamProvider)emailItems.provider).FileData.Count;
+                objAudit.AttachmentCounts = emailItems.provider.FileData.Count;
 
 
                 DataTable auditLogTable = Common.TtypeToDataTable(objAudit, new List<string>() { "ID" });
@@ -252,8 +252,7 @@ namespace BRAVATO.API.CoreFeatures
             try
             {
                 string tempFilePath = System.Configuration.ConfigurationManager.AppSettings["APIFilePath"] + "\\" + emailItems.LoggedInUser + System.DateTime.Now.ToString("yyyyMMddHHmmssffff");
-                bool isExists = System.IO.Directory.Exists(tempFilePath);
-                if (!isExists)
+                if (!System.IO.Directory.Exists(tempFilePath))
                 {
                     System.IO.Directory.CreateDirectory(tempFilePath);
                 }
