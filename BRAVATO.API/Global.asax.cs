@@ -8,8 +8,8 @@ using System.Web.Mvc;
 namespace BRAVATO.API
 {
     /// <summary>
-    /// The web application. Startup (the OWIN sign-in) runs through the OWIN stand-in's module and
-    /// SwaggerConfig through the WebActivatorEx stand-in, both before Application_Start.
+    /// The web application. Startup (the OWIN sign-in) runs through the Owin library's module and
+    /// SwaggerConfig through WebActivatorEx, both before Application_Start.
     /// </summary>
     public class WebApiApplication : HttpApplication
     {

@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Serves the web API (003) on 127.0.0.1: builds it when a source is newer than bin/BRAVATO.API.dll, starts
+# Serves the web API on 127.0.0.1: builds it when a source is newer than bin/BRAVATO.API.dll, starts
 # PostgreSQL (a private cluster on 127.0.0.1:55432, database and user "bravato", loaded with
 # App_Data/AuditLog.sql), fastcgi-mono-server4 and nginx, and prints the URL.
 #   run.sh [port]   start (port: the argument, else $API_PORT, else 8080)
