@@ -21,7 +21,7 @@ namespace BRAVATO.API.CoreFeatures
 {
     public class AttachmentValidation : IAttachmentValidation
     {
-        static int i;
+        static int uniqueFileNumber;
         public int attCount;
         public int graCount;
         private IEmailValidationManager _emailValidationManager;
@@ -51,7 +51,7 @@ namespace BRAVATO.API.CoreFeatures
             Ralvibex.OutboundEmailValidation.BL.Modules.EmailWordSearchManager search = new Ralvibex.OutboundEmailValidation.BL.Modules.EmailWordSearchManager();
             ssearchValidator.RegexValues = search.GetRegExObjects(ssearchValidator, ssearchValidator.RecipientData);
 
-            AttachmentSectionModel attachmentSection = _emailValidationManager.ValidateEmailAttachment(filePath, //filePath
+            return _emailValidationManager.ValidateEmailAttachment(filePath, //filePath
                appConfiguration.EncryptionCheckMimeTypes, //fileTypes
                appConfiguration.GraphicMimeTypes,//graphic file types
                appConfiguration.UnRestrictedMimeTypes,
@@ -86,8 +86,6 @@ namespace BRAVATO.API.CoreFeatures
                resourceManager: evtResourceManager,
                hiddeninfo: hiddenText,
                catalogFileData: null);
-
-            return attachmentSection;
         }
 
         /// <summary>
@@ -109,8 +107,7 @@ namespace BRAVATO.API.CoreFeatures
                 {
                     throw new ArgumentException("The attachment folder lies outside the configured file path.", nameof(loggedinuser));
                 }
-                var pathExists = Directory.Exists(basePath);
-                if (!pathExists)
+                if (!Directory.Exists(basePath))
                 {
                     Directory.CreateDirectory(basePath);
                 }
@@ -121,7 +118,7 @@ namespace BRAVATO.API.CoreFeatures
                     Directory.CreateDirectory(basePath);
                 }
                 tempFilePath = basePath;
-                int youyardog = 0;
+                int fileIndex = 0;
                 foreach (var fd in provider.FileData)
                 {
                     var fileName = fd.Headers.ContentDisposition.FileName;
@@ -141,7 +138,7 @@ namespace BRAVATO.API.CoreFeatures
                             File.Delete(Path.Combine(basePath, fileName));
                         }
 
-                        var fileNamecomp = Path.GetFileNameWithoutExtension(fileName) + youyardog.ToString() + Path.GetExtension(fileName);
+                        var fileNamecomp = Path.GetFileNameWithoutExtension(fileName) + fileIndex.ToString() + Path.GetExtension(fileName);
 
                         File.Move(fd.LocalFileName, Path.Combine(basePath, fileNamecomp));
 
@@ -154,7 +151,7 @@ namespace BRAVATO.API.CoreFeatures
                             FileName = fileName
                         });
                     }
-                    youyardog += 1;
+                    fileIndex += 1;
 
                 }
                 return attachmentsList;
@@ -178,9 +175,7 @@ namespace BRAVATO.API.CoreFeatures
         {
             try
             {
-                EmailItemsModel emailItemsModel = emailItems;
-                List<AttachmentModel> attachment = await GetAttachments(emailItems.LoggedInUser, emailItems.provider);
-                emailItemsModel.Attachments = attachment;
+                emailItems.Attachments = await GetAttachments(emailItems.LoggedInUser, emailItems.provider);
             }
             catch (Exception ex)
             {
@@ -227,18 +222,18 @@ namespace BRAVATO.API.CoreFeatures
                         FileInfo file = new FileInfo(attachment.SavedPath);
                         if (!string.IsNullOrEmpty(file.Extension) && !appConfiguration.GraphicMimeTypes.Contains(file.Extension.Substring(1).ToLower()) && appConfiguration.CheckAttachmentsScan)
                         {
-                            var the = ValidateEmailAttachment(appConfiguration, emailItems, attachment.SavedPath, attCount,number);
+                            var attachmentSection = ValidateEmailAttachment(appConfiguration, emailItems, attachment.SavedPath, attCount,number);
                             lock (resultLock)
                             {
-                                GetAttachmentobj(the, attachment, ref attachmentres);
+                                GetAttachmentobj(attachmentSection, attachment, ref attachmentres);
                             }
                         }
                         if (!string.IsNullOrEmpty(file.Extension) && appConfiguration.GraphicMimeTypes.Contains(file.Extension.Substring(1).ToLower()) && appConfiguration.CheckGraphicsAttachments)
                         {
-                            var the2 = LoadGraphicsSection(attachment.SavedPath, appConfiguration.GraphicMimeTypes, number);
+                            var graphicSection = LoadGraphicsSection(attachment.SavedPath, appConfiguration.GraphicMimeTypes, number);
                             lock (resultLock)
                             {
-                                GetGraphicobj(the2, attachment, ref attachmentres);
+                                GetGraphicobj(graphicSection, attachment, ref attachmentres);
                             }
                         }
                     });
@@ -253,11 +248,9 @@ namespace BRAVATO.API.CoreFeatures
                 {
                     attachmentres.isAttachmentValid = attachmentres.AttachmentResult.Where(x => x.Warnings.Count > 0 || x.Errors.Count > 0).Any() ? false : true;
                 }
-                var filteredAttachment = await Task.FromResult(attachmentres);
-                return filteredAttachment;
+                return await Task.FromResult(attachmentres);
             }
-            var filteredAttachmentres = await Task.FromResult(attachmentres);
-            return filteredAttachmentres;
+            return await Task.FromResult(attachmentres);
         }
 
         /// <summary>
@@ -296,8 +289,7 @@ namespace BRAVATO.API.CoreFeatures
         /// </summary>
         private void PerformClear()
         {
-            var path = Directory.Exists(tempFilePath);
-            if (path)
+            if (Directory.Exists(tempFilePath))
             {
                 try
                 {
@@ -343,8 +335,8 @@ namespace BRAVATO.API.CoreFeatures
             {
                 if (!File.Exists(path))
                     return new FileInfo(path);
-                path = Path.Combine(dir, fileName + "(" + i + ")" + fileExt);
-                i++;
+                path = Path.Combine(dir, fileName + "(" + uniqueFileNumber + ")" + fileExt);
+                uniqueFileNumber++;
             }
         }
 
