@@ -217,7 +217,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
 
             if (IsAdvanceSearchLoggingEnabled)
             {
-                _logger.WriteLog("GetCatalogXMLFilePath  : strXmlPath = "+serverPath, 5,"");
+                _logger.WriteLog("GetCatalogXMLFilePath  : strXmlPath = "+serverPath, Ralvibex.OutboundEmailValidation.BL.EVTEnum.LogLevel.All,"");
             }
             
             return serverPath;

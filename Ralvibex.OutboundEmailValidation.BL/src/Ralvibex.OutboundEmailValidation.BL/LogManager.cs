@@ -268,7 +268,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
         /// <param name="AgentID"></param>
         private void log(string msg, string AgentID)
         {
-            Logger.WriteLog(msg, 1, AgentID);
+            Logger.WriteLog(msg, (int)Ralvibex.OutboundEmailValidation.Logger.Constants.LogTypes.Text, AgentID);
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
                 FileInfo fileInfoCatalogInstallableLocation = new FileInfo(pathSearchCatalogFile);
                 if (IsAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("DownloadSupervisorFile()  : SupervisorFileInstallableLocation = " + fileInfoCatalogInstallableLocation.Directory.FullName, 5, "");
+                    _logger.WriteLog("DownloadSupervisorFile()  : SupervisorFileInstallableLocation = " + fileInfoCatalogInstallableLocation.Directory.FullName, EVTEnum.LogLevel.All, "");
 
                 }
                 if (allSupervisorMaintenanceOptions != null && allSupervisorMaintenanceOptions.Count > 0)
@@ -73,7 +73,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
                         {
                             if (IsAdvanceSearchLoggingEnabled)
                             {
-                                _logger.WriteLog("DownloadSupervisorFile()-StartClient = " + client.ClientAccountName, 5, "");
+                                _logger.WriteLog("DownloadSupervisorFile()-StartClient = " + client.ClientAccountName, EVTEnum.LogLevel.All, "");
                             }
                             switch (client.CatalogConnectionType.ToLower())
                             {
@@ -107,12 +107,12 @@ namespace Ralvibex.OutboundEmailValidation.BL
                         {
                             if (IsAdvanceSearchLoggingEnabled)
                             {
-                                _logger.WriteLog("DownloadSupervisorFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                                _logger.WriteLog("DownloadSupervisorFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                             }
                         }
                         if (IsAdvanceSearchLoggingEnabled)
                         {
-                            _logger.WriteLog("DownloadSupervisorFile()-EndClient = " + client.ClientAccountName, 5, "");
+                            _logger.WriteLog("DownloadSupervisorFile()-EndClient = " + client.ClientAccountName, EVTEnum.LogLevel.All, "");
                         }
                     }
                 }
@@ -122,7 +122,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
             {
                 if (IsAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("SupervisorDownloadManager:DownloadSupervisorFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                    _logger.WriteLog("SupervisorDownloadManager:DownloadSupervisorFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                 }
             }
             return isSiteconnectionDone;
@@ -156,7 +156,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
             string catalogfilePath = System.IO.Path.Combine(catalogFileInfo.DirectoryName, "EVTSupervisorDetails_" + clientAccountName + ".evt");
             if (IsAdvanceSearchLoggingEnabled)
             {
-                _logger.WriteLog("DownloadSupervisorFile()  : SupervisorFileInstallableLocation = " + catalogFileInfo.Directory.FullName, 5, "");
+                _logger.WriteLog("DownloadSupervisorFile()  : SupervisorFileInstallableLocation = " + catalogFileInfo.Directory.FullName, EVTEnum.LogLevel.All, "");
 
             }
 
@@ -166,7 +166,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
                 {
                     if (IsAdvanceSearchLoggingEnabled)
                     {
-                        _logger.WriteLog("GetCatalogXMLFilePath  : catatlogfilePath = " + catalogfilePath, 5, "");
+                        _logger.WriteLog("GetCatalogXMLFilePath  : catatlogfilePath = " + catalogfilePath, EVTEnum.LogLevel.All, "");
 
                     }
                     EncryptDecrypt objencryptDecrypt = new EncryptDecrypt();
@@ -247,7 +247,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
             {
                 if (IsAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("SupervisorDownloadManager-ConvertCsvToDataTable():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                    _logger.WriteLog("SupervisorDownloadManager-ConvertCsvToDataTable():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                 }
             }
             return dtable;
