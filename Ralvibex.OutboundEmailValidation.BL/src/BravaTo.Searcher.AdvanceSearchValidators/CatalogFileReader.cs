@@ -231,8 +231,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
         /// <returns>XDocument</returns>
         public XDocument LoadCatalogFile(string selectedClientNode = "", bool encryptedFile = false)
         {
-            var filePath = GetCatalogXMLFilePath(@"OutboundEmailValidation\Files\Catalog.evt".ToString());
-            return DecryptCatalogXMLFile(filePath, true);
+            return DecryptCatalogXMLFile(GetCatalogXMLFilePath(@"OutboundEmailValidation\Files\Catalog.evt".ToString()), true);
         }
 
         /// <summary>
@@ -241,8 +240,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
         /// <returns></returns>
         public XDocument LoadClientConfigFile()
         {         
-            var dd = GetCatalogXMLFilePath(@"OutboundEmailValidation\Files\constants.evt".ToString());
-            return DecryptCatalogXMLFile(dd, true);
+            return DecryptCatalogXMLFile(GetCatalogXMLFilePath(@"OutboundEmailValidation\Files\constants.evt".ToString()), true);
         }
 
         /// <summary>
@@ -834,8 +832,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
             try
             {
                 var firstDomain = recipientList.Where(recipient => recipient.Contains("@")).Select(recipient => recipient.Split('@')[1].ToLower()).Distinct().First().ToString();
-                 XDocument xmlDoc = catalogFileData;
-                lstCatalogValues = GetCatalogValues(xmlDoc, keyIdentifier);
+                lstCatalogValues = GetCatalogValues(catalogFileData, keyIdentifier);
                 if (lstCatalogValues != null)
                 {
                     if (keyIdentifier == Email)
@@ -889,8 +886,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
            List<XElement> catalogElements = new List<XElement>();
            try
            {
-               XDocument xmlDoc = catalogFileData;
-               catalogElements = GetCatalogLookUpValuesForRecipient(xmlDoc, keyIdentifier, email, domain);
+               catalogElements = GetCatalogLookUpValuesForRecipient(catalogFileData, keyIdentifier, email, domain);
            }
            catch (Exception)
            {

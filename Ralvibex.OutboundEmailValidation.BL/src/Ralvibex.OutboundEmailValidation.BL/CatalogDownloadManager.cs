@@ -41,10 +41,8 @@ namespace Ralvibex.OutboundEmailValidation.BL
             Boolean retryShareForCatalog = true;
             try
             {
-                string getCatalogPathResult = "";
                 _catalogFileReader.IsAdminAccess = IsAdminBuild;
-                getCatalogPathResult = _catalogFileReader.GetCatalogXMLFilePath("OutboundEmailValidation\\Files\\Catalog.evt".ToString());
-                fileInfoCatalogInstallableLocation = new FileInfo(getCatalogPathResult);
+                fileInfoCatalogInstallableLocation = new FileInfo(_catalogFileReader.GetCatalogXMLFilePath("OutboundEmailValidation\\Files\\Catalog.evt".ToString()));
                 if (IsAdvanceSearchLoggingEnabled)
                 {
                     _logger.WriteLog("DownloadCatalogFile()  : CatalogInstallableLocation = " + fileInfoCatalogInstallableLocation.Directory.FullName, EVTEnum.LogLevel.All, "");

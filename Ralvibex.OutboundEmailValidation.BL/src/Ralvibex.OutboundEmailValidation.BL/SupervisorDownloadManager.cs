@@ -56,10 +56,8 @@ namespace Ralvibex.OutboundEmailValidation.BL
             bool isSiteconnectionDone = true;
             try
             {
-                String pathSearchCatalogFile = "";
                 this._catalogFileReader.IsAdminAccess = IsAdminBuild;
-                pathSearchCatalogFile = this._catalogFileReader.GetCatalogXMLFilePath(@"OutboundEmailValidation\Files\Catalog.evt".ToString());
-                FileInfo fileInfoCatalogInstallableLocation = new FileInfo(pathSearchCatalogFile);
+                FileInfo fileInfoCatalogInstallableLocation = new FileInfo(this._catalogFileReader.GetCatalogXMLFilePath(@"OutboundEmailValidation\Files\Catalog.evt".ToString()));
                 if (IsAdvanceSearchLoggingEnabled)
                 {
                     _logger.WriteLog("DownloadSupervisorFile()  : SupervisorFileInstallableLocation = " + fileInfoCatalogInstallableLocation.Directory.FullName, EVTEnum.LogLevel.All, "");
