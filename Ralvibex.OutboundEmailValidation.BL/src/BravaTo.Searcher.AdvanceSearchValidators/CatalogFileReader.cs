@@ -104,13 +104,13 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                     }
                     catch (Exception)
                     {
-                        bool isSupported;
+                        bool isAdministrator;
                         using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
                         {
                             WindowsPrincipal principal = new WindowsPrincipal(identity);
-                            isSupported = principal.IsInRole(WindowsBuiltInRole.Administrator);
+                            isAdministrator = principal.IsInRole(WindowsBuiltInRole.Administrator);
                         }
-                        if (isSupported)
+                        if (isAdministrator)
                         {
                             isAdminBuild = "Y";
                         }
@@ -142,13 +142,13 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                     }
                     catch (Exception)
                     {
-                        bool isSupported;
+                        bool isAdministrator;
                         using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
                         {
                             WindowsPrincipal principal = new WindowsPrincipal(identity);
-                            isSupported = principal.IsInRole(WindowsBuiltInRole.Administrator);
+                            isAdministrator = principal.IsInRole(WindowsBuiltInRole.Administrator);
                         }
-                        if (isSupported)
+                        if (isAdministrator)
                         {
                             isAdminBuild = "Y";
                         }
@@ -201,12 +201,10 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                         {
                             targetFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), relatedFilePathSource);
                         }
-                        FileInfo fi1 = new FileInfo(targetFile);
-                        FileInfo fi2 = new FileInfo(startingFile);
-                        DateTime create1 = fi1.CreationTime;
-                        DateTime create2 = fi2.CreationTime;
+                        FileInfo targetFileInfo = new FileInfo(targetFile);
+                        FileInfo startingFileInfo = new FileInfo(startingFile);
 
-                        if (create1 > create2)
+                        if (targetFileInfo.CreationTime > startingFileInfo.CreationTime)
                         {
                             File.Copy(targetFile, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), relatedFilePathSource), true);
                         }
@@ -595,7 +593,7 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
         }
          public IEnumerable<XElement> GetASByPassedDomainConfigValues(string selectedClient)
          {
-             IEnumerable<XElement> allBlacklistDomainConfigValues = null;
+             IEnumerable<XElement> allByPassedDomainConfigValues = null;
 
              XDocument xmlDoc = LoadClientConfigFile();
              List<XElement> clients = xmlDoc.Descendants("Clients").Descendants("Client").ToList();
@@ -609,13 +607,13 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
                      {
                          if (clients[i].Attribute("AccountName").Value == selectedClient)
                          {
-                             allBlacklistDomainConfigValues = (clients[i].Descendants("AdvancedMatching").Descendants("AdvanceMathingByPassList"));
+                             allByPassedDomainConfigValues = (clients[i].Descendants("AdvancedMatching").Descendants("AdvanceMathingByPassList"));
                          }
                      }
                  }
              }
 
-             return allBlacklistDomainConfigValues;
+             return allByPassedDomainConfigValues;
          }
         /// <summary>
         /// Gets Blacklist Domains
@@ -654,13 +652,13 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
         /// <returns></returns>
         public List<string> GetASByPassedEmails(string selectedClient)
         {
-            List<string> domains = new List<string>();
+            List<string> emails = new List<string>();
             foreach (XText node in GetASByPassedDomainConfigValues(selectedClient).Descendants("EmailId").Nodes())
             {
-                domains.Add(node.Value.ToLower().Trim());
+                emails.Add(node.Value.ToLower().Trim());
             }
 
-            return domains;
+            return emails;
         }
 
         /// <summary>
@@ -928,10 +926,10 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
 
                                 var tempRecipients = element.Element(Email).Value.Split(';').Where(e => !string.IsNullOrWhiteSpace(e)).ToArray();
                                 var tempDomain = element.Element(Domain).Value.Split(';').Where(s => !string.IsNullOrWhiteSpace(s)).ToArray();
-                                string idomain = tempRecipients[0].Split('@')[1].ToLower().ToString();
+                                string firstDomain = tempRecipients[0].Split('@')[1].ToLower().ToString();
                                 List<string> recipientListing = tempRecipients.Where(s => !string.IsNullOrWhiteSpace(s)).Distinct().ToList();
-                                List<string> recipientListing2 = recipientListing.Where(x => x.Split('@')[1].ToLower().ToString().Trim() != idomain.Trim()).ToList();
-                                if (recipientListing2 == null || recipientListing2.Count == 0)
+                                List<string> otherDomainRecipients = recipientListing.Where(x => x.Split('@')[1].ToLower().ToString().Trim() != firstDomain.Trim()).ToList();
+                                if (otherDomainRecipients == null || otherDomainRecipients.Count == 0)
                                 {
                                     foreach (var value in recipientListing)
                                     {
@@ -967,10 +965,10 @@ namespace BravaTo.Searcher.AdvanceSearchValidators
 
                                     var tempRecipients = element.Element(Email).Value.Split(';').Where(e => !string.IsNullOrWhiteSpace(e)).ToArray();
                                     var tempDomain = element.Element(Domain).Value.Split(';').Where(s => !string.IsNullOrWhiteSpace(s)).ToArray();
-                                    string idomain = tempRecipients[0].Split('@')[1].ToLower().ToString();
+                                    string firstDomain = tempRecipients[0].Split('@')[1].ToLower().ToString();
                                     List<string> recipientListing = tempRecipients.Where(s => !string.IsNullOrWhiteSpace(s)).Distinct().ToList();
-                                    List<string> recipientListing2 = recipientListing.Where(x => x.Split('@')[1].ToLower().ToString().Trim() != idomain.Trim()).ToList();
-                                    if (recipientListing2 == null || recipientListing2.Count == 0)
+                                    List<string> otherDomainRecipients = recipientListing.Where(x => x.Split('@')[1].ToLower().ToString().Trim() != firstDomain.Trim()).ToList();
+                                    if (otherDomainRecipients == null || otherDomainRecipients.Count == 0)
                                     {
                                         foreach (var value in recipientListing)
                                         {
