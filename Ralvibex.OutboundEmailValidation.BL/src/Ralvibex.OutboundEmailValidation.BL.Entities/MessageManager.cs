@@ -8,7 +8,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Entities
     /// </summary>
     public class MessageManager
     {
-        private readonly Dictionary<ErrorCodeEnum, string> aDictionary;
+        private readonly Dictionary<ErrorCodeEnum, string> messages;
 
         private static MessageManager _instance;
 
@@ -29,12 +29,12 @@ namespace Ralvibex.OutboundEmailValidation.BL.Entities
 
         public string GetErrorWarningKeyValue(ErrorCodeEnum key)
         {
-          return aDictionary[key];
+          return messages[key];
         }
 
         private MessageManager()
         {
-            aDictionary = new Dictionary<ErrorCodeEnum, string>
+            messages = new Dictionary<ErrorCodeEnum, string>
             {
                 {ErrorCodeEnum.translatedInvalidFile, Constants.translatedInvalidFile},
                 {ErrorCodeEnum.RestrictedFileTypeWarningCode, Constants.translatedRestrictedFileTypeWarning},

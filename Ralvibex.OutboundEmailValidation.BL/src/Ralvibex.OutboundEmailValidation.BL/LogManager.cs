@@ -33,8 +33,8 @@ namespace Ralvibex.OutboundEmailValidation.BL
             }
         }
 
-        private readonly string msg1 = " was confirmed by agent";
-        private readonly string msg2 = " was unconfirmed by agent";
+        private readonly string confirmedMessage = " was confirmed by agent";
+        private readonly string unconfirmedMessage = " was unconfirmed by agent";
         private string userActionTime = string.Empty;
 
         private LogManager()
@@ -60,7 +60,7 @@ namespace Ralvibex.OutboundEmailValidation.BL
                 }
 
                 StringBuilder logBuilder = new StringBuilder();
-                logBuilder.Append("#" + category + (isChecked ? msg1 : msg2));
+                logBuilder.Append("#" + category + (isChecked ? confirmedMessage : unconfirmedMessage));
 
                 log(logBuilder.ToString(), AgentProcessorEmail);
             }
