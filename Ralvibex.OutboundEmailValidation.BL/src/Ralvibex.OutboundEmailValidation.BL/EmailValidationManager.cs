@@ -64,51 +64,51 @@ namespace Ralvibex.OutboundEmailValidation.BL
         /// <summary>
         /// Builds display model for from section
         /// </summary>
-        /// <param name="recipientSectionModel">Recipient section model</param>
+        /// <param name="fromSectionModel">From section model</param>
         /// <returns>Recipient section model</returns>
-        public FromSectionModel BuildErrorModel(FromSectionModel recipientSectionModel)
+        public FromSectionModel BuildErrorModel(FromSectionModel fromSectionModel)
         {
-            return emailErrorBuilder.BuildErrorModel(recipientSectionModel);
+            return emailErrorBuilder.BuildErrorModel(fromSectionModel);
         }
 
         /// <summary>
         /// Builds display model for subject section
         /// </summary>
-        /// <param name="recipientSectionModel">Recipient section model</param>
+        /// <param name="subjectSectionModel">Subject section model</param>
         /// <returns>Recipient section model</returns>
-        public SubjectSectionModel BuildErrorModel(SubjectSectionModel recipientSectionModel)
+        public SubjectSectionModel BuildErrorModel(SubjectSectionModel subjectSectionModel)
         {
-            return emailErrorBuilder.BuildErrorModel(recipientSectionModel);
+            return emailErrorBuilder.BuildErrorModel(subjectSectionModel);
         }
 
         /// <summary>
         /// Builds display model for body section
         /// </summary>
-        /// <param name="recipientSectionModel">Recipient section model</param>
+        /// <param name="bodySectionModel">Body section model</param>
         /// <returns>Recipient section model</returns>
-        public BodySectionModel BuildErrorModel(BodySectionModel recipientSectionModel)
+        public BodySectionModel BuildErrorModel(BodySectionModel bodySectionModel)
         {
-            return emailErrorBuilder.BuildErrorModel(recipientSectionModel);
+            return emailErrorBuilder.BuildErrorModel(bodySectionModel);
         }
 
         /// <summary>
         /// Builds display model for attachments section
         /// </summary>
-        /// <param name="recipientSectionModel">Recipient section model</param>
+        /// <param name="attachmentSectionModel">Attachment section model</param>
         /// <returns>Recipient section model</returns>
-        public AttachmentSectionModel BuildErrorModel(AttachmentSectionModel recipientSectionModel)
+        public AttachmentSectionModel BuildErrorModel(AttachmentSectionModel attachmentSectionModel)
         {
-            return emailErrorBuilder.BuildErrorModel(recipientSectionModel);
+            return emailErrorBuilder.BuildErrorModel(attachmentSectionModel);
         }
 
         /// <summary>
         /// Builds display model for the graphics in email
         /// </summary>
-        /// <param name="recipientSectionModel">Recipient section model</param>
+        /// <param name="graphicSectionModel">Graphic section model</param>
         /// <returns>Recipient section model</returns>
-        public GraphicSectionModel BuildErrorModel(GraphicSectionModel recipientSectionModel)
+        public GraphicSectionModel BuildErrorModel(GraphicSectionModel graphicSectionModel)
         {
-            return emailErrorBuilder.BuildErrorModel(recipientSectionModel);
+            return emailErrorBuilder.BuildErrorModel(graphicSectionModel);
         }
 
         public List<RecipientSectionModel> CheckEmailAsync(string emailType, List<string> emails, List<string> blacklistDomains, bool blacklistCondition, List<string> whitelistDomains, bool blackListError, bool fourEyeCheckError, List<string> WhiteListedIds)

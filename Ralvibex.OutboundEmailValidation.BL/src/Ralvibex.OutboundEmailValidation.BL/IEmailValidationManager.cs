@@ -13,15 +13,15 @@ namespace Ralvibex.OutboundEmailValidation.BL
     {
         RecipientSectionModel BuildErrorModel(RecipientSectionModel recipientSectionModel);
 
-        FromSectionModel BuildErrorModel(FromSectionModel recipientSectionModel);
+        FromSectionModel BuildErrorModel(FromSectionModel fromSectionModel);
 
-        SubjectSectionModel BuildErrorModel(SubjectSectionModel recipientSectionModel);
+        SubjectSectionModel BuildErrorModel(SubjectSectionModel subjectSectionModel);
 
-        BodySectionModel BuildErrorModel(BodySectionModel recipientSectionModel);
+        BodySectionModel BuildErrorModel(BodySectionModel bodySectionModel);
 
-        AttachmentSectionModel BuildErrorModel(AttachmentSectionModel recipientSectionModel);
+        AttachmentSectionModel BuildErrorModel(AttachmentSectionModel attachmentSectionModel);
 
-        GraphicSectionModel BuildErrorModel(GraphicSectionModel recipientSectionModel);
+        GraphicSectionModel BuildErrorModel(GraphicSectionModel graphicSectionModel);
 
         List<RecipientSectionModel> CheckEmailAsync(string emailType, List<string> localEmailItem, List<string> blacklistDomains, bool blacklistCondition, List<string> whitelistDomains, bool blackListError, bool fourEyeCheckError, List<string> WhiteListedIds);
 
