@@ -229,7 +229,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             if (IsAdvanceSearchLoggingEnabled)
             {
-                _logger.WriteLog("GetCatalogXMLFilePath  : strXmlPath = " + path, 5, "");
+                _logger.WriteLog("GetCatalogXMLFilePath  : strXmlPath = " + path, EVTEnum.LogLevel.All, "");
             }
             this.IsAdminAccess = IsAdminAccess;
             return path;
@@ -255,7 +255,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
             if (File.Exists(catatlogfilePath))
             {
-                if (IsAdvanceSearchLoggingEnabled) { _logger.WriteLog("GetCatalogXMLFilePath  : catatlogfilePath = " + catatlogfilePath, 5, ""); }
+                if (IsAdvanceSearchLoggingEnabled) { _logger.WriteLog("GetCatalogXMLFilePath  : catatlogfilePath = " + catatlogfilePath, EVTEnum.LogLevel.All, ""); }
                 if (encryptedFile == true)
                 {
                     CatalogFileData = this.DecryptCatalogXMLFile(catatlogfilePath, true);
@@ -268,7 +268,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             else
             {
                 CatalogFileData = this.DecryptCatalogXMLFile(defaultCatalogPath, true);
-                if (IsAdvanceSearchLoggingEnabled) { _logger.WriteLog("GetCatalogXMLFilePath  : defaultFilePath = " + defaultCatalogPath, 5, ""); }
+                if (IsAdvanceSearchLoggingEnabled) { _logger.WriteLog("GetCatalogXMLFilePath  : defaultFilePath = " + defaultCatalogPath, EVTEnum.LogLevel.All, ""); }
             }
             #endregion Decrypt Catalog and Load Data
             return CatalogFileData;

@@ -118,8 +118,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (_isAdvanceSearchLoggingEnabled)
                     {
-                        _logger.WriteLog("DownloadCatalogFileFromNetworkDrive()-StartClient = " + clientCatalogMaintenanceOptions.ClientAccountName, 5, "");
-                        _logger.WriteLog("DownloadCatalogFileFromNetworkDrive()-DownloadLatestCatalog = " + clientCatalogMaintenanceOptions.DownloadLatestCatalog.ToString(), 5, "");
+                        _logger.WriteLog("DownloadCatalogFileFromNetworkDrive()-StartClient = " + clientCatalogMaintenanceOptions.ClientAccountName, EVTEnum.LogLevel.All, "");
+                        _logger.WriteLog("DownloadCatalogFileFromNetworkDrive()-DownloadLatestCatalog = " + clientCatalogMaintenanceOptions.DownloadLatestCatalog.ToString(), EVTEnum.LogLevel.All, "");
                     }
                     IsNetworkDriveConnected = CheckNetworkDriveConnected(clientCatalogMaintenanceOptions.Path);
 
@@ -186,7 +186,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         {
                                             if (_isAdvanceSearchLoggingEnabled)
                                             {
-                                                _logger.WriteLog("DownloadCatalogFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                                                _logger.WriteLog("DownloadCatalogFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                                             }
                                             File.Delete(_filePath);
                                             throw;
@@ -205,7 +205,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                             {
                                 if (_isAdvanceSearchLoggingEnabled)
                                 {
-                                    _logger.WriteLog("DownloadCatalogFile()  : SharepointServer Url = " + clientCatalogMaintenanceOptions.URL + " No CatalogFound for client " + clientCatalogMaintenanceOptions.ClinetName, 5, "");
+                                    _logger.WriteLog("DownloadCatalogFile()  : SharepointServer Url = " + clientCatalogMaintenanceOptions.URL + " No CatalogFound for client " + clientCatalogMaintenanceOptions.ClinetName, EVTEnum.LogLevel.All, "");
                                 }
                             }
                         }
@@ -219,13 +219,13 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 if (_isAdvanceSearchLoggingEnabled)
                 {
 
-                    _logger.WriteLog("DownloadCatalogFileFromNetworkDrive():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                    _logger.WriteLog("DownloadCatalogFileFromNetworkDrive():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                 }
             }
 
             if (_isAdvanceSearchLoggingEnabled)
             {
-                _logger.WriteLog("DownloadCatalogFileFromNetworkDrive()-EndClient = " + clientCatalogMaintenanceOptions?.ClientAccountName, 5, "");
+                _logger.WriteLog("DownloadCatalogFileFromNetworkDrive()-EndClient = " + clientCatalogMaintenanceOptions?.ClientAccountName, EVTEnum.LogLevel.All, "");
             }
             return _isSuccess;
         }
@@ -266,8 +266,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (_isAdvanceSearchLoggingEnabled)
                     {
-                        _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive()-StartClient = " + supervisorMaintenanceOptions.ClientAccountName, 5, "");
-                        _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive()-DownloadLatestCatalog = " + supervisorMaintenanceOptions.DownloadLatestSupervisorFile.ToString(), 5, "");
+                        _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive()-StartClient = " + supervisorMaintenanceOptions.ClientAccountName, EVTEnum.LogLevel.All, "");
+                        _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive()-DownloadLatestCatalog = " + supervisorMaintenanceOptions.DownloadLatestSupervisorFile.ToString(), EVTEnum.LogLevel.All, "");
                     }
                     IsNetworkDriveConnected = CheckNetworkDriveConnected(supervisorMaintenanceOptions.Path);
 
@@ -337,7 +337,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         catch (Exception ex)
                                         {
 
-                                            _logger.WriteLog("DownloadSupervisorList():Exception1 " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                                            _logger.WriteLog("DownloadSupervisorList():Exception1 " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                                             File.Delete(_filePath);
                                             throw;
                                         }
@@ -363,7 +363,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                             {
                                 if (_isAdvanceSearchLoggingEnabled)
                                 {
-                                    _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive()  : SharepointServer Url = " + supervisorMaintenanceOptions.URL + " No Supervisor File for client " + supervisorMaintenanceOptions.ClinetName, 5, "");
+                                    _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive()  : SharepointServer Url = " + supervisorMaintenanceOptions.URL + " No Supervisor File for client " + supervisorMaintenanceOptions.ClinetName, EVTEnum.LogLevel.All, "");
                                 }
                             }
                         }
@@ -376,13 +376,13 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 _isSuccess = false;
                 if (_isAdvanceSearchLoggingEnabled)
                 {
-                    _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                    _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                 }
             }
 
             if (_isAdvanceSearchLoggingEnabled)
             {
-                _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive()-EndClient = " + supervisorMaintenanceOptions.ClientAccountName, 5, "");
+                _logger.WriteLog("DownloadSupervisorFileFromNetworkDrive()-EndClient = " + supervisorMaintenanceOptions.ClientAccountName, EVTEnum.LogLevel.All, "");
             }
 
             return _isSuccess;

@@ -80,8 +80,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                 {
                     if (_isAdvanceSearchLoggingEnabled)
                     {
-                        this._logger.WriteLog("DownloadCatalogFileFromSharePoint()-StartClient = " + clientCatalogMaintenanceOptions.ClientAccountName, 5, "");
-                        this._logger.WriteLog("DownloadCatalogFile()-DownloadLatestCatalog = " + clientCatalogMaintenanceOptions.DownloadLatestCatalog.ToString(), 5, "");
+                        this._logger.WriteLog("DownloadCatalogFileFromSharePoint()-StartClient = " + clientCatalogMaintenanceOptions.ClientAccountName, EVTEnum.LogLevel.All, "");
+                        this._logger.WriteLog("DownloadCatalogFile()-DownloadLatestCatalog = " + clientCatalogMaintenanceOptions.DownloadLatestCatalog.ToString(), EVTEnum.LogLevel.All, "");
                     }
 
                     SharepointServer = clientCatalogMaintenanceOptions.URL;
@@ -107,8 +107,8 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
 
                     if (_isAdvanceSearchLoggingEnabled)
                     {
-                        this._logger.WriteLog("DownloadCatalogFile()  : SharepointServer Url = " + clientCatalogMaintenanceOptions.URL, 5, "");
-                        this._logger.WriteLog("DownloadCatalogFile()  : SharepointServer  Path= " + clientCatalogMaintenanceOptions.Path, 5, "");
+                        this._logger.WriteLog("DownloadCatalogFile()  : SharepointServer Url = " + clientCatalogMaintenanceOptions.URL, EVTEnum.LogLevel.All, "");
+                        this._logger.WriteLog("DownloadCatalogFile()  : SharepointServer  Path= " + clientCatalogMaintenanceOptions.Path, EVTEnum.LogLevel.All, "");
                     }
                     SharepointFolderPath = clientCatalogMaintenanceOptions.Path;
 
@@ -168,7 +168,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         {
                                             if (_isAdvanceSearchLoggingEnabled)
                                             {
-                                                this._logger.WriteLog("DownloadCatalogFile():Exception " + catalogEncryptException.Message + (catalogEncryptException.InnerException != null ? catalogEncryptException.InnerException.Message : ""), 5, "");
+                                                this._logger.WriteLog("DownloadCatalogFile():Exception " + catalogEncryptException.Message + (catalogEncryptException.InnerException != null ? catalogEncryptException.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
 
                                             }
                                             System.IO.File.Delete(catalogXMLPath);
@@ -191,7 +191,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                             {
                                 if (_isAdvanceSearchLoggingEnabled)
                                 {
-                                    this._logger.WriteLog("DownloadCatalogFile()  : SharepointServer Url = " + clientCatalogMaintenanceOptions.URL + " No CatalogFound for client " + clientCatalogMaintenanceOptions.ClinetName, 5, "");
+                                    this._logger.WriteLog("DownloadCatalogFile()  : SharepointServer Url = " + clientCatalogMaintenanceOptions.URL + " No CatalogFound for client " + clientCatalogMaintenanceOptions.ClinetName, EVTEnum.LogLevel.All, "");
                                 }
                             }
                         }
@@ -202,13 +202,13 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             {
                 if (_isAdvanceSearchLoggingEnabled)
                 {
-                    this._logger.WriteLog("DownloadCatalogFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), 5, "");
+                    this._logger.WriteLog("DownloadCatalogFile():Exception " + ex.Message + (ex.InnerException != null ? ex.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
 
                 }
             }
             if (_isAdvanceSearchLoggingEnabled)
             {
-                this._logger.WriteLog("DownloadCatalogFileFromSharePoint()-EndClient = " + clientCatalogMaintenanceOptions?.ClientAccountName, 5, "");
+                this._logger.WriteLog("DownloadCatalogFileFromSharePoint()-EndClient = " + clientCatalogMaintenanceOptions?.ClientAccountName, EVTEnum.LogLevel.All, "");
             }
         }
 
@@ -224,7 +224,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             {
                 if (supervisorMaintenanceOptions.EnableASLogs)
                 {
-                    this._logger.WriteLog("DownloadSupervisorList() -SharePointManager :   Start ", 5, "");                    
+                    this._logger.WriteLog("DownloadSupervisorList() -SharePointManager :   Start ", EVTEnum.LogLevel.All, "");                    
                 }
                 
                 _catalogFileReader = new CatalogFileReader();
@@ -337,7 +337,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
                                         }
                                         catch (Exception supervisorEncryptException)
                                         {
-                                            this._logger.WriteLog("DownloadSupervisorList():Exception1 " + supervisorEncryptException.Message + (supervisorEncryptException.InnerException != null ? supervisorEncryptException.InnerException.Message : ""), 5, "");
+                                            this._logger.WriteLog("DownloadSupervisorList():Exception1 " + supervisorEncryptException.Message + (supervisorEncryptException.InnerException != null ? supervisorEncryptException.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                                             System.IO.File.Delete(supervisorCSVPath);
                                             throw;
                                         }
@@ -372,7 +372,7 @@ namespace Ralvibex.OutboundEmailValidation.BL.Modules
             }
             catch (Exception exception)
             {
-                this._logger.WriteLog("DownloadSupervisorList():Exception 2" + exception.Message + (exception.InnerException != null ? exception.InnerException.Message : ""), 5, "");
+                this._logger.WriteLog("DownloadSupervisorList():Exception 2" + exception.Message + (exception.InnerException != null ? exception.InnerException.Message : ""), EVTEnum.LogLevel.All, "");
                 
             }
         }
