@@ -321,7 +321,7 @@ namespace OutboundEmailValidation.Tests
             XDocument catalog = PlaceCatalog(CatalogFormat.XML).LoadCatalogFile();
             using (var log = new EventLog("Application"))
             {
-                int entries = log.Entries.Count;
+                int entries = EventLog.Exists("Application") ? log.Entries.Count : 0;
                 MatchData(CatalogFormat.XML, catalog, "");
                 Assert.Equal(entries + 1, log.Entries.Count);
             }
